@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class PlayerThrow : MonoBehaviour {
+
+	public float bounceHeightX;
+	public float bounceHeightY;
+	public float bounceHeightZ;
+    public bool IsPreexistenceSpeedZero = false;
+    
+
+
+    public void doThrow()
+	{
+        GameObject DownPlayer = GameObject.Find("Player");
+
+        // -111 means "keep the player's current velocity on this axis". The captured value
+        // replaces the field, so later throws reuse it.
+        if (bounceHeightX == -111)
+        {
+            bounceHeightX = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.x;
+        }
+        if (bounceHeightY == -111)
+        {
+            bounceHeightY = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.y;
+        }
+        if (bounceHeightZ == -111)
+        {            
+            bounceHeightZ = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.z;
+        }
+        // Clears the existing motion so the impulse alone sets the velocity.
+        if (IsPreexistenceSpeedZero)
+        {
+            DownPlayer.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        }
+
+        DownPlayer.gameObject.GetComponent<Rigidbody>().AddForce(bounceHeightX, bounceHeightY, bounceHeightZ, ForceMode.Impulse);
+    }
+}
