@@ -1,0 +1,253 @@
+// Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component,
+// Behaviour, MonoBehaviour): a plain replacement that lets the game's scripts run outside Unity.
+// Only the members the game's scripts call. The host loop that drives it is in Host.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        string _name;
+        internal bool destroyed;
+        public string name { get { return _name ?? GetType().Name; } set { _name = value; } }
+        public HideFlags hideFlags { get; set; }
+
+        static bool Dead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+        public static bool operator ==(Object a, Object b)
+        {
+            bool da = Dead(a), db = Dead(b);
+            if (da || db) return da && db;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !Dead(o); }
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && Dead(this); }
+        public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+        public int GetInstanceID() { return GetHashCode(); }
+        public override string ToString() { return name; }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (Dead(obj)) return;
+            if (t > 0f) { Host.After(t, () => Destroy(obj)); return; }
+            Host.DestroyNow(obj);
+        }
+        public static void DestroyImmediate(Object obj) { Destroy(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.dontDestroy = true;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Host.Clone(original, parent, null, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Host.Clone(original, null, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Host.Clone(original, parent, position, rotation); }
+        public static Object Instantiate(Object original) { return Host.Clone(original, null, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, null, position, rotation); }
+
+        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+        }
+
+        internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
+    }
+
+    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool dontDestroy;
+        internal bool active = true;
+        internal long order;
+        public string tag = "Untagged";
+        public int layer;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] types)
+        {
+            this.name = name;
+            AddInternal(Array.IndexOf(types, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform());
+            Host.Register(this);
+            foreach (Type t in types) if (t != typeof(RectTransform)) AddComponent(t);
+        }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return active; } }
+        public bool activeInHierarchy
+        {
+            get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+        }
+        public bool isStatic { get; set; }
+        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            bool was = activeInHierarchy;
+            active = value;
+            Host.ActiveChanged(this, was);
+        }
+
+        internal void AddInternal(Component c)
+        {
+            c.go = this;
+            components.Add(c);
+        }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type);
+            AddInternal(c);
+            Host.Added(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            Collect(transform, includeInactive, list);
+            return list.ToArray();
+        }
+        static void Collect<T>(Transform t, bool inactive, List<T> list)
+        {
+            if (!inactive && !t.gameObject.activeInHierarchy) return;
+            list.AddRange(t.gameObject.GetComponents<T>());
+            foreach (Transform c in t.children.ToList()) Collect(c, inactive, list);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null && !c.Equals(null)) return c;
+            }
+            return default(T);
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            foreach (Component c in components.ToList())
+                if (c is MonoBehaviour mb && !c.destroyed) Host.Call(mb, methodName, value);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                string[] parts = name.Trim('/').Split('/');
+                foreach (GameObject root in Host.Objects.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
+                {
+                    Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
+                    if (parts.Length == 1) return root;
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return Host.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return Host.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+        public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go?.transform; } }
+        public new string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public Component GetComponent(string type) { return go.GetComponent(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+        public bool CompareTag(string t) { return go.CompareTag(t); }
+        public void SendMessage(string methodName) { go.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        bool _enabled = true;
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                Host.EnabledChanged(this);
+            }
+        }
+        public bool isActiveAndEnabled { get { return _enabled && go != null && go.activeInHierarchy; } }
+    }
+
+    public class Coroutine : YieldInstruction
+    {
+        internal IEnumerator routine;
+        internal MonoBehaviour owner;
+        internal object waiting;
+        internal bool done;
+        internal string name;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started, enabledCalled;
+        public bool useGUILayout { get; set; }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = Host.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            if (m == null) throw new MissingMethodException(GetType().Name, methodName);
+            IEnumerator e = (IEnumerator)m.Invoke(this, value == null ? new object[0] : new[] { value });
+            return Host.StartCoroutine(this, e, methodName);
+        }
+        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => c.routine == routine); }
+        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => c == routine); }
+        public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.name == methodName); }
+        public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
+
+        public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Host.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
+        public bool IsInvoking() { return Host.IsInvoking(this, null); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+}
