@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh host loop, a temp persistentDataPath (so fresh PlayerPrefs and
+/// save file), and fresh singletons. Scene objects are built by each test with the helpers below.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataPath;
+
+    protected GameTest()
+    {
+        Host.Reset();
+        DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+        Application.persistentDataPath = DataPath;
+        Time.timeScale = 1f;
+    }
+
+    public virtual void Dispose()
+    {
+        Host.Reset();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+
+    /// <summary>A scene object with the given components, under an optional parent.</summary>
+    protected static GameObject Obj(string name, GameObject parent = null, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>A UI panel: <paramref name="children"/> children, each with a Text, an Image and a Button, as the scripts read them with GetChild(i).</summary>
+    protected static GameObject Panel(string name, int children, GameObject parent = null)
+    {
+        GameObject go = Obj(name, parent, typeof(Image), typeof(Text), typeof(Button));
+        for (int i = 0; i < children; i++) Obj(name + "_" + i, go, typeof(Text), typeof(Image), typeof(Button));
+        return go;
+    }
+}
