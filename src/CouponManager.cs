@@ -175,7 +175,7 @@ public class CouponManager : MonoBehaviour
         }
         else
         { 
-            InsCommon.Ins.changeKey(Input);
+            InsCommon.Ins.changeTotalKey(Input);
             CorrectSet.transform.GetChild(9).gameObject.transform.GetComponent<Text>().text = Input.ToString() + " 개";
         }
     }

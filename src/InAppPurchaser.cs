@@ -754,7 +754,7 @@ using UnityEngine.UI;
 		GameObject.Find("GetKeyAni(+20_Inapp)").transform.GetChild(0).gameObject.SetActive(true);
 		    GameObject.Find("GetKeyAni(+20_Inapp)").GetComponent<Animator>().SetTrigger("Alarm");
 		AudioController.Play("Fanfare");
-		InsCommon.Ins.changeKey(10);
+		InsCommon.Ins.changeTotalKey(10);
 		refreshItem();
 		    break;
 		    
@@ -1321,7 +1321,7 @@ using UnityEngine.UI;
 			InsNonGameData.Ins.aIsInfiniteWing = true;
 
 			InsCommon.Ins.changeTotalCoin(6000);
-			InsCommon.Ins.changeKey(20);
+			InsCommon.Ins.changeTotalKey(20);
 
 		    refreshItem();
 		break;
@@ -1344,7 +1344,7 @@ using UnityEngine.UI;
 			InsNonGameData.Ins.aIsInfiniteWing = true;
 
 			// pakage2 adds 20 keys and no coins.
-			InsCommon.Ins.changeKey(20);
+			InsCommon.Ins.changeTotalKey(20);
 		    refreshItem();
 
 			// 캐릭터 리프레시

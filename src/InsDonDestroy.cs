@@ -1468,6 +1468,6 @@ public class InsDonDestroy : MonoBehaviour
         InsCommon.Ins.aTotalCoin = 10000;
         InsCommon.Ins.changeHeart(500);
         InsCommon.Ins.changeReviveGoods(5000);
-        InsCommon.Ins.changeKey(20);
+        InsCommon.Ins.changeTotalKey(20);
     }
 }
