@@ -39,7 +39,7 @@ public class SaveAndLoadData : MonoBehaviour
         }
     }
 
-    static string FilePath { get { return Path.Combine(Application.persistentDataPath, "SaveData.json"); } }
+    public static string SavePath { get { return Path.Combine(Application.persistentDataPath, "SaveData.json"); } }
 
     void Awake()
     {
@@ -49,18 +49,18 @@ public class SaveAndLoadData : MonoBehaviour
 
     public static bool checkFirstGame()
     {
-        return !File.Exists(FilePath);
+        return !File.Exists(SavePath);
     }
 
     public void saveAll()
     {
         SaveFile file = new SaveFile { Common = InsCommon.Ins, NonGameData = InsNonGameData.Ins, Achievement = InsCommonAchievement.Ins, Tapjoy = InsTapjoyData.Ins };
-        File.WriteAllText(FilePath, JsonSerializer.Serialize(file, Options));
+        File.WriteAllText(SavePath, JsonSerializer.Serialize(file, Options));
     }
 
     public void Load()
     {
-        SaveFile file = JsonSerializer.Deserialize<SaveFile>(File.ReadAllText(FilePath), Options);
+        SaveFile file = JsonSerializer.Deserialize<SaveFile>(File.ReadAllText(SavePath), Options);
         InsCommon.Ins = file.Common;
         InsNonGameData.Ins = file.NonGameData;
         InsCommonAchievement.Ins = file.Achievement;
