@@ -1544,7 +1544,7 @@ Debug.Log("refreshiItem");
 		}
 
 		if(GameObject.Find("InGameUIFailSet")!=null){
-	    GameObject.Find("InGameUIFailSet").transform.GetChild(0).GetComponent<CheckPointConfirm>().refreshinform();
+	    GameObject.Find("InGameUIFailSet").transform.GetChild(0).GetComponent<CheckPointSetManager>().refreshinform();
 		}
 
 		// Fanfare plays here only in scenes with a Player object. The cases that call this method

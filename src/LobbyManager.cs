@@ -50,7 +50,7 @@ public class LobbyManager : MonoBehaviour {
     public List<Text> IconText = new List<Text>();
     public List<Color> IconColor = new List<Color>();
 
-    public CharacterLobbyManager CharacterLobbyManagerScript;
+    public LobbyCharManager CharacterLobbyManagerScript;
 
     public GameObject[] CanvasSet;
 
@@ -988,11 +988,11 @@ public class LobbyManager : MonoBehaviour {
         StageSet.transform.localPosition = new Vector3(0, 0, 0);
         InAppShopSet.transform.localPosition = new Vector3(-320, -750, 0);
 
-        // The music comes back for the stage saved in SaveIndex, for example index 3 plays
+        // The music comes back for the stage saved in CurrentPage, for example index 3 plays
         // "Stg3BGM".
         string tempStageNameChar = "Stg";
 
-        int tempSaveIndex = GameObject.Find("Stage Scroll Snap").GetComponent<StageScrollManager>().SaveIndex;
+        int tempSaveIndex = GameObject.Find("Stage Scroll Snap").GetComponent<StageScrollManager>().CurrentPage;
 
 
         tempStageNameChar = tempStageNameChar + tempSaveIndex.ToString() + "BGM";
@@ -1019,7 +1019,7 @@ public class LobbyManager : MonoBehaviour {
 
         string tempStageNameChar = "Stg";
 
-        int tempSaveIndex = GameObject.Find("Stage Scroll Snap").GetComponent<StageScrollManager>().SaveIndex;
+        int tempSaveIndex = GameObject.Find("Stage Scroll Snap").GetComponent<StageScrollManager>().CurrentPage;
 
 
         tempStageNameChar = tempStageNameChar + tempSaveIndex.ToString()+"BGM";

@@ -1105,7 +1105,7 @@ public class UISetControl : MonoBehaviour
 
     public void refreshMission()
     {
-        GameObject.Find("MissionManager").GetComponent<MissionManager>().refreshMission();
+        GameObject.Find("MissionManager").GetComponent<QuestManager>().SendMessage("OnEnable");
     }
     public void TestHeartZero()
     {

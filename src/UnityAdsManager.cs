@@ -228,7 +228,7 @@ public class UnityAdsManager : MonoBehaviour
         // Grants 100 coins, and the refresh below updates the character lobby display.
         InsCommon.Ins.changeTotalCoin(100);
 
-        GameObject.Find("Horizontal Scroll SnapForCharacter").GetComponent<CharacterLobbyManager>().refresh();
+        GameObject.Find("CharacterSet").GetComponent<LobbyCharManager>().refresh();
 
         TapjoyUnity.Tapjoy.TrackEvent("광고", "코인 얻기", "100", null, 0);
     }
