@@ -18,5 +18,6 @@ namespace UnityEngine.Events
     }
 }
 
-namespace UnityEngine.EventSystems { }
-namespace UnityEngine.Analytics { }
+// A namespace with no type is not seen by the callers' compiler: each holds one empty marker.
+namespace UnityEngine.EventSystems { internal static class Marker { } }
+namespace UnityEngine.Analytics { internal static class Marker { } }

@@ -76,7 +76,7 @@ namespace UnityEngine
             if (building == 0) FlushAwake();
         }
 
-        /// <summary>Runs one frame: FixedUpdate, timers and Invoke, Start, Update, coroutines, LateUpdate, then a pending scene load.</summary>
+        /// <summary>Runs one frame: FixedUpdate, Rigidbody velocities added to positions (no gravity), timers and Invoke, Start, Update, coroutines, LateUpdate, then a pending scene load.</summary>
         public static void Tick(float deltaTime = 0.02f)
         {
             ticking = true;
@@ -84,9 +84,12 @@ namespace UnityEngine
             {
                 Time.Advance(deltaTime);
                 foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate", null);
+                foreach (Rigidbody rb in objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+                    if (!rb.isKinematic) rb.transform.position += rb.velocity * Time.deltaTime;
                 RunTimers();
                 foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start", null); }
                 foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update", null);
+                Updated?.Invoke();
                 RunCoroutines();
                 foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate", null);
             }
@@ -314,6 +317,9 @@ namespace UnityEngine
                 if (ThrowErrors) throw Unwrap(e);
             }
         }
+
+        /// <summary>Raised each frame after Update (the tween plug-in steps its tweens there).</summary>
+        internal static event Action Updated;
 
         /// <summary>When true (tests), an exception in a script's message is thrown to the host instead of only logged.</summary>
         public static bool ThrowErrors;

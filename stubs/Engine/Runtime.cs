@@ -104,6 +104,7 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
     }
@@ -165,7 +166,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type t, Type t2) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -215,7 +216,8 @@ namespace UnityEngine
         bool loaded;
         public bool allowSceneActivation = true;
         internal AsyncOperation(Action load) { this.load = load; }
-        public float progress
+        internal AsyncOperation() { }
+        public virtual float progress
         {
             get
             {
