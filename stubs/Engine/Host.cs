@@ -65,6 +65,8 @@ namespace UnityEngine
             Time.Reset();
             SceneManagement.SceneManager.Reset();
             Input.Reset();
+            DG.Tweening.DOTween.Tweens.Clear();
+            global::AudioController.Reset();
         }
 
         /// <summary>Builds a scene: Awake and OnEnable of what <paramref name="fill"/> creates run after it, in creation order, as when Unity loads a scene.</summary>
