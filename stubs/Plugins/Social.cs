@@ -38,6 +38,7 @@ namespace UnityEngine
         public static void Reset() { user = new LocalUser(); Progress.Clear(); Scores.Clear(); AchievementsUIShown = 0; }
 
         public static ILocalUser localUser { get { return user; } }
+        internal static void SignOut() { user.authenticated = false; }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
