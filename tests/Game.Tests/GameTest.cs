@@ -2,6 +2,11 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using UnityEngine.Purchasing.Security;
+using GoogleMobileAds.Api;
+using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,9 +22,25 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Host.Reset();
+        Host.ThrowErrors = true;
         DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
         Application.persistentDataPath = DataPath;
-        Time.timeScale = 1f;
+        Application.systemLanguage = SystemLanguage.English;
+        InsCommon.Ins = new InsCommon();
+        InsNonGameData.Ins = new InsNonGameData();
+        InsCommonAchievement.Ins = new InsCommonAchievement();
+        InsTapjoyData.Ins = new InsTapjoyData();
+        InsDonDestroy.Ins = new InsDonDestroy();
+        SaveAndLoadData.InsSaveLoad = null;
+        Social.Reset();
+        TapjoyUnity.Tapjoy.Reset();
+        Advertisement.Reset();
+        Vungle.Reset();
+        RewardBasedVideoAd.Reset();
+        InterstitialAd.Reset();
+        UnityPurchasing.Reset();
+        CrossPlatformValidator.Reset();
+        CrossPlatformInputManager.Reset();
     }
 
     public virtual void Dispose()
