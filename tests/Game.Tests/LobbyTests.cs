@@ -1,0 +1,589 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+using Xunit;
+
+public class LobbyTests : GameTest
+{
+    static readonly string[] Levels = { "Easy", "Normal", "Hard" };
+    readonly int screenW = Screen.width, screenH = Screen.height;
+    LobbyManager lobby;
+    StageScrollManager scroll;
+    RankingModeSetManager_Lobby rank;
+    InappManager shop;
+    GameObject ui;
+
+    public LobbyTests()
+    {
+        // OnChange is static: drop handlers that lobbies of earlier tests left behind.
+        typeof(LobbyManager).GetField("OnChange", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Screen.width = 1920; Screen.height = 1080;
+    }
+
+    public override void Dispose()
+    {
+        foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null).ToList()) UnityEngine.Object.Destroy(go);
+        Screen.width = screenW; Screen.height = screenH;
+        base.Dispose();
+    }
+
+    GameObject G(string name, bool active = true, params Type[] c)
+    {
+        GameObject go = Obj(name, ui, c);
+        go.SetActive(active);
+        return go;
+    }
+    Text T(string name) { return G(name, true, typeof(Text)).GetComponent<Text>(); }
+
+    /// <summary>The stage card prefab: a board (child 0) with the 28 parts the card scripts reach by index.</summary>
+    static GameObject CardPrefab(GameObject holder)
+    {
+        GameObject card = Obj("Card", holder, typeof(RankCardInformManager));
+        GameObject board = new GameObject("Board", typeof(RectTransform), typeof(DOTweenAnimation));
+        board.transform.SetParent(card.transform);
+        for (int i = 0; i < 28; i++)
+        {
+            GameObject part = Obj("Part" + i, board, typeof(Text), typeof(Image));
+            for (int k = 0; k < (i == 20 ? 9 : i == 22 ? 2 : i == 24 ? 1 : 0); k++) Obj("Part" + i + "_" + k, part, typeof(Text));
+        }
+        board.transform.GetChild(2).gameObject.AddComponent<DOTweenAnimation>();
+        foreach (DOTweenAnimation a in card.GetComponentsInChildren<DOTweenAnimation>(true)) a.autoPlay = false;
+        return card;
+    }
+
+    /// <summary>The lobby scene: nine stages (list position i is stage i, at sort index sort[i]).</summary>
+    void Lobby(int[] sort = null, SystemLanguage language = SystemLanguage.English)
+    {
+        Host.Build(() =>
+        {
+            Obj("LanguageDic", null, typeof(LanguageDictionary));
+            Obj("SaveAndLoadData", null, typeof(SaveAndLoadData));
+            InsDonDestroy ins = Obj("InsDonDestroy").AddComponent<InsDonDestroy>();
+            ins.enabled = false; // bundles and heart timers are not the lobby's jobs; Awake still runs
+            ins.AssetbundleIndexNameList = new List<InsDonDestroy.AssetbundleIndexNameClass>();
+            ins.SystemLanguage_ = language;
+            ins.NormalFont = new Font { name = "Normal" };
+            ins.KoreanFont = new Font { name = "Korean" };
+            for (int i = 0; i < 9; i++)
+            {
+                ins.StageInformList.Add(new InsDonDestroy.StageInform { StageIndex = i, StageSortIndex = sort == null ? i : sort[i], StageLevel_ = Levels[i % 3] });
+                ins.ThemeDescription.Add("Theme" + i);
+            }
+            Obj("GooglePlayManager", null, typeof(GooglePlayManager));
+            Obj("TipManager", null, typeof(TipManager));
+            ui = Obj("UI");
+            Panel("GoogleLogin_Button", 6);
+            Panel("GoogleLoad_Button", 8);
+            foreach (string n in new[] { "CouponGiftPopup", "CouponPopup", "RankTip", "RankNicknameSetting", "MiniGameMode2RewardView", "AdditiveStageCantDownSet",
+                "AdditiveDownloadScene", "NoInternetConnection", "RapidRechargeNotice", "LanguageSelectPopUp", "StageDetailSet", "RankModeSet", "RankTap", "LoadingSet" })
+                foreach (Transform t in Panel(n, 3).transform) t.gameObject.SetActive(false);
+            for (int i = 0; i < 6; i++) Obj("Tip" + i, GameObject.Find("LoadingSet").transform.GetChild(0).gameObject, typeof(Text));
+
+            GameObject prefabs = Obj("Prefabs");
+            prefabs.SetActive(false);
+            GameObject card = CardPrefab(prefabs);
+            GameObject snap = Obj("Stage Scroll Snap", null, typeof(HorizontalScrollSnap));
+            GameObject content = new GameObject("Content", typeof(RectTransform));
+            content.transform.SetParent(snap.transform);
+            snap.GetComponent<HorizontalScrollSnap>().content = content.transform;
+            scroll = snap.AddComponent<StageScrollManager>();
+            scroll.StageScrollingPanel = (RectTransform)content.transform;
+            scroll.StageButtonPrefab = card;
+            scroll.ComingSoonStagePrefab = Obj("ComingSoon", prefabs);
+            scroll.CurrentPageText = T("Page");
+            scroll.HeartText = T("Heart"); scroll.FlyText = T("Fly"); scroll.KeyText = T("Key");
+            scroll.HeartText_S = T("Heart_S"); scroll.FlyText_S = T("Fly_S"); scroll.KeyText_S = T("Key_S");
+            scroll.DragTutorialSet = G("DragTutorialSet");
+            scroll.DragTutorialBlockImage = G("DragBlock", true, typeof(Image)).GetComponent<Image>();
+            rank = Obj("RankModeSetManager").AddComponent<RankingModeSetManager_Lobby>();
+            rank.RankModePanel = (RectTransform)new GameObject("RankModePanel", typeof(RectTransform)).transform;
+            rank.RankModeCard = card;
+
+            shop = Obj("InappManager").AddComponent<InappManager>();
+            shop.HeartWingCounters = G("Counters").AddComponent<CheckPointSetManager>();
+            shop.HeartWingCounters.InfiniteHearts = G("InfiniteHearts");
+            shop.HeartWingCounters.InfiniteWings = G("InfiniteWings");
+            shop.HeartWingCounters.HeartsText = T("HeartsText").gameObject;
+            shop.HeartWingCounters.WingText = T("WingText").gameObject;
+            shop.KeyText = T("ShopKey"); shop.CoinText = T("ShopCoin");
+
+            lobby = Obj("LobbyManager").AddComponent<LobbyManager>();
+            StageManager stages = Obj("StageManager").AddComponent<StageManager>();
+            stages.enabled = false; // only its panels are reached from the lobby here
+            stages.NotEnoughCharacter = G("NotEnoughCharacter", false);
+            stages.LockMessageSet = lobby.StageLockView = G("StageLockView", false);
+            lobby.CharacterSet = Obj("CharacterSet");
+            LobbyCharManager chars = lobby.CharacterSet.AddComponent<LobbyCharManager>();
+            chars.GetaTempCharNotice = G("TempCharNotice", false);
+            chars.GambleScreen = lobby.GambleView = G("GambleView", false);
+            chars.CoinText = T("CharCoin"); chars.LockSet = G("CharLock"); chars.TempCountText = T("CharTemp");
+
+            lobby.QulityText = T("Quality"); lobby.ResolutinText = T("Resolution");
+            lobby.Cartoons = G("Cartoons", false);
+            lobby.Lobby = G("Lobby"); lobby.SelectStage = G("SelectStage", false); lobby.MainButton = G("MainButton");
+            lobby.MoveMainBtn = G("MoveMainBtn", true, typeof(DOTweenAnimation));
+            lobby.StageSet = G("StageSet"); lobby.MultiPlay = G("MultiPlay"); lobby.SettingSet = G("SettingSet");
+            lobby.CharacterCamera = G("CharacterCamera", true, typeof(Camera));
+            lobby.CharacterCamera.GetComponent<Camera>().enabled = false;
+            lobby.CharacterLight = G("CharacterLight", false);
+            lobby.InAppShopSet = G("InAppShopSet"); lobby.InAppShopCamera = G("InAppShopCamera");
+            for (int i = 0; i < 5; i++)
+            {
+                lobby.MainIconList.Add(G("Icon" + i, true, typeof(Image), typeof(DOTweenAnimation)));
+                lobby.MainIconName.Add(G("IconName" + i, true, typeof(Text)));
+                lobby.CanvasSet = (lobby.CanvasSet ?? new GameObject[0]).Append(G("Canvas" + i, true, typeof(Canvas), typeof(CanvasScaler))).ToArray();
+            }
+            foreach (DOTweenAnimation a in ui.GetComponentsInChildren<DOTweenAnimation>()) a.autoPlay = false;
+            lobby.IconText = new List<Text> { T("BgmIcon"), T("SfxIcon") };
+            lobby.IconColor = new List<Color> { Color.red };
+            lobby.GetNewView = G("GetNewView", false); lobby.QuitView = G("QuitView", false);
+            lobby.AllBuyCharView = G("AllBuyCharView", false); lobby.DailyRewardView = G("DailyRewardView", false);
+            lobby.NotCoinMessage = G("NotCoinMessage", false); lobby.NotKeyMessage = G("NotKeyMessage", false);
+            lobby.UnLockChar = G("UnLockChar", false);
+            lobby.HintHeart = G("HintHeart", false); lobby.HintWing = G("HintWing", false); lobby.HintKey = G("HintKey", false);
+            lobby.HintHeart2 = G("HintHeart2", false); lobby.HintWing2 = G("HintWing2", false); lobby.HintKey2 = G("HintKey2", false);
+            lobby.HintCoin = G("HintCoin", false);
+            for (int i = 0; i < 3; i++)
+            {
+                lobby.ControllerText.Add(T("Controller" + i));
+                lobby.ControllerBtn.Add(G("ControllerBtn" + i, true, typeof(Image)).GetComponent<Image>());
+            }
+            lobby.ControllerView = G("ControllerView", false); lobby.InitController = G("InitController", false);
+            lobby.JoystickValueText = T("JoystickValue");
+            lobby.JoystickValueSlider = G("JoystickSlider", true, typeof(Slider)).GetComponent<Slider>();
+            lobby.JoystickValueSlider.maxValue = 100;
+        });
+    }
+
+    bool[] Canvases() { return lobby.CanvasSet.Select(c => c.GetComponent<Canvas>().enabled && c.GetComponent<CanvasScaler>().enabled).ToArray(); }
+    static bool[] Only(int i) { return Enumerable.Range(0, 5).Select(k => k == i).ToArray(); }
+    Transform Board(int i, Transform panel = null) { return (panel ?? scroll.StageScrollingPanel).Find("Stage" + i).GetChild(0); }
+    static string Text(Transform t, int child) { return t.GetChild(child).GetComponent<Text>().text; }
+    static bool Shown(Transform t, int child) { return t.GetChild(child).gameObject.activeSelf; }
+    static string LoginLabel() { return Text(GameObject.Find("GoogleLogin_Button").transform, 5); }
+    static void Escape() { Input.PressKey("escape"); Host.Tick(); }
+    static void Reload() { SaveAndLoadData.InsSaveLoad.Load(); }
+    static GameObject Popup(string name) { return GameObject.Find(name).transform.GetChild(0).gameObject; }
+
+    [Fact]
+    public void L1_LobbyStartAndMenus_FirstLaunchCartoonBottomBarBackButtonsHintsAndBackKey()
+    {
+        Lobby();
+        Host.Tick();
+        Assert.True(lobby.Cartoons.activeSelf);
+        Assert.Equal("StartScreenBg", AudioController.Music);
+        Assert.Equal(Only(0), Canvases());
+        InsNonGameData.Ins.ShowIntroCartoon = false;
+        Reload();
+        Assert.True(InsNonGameData.Ins.ShowIntroCartoon);
+
+        Popup("LoadingSet").SetActive(true);
+        lobby.playBtn();
+        Assert.True(lobby.SelectStage.activeSelf);
+        Assert.False(lobby.Lobby.activeSelf);
+        Assert.True(InsDonDestroy.Ins.IsStart);
+        Assert.Equal("Stg0BGM", AudioController.Music);
+        Host.Run(1.1f);
+        Assert.False(Popup("LoadingSet").activeSelf);
+
+        lobby.selectCharBtn();
+        Assert.Equal(Only(1), Canvases());
+        Assert.True(lobby.CharacterCamera.GetComponent<Camera>().enabled);
+        Assert.Equal("StartScreenBg", AudioController.Music);
+        lobby.selectMultiBtn();
+        Assert.Equal(Only(2), Canvases());
+        InsCommon.Ins.aTotalKey = 7;
+        lobby.selectInappShopBtn();
+        Assert.Equal(Only(3), Canvases());
+        Assert.Equal("7", shop.KeyText.text);
+        lobby.selectSettingBtn();
+        Assert.Equal(Only(4), Canvases());
+        Assert.Equal(1300f, lobby.StageSet.transform.localPosition.x);
+        Popup("StageDetailSet").SetActive(true);
+        lobby.selectStageBtn();
+        Assert.Equal(Only(0), Canvases());
+        Assert.Equal("Stg0BGM", AudioController.Music);
+        Assert.Equal("7", scroll.KeyText.text);
+        Assert.False(Popup("StageDetailSet").activeSelf);
+        Host.Run(0.3f);
+        Assert.Equal(Color.red, lobby.MainIconList[0].GetComponent<Image>().color);
+        Assert.Equal(Color.white, lobby.MainIconList[4].GetComponent<Image>().color);
+        // Stage select pressed again: its icon bounces, and nothing else moves.
+        Vector3 scale = lobby.MainIconList[0].transform.localScale;
+        lobby.selectStageBtn();
+        Host.Run(0.3f);
+        Assert.Equal(TweenState.Playing, lobby.MainIconList[0].GetComponent<DOTweenAnimation>().state);
+        Assert.Equal(scale, lobby.MainIconList[0].transform.localScale);
+        Assert.Equal(Color.red, lobby.MainIconList[0].GetComponent<Image>().color);
+
+        // The back buttons bring back the music of the stage page shown (here page 2).
+        scroll.StageScrollUp();
+        scroll.changePage();
+        lobby.selectCharBtn();
+        lobby.CharBackButton();
+        Assert.False(lobby.CharacterCamera.GetComponent<Camera>().enabled);
+        Assert.False(lobby.CharacterLight.activeSelf);
+        Assert.Equal("Stg1BGM", AudioController.Music);
+        lobby.selectInappShopBtn();
+        AudioController.StopMusic();
+        lobby.InAppBackButton();
+        Assert.False(lobby.InAppShopCamera.activeSelf);
+        Assert.Equal("Stg1BGM", AudioController.Music);
+        lobby.stageBackButton();
+        Host.Run(1.1f);
+        Assert.True(lobby.Lobby.activeSelf);
+        Assert.Equal("StartScreenBg", AudioController.Music);
+        Assert.Equal(Only(0), Canvases());
+        Assert.Equal(1300f, lobby.StageSet.transform.localPosition.x, 1);
+
+        lobby.hintViewOn(1);
+        lobby.hintViewOn(7);
+        Assert.True(lobby.HintHeart.activeSelf);
+        Assert.True(lobby.HintCoin.activeSelf);
+        lobby.hintViewOn(1);
+        Assert.False(lobby.HintHeart.activeSelf);
+
+        // The back key closes the top pop-up, one a press, and with none open asks to quit.
+        lobby.Cartoons.SetActive(false);
+        lobby.NotCoinMessage.SetActive(true);
+        Popup("CouponPopup").SetActive(true);
+        Escape();
+        Assert.False(lobby.NotCoinMessage.activeSelf);
+        Assert.True(Popup("CouponPopup").activeSelf);
+        Escape();
+        Assert.False(Popup("CouponPopup").activeSelf);
+        Assert.False(lobby.QuitView.activeSelf);
+        Escape();
+        Assert.True(lobby.QuitView.activeSelf);
+        Escape();
+        Assert.False(lobby.QuitView.activeSelf);
+    }
+
+    [Fact]
+    public void L1_LaterLaunchAppliesSoundFlags_ReturnFromStageReopensStageSelect()
+    {
+        InsNonGameData.Ins.ShowIntroCartoon = true;
+        InsCommon.Ins.isBgSoundChange(false);
+        Lobby();
+        InsDonDestroy.Ins.IsStart = true;
+        InsDonDestroy.Ins.IsWinAStage = true;
+        TipManager tips = GameObject.Find("TipManager").GetComponent<TipManager>();
+        tips.TipList.Add("Jump early");
+        tips.setRandomTip();
+        Host.Tick();
+
+        Assert.False(lobby.Cartoons.activeSelf);
+        Assert.Equal("X", lobby.IconText[0].text);
+        Assert.Equal("O", lobby.IconText[1].text);
+        Assert.Null(AudioController.Music);
+        Assert.Equal(1f, AudioController.CategoryVolumes["SFX"]);
+        Assert.Equal("Jump early", Text(Popup("LoadingSet").transform, 4));
+        Assert.Equal("Korean", Popup("LoadingSet").transform.GetChild(5).GetComponent<Text>().font.name);
+        Assert.True(Popup("LoadingSet").activeSelf);
+        Assert.True(lobby.SelectStage.activeSelf);
+        Assert.False(InsDonDestroy.Ins.IsWinAStage);
+        Assert.False(Social.localUser.authenticated); // the sign-in at a fresh start is skipped
+        Host.Run(1.1f);
+        Assert.False(Popup("LoadingSet").activeSelf);
+    }
+
+    [Fact]
+    public void L1_BackKeyBranches_GambleNewCharacterStageLockUnlockedCharacterCartoonController()
+    {
+        Lobby();
+        Host.Tick();
+        lobby.Cartoons.SetActive(false);
+        lobby.GambleView.SetActive(true);
+        lobby.GetNewView.SetActive(true);
+        lobby.NotKeyMessage.SetActive(true);
+        Escape();
+        Assert.False(lobby.GambleView.activeSelf);
+        Assert.True(lobby.GetNewView.activeSelf);
+        Escape(); // the new character is shown: the back key waits
+        Assert.True(lobby.GetNewView.activeSelf);
+        Assert.True(lobby.NotKeyMessage.activeSelf);
+        lobby.GetNewView.SetActive(false);
+        Escape();
+        Assert.False(lobby.NotKeyMessage.activeSelf);
+
+        lobby.StageLockView.SetActive(true);
+        Escape();
+        Assert.False(lobby.StageLockView.activeSelf);
+        lobby.UnLockChar.SetActive(true);
+        InsCommon.Ins.aTotalHeart = 3;
+        Escape();
+        Assert.False(lobby.UnLockChar.activeSelf);
+        Assert.Equal("3", scroll.HeartText.text);
+        lobby.Cartoons.SetActive(true);
+        lobby.ControllerView.SetActive(true);
+        Escape();
+        Assert.False(lobby.Cartoons.activeSelf);
+        Assert.True(lobby.ControllerView.activeSelf);
+        Escape();
+        Assert.False(lobby.ControllerView.activeSelf);
+        Assert.False(lobby.QuitView.activeSelf);
+    }
+
+    [Fact]
+    public void L2_Settings_SoundCartoonQualityResolutionControllerJoystickAndLanguage()
+    {
+        Lobby();
+        Host.Tick();
+        lobby.Cartoons.SetActive(false);
+        lobby.settingControl(0);
+        lobby.settingControl(1);
+        Assert.Equal("X", lobby.IconText[0].text);
+        Assert.Equal("X", lobby.IconText[1].text);
+        Assert.Null(AudioController.Music);
+        Assert.Equal(0f, AudioController.CategoryVolumes["SFX"]);
+        Reload();
+        Assert.False(InsCommon.Ins.isBgSoundFunc);
+        Assert.False(InsCommon.Ins.isBeepSoundFunc);
+        lobby.settingControl(0);
+        Assert.Equal("O", lobby.IconText[0].text);
+        Assert.Equal("StartScreenBg", AudioController.Music);
+        Reload();
+        Assert.True(InsCommon.Ins.isBgSoundFunc);
+        lobby.settingControl(2);
+        Assert.True(lobby.Cartoons.activeSelf);
+
+        // Nothing stored reads as tier MALI_450 ("3"); InsDonDestroy.Awake stored 1280x720 for this 1920x1080 screen.
+        Assert.Equal("3", lobby.QulityText.text);
+        Assert.Equal("1280x720", lobby.ResolutinText.text);
+        lobby.settingControl(4);
+        Assert.Equal("4", lobby.QulityText.text);
+        Assert.Equal((int)DeviceQualityType.GENESIS, PlayerPrefs.GetInt("ApplyDevice"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Camera"));
+        lobby.settingControl(4);
+        Assert.Equal("5", lobby.QulityText.text);
+        Assert.Equal(3, QualitySettings.antiAliasing);
+        lobby.settingControl(4);
+        Assert.Equal("1", lobby.QulityText.text);
+        Assert.Equal(-80, PlayerPrefs.GetInt("Camera"));
+        Assert.Equal(0, QualitySettings.antiAliasing);
+        lobby.settingControl(5);
+        Assert.Equal("2560x1440", lobby.ResolutinText.text);
+        Assert.Equal(2560, Screen.width);
+        lobby.settingControl(5);
+        Assert.Equal("640x360", lobby.ResolutinText.text);
+        Assert.Equal(360, Screen.height);
+        Assert.Equal((int)AntiAliasingType.ANTI_ALIASINGE_OFF, PlayerPrefs.GetInt("Resolution"));
+
+        lobby.controllerSetting(2);
+        Assert.Equal(2, PlayerPrefs.GetInt("Controller"));
+        Assert.Equal(new[] { "Select", "Select", "Selected" }, lobby.ControllerText.Select(t => t.text));
+        Assert.Equal(208f / 255, lobby.ControllerBtn[2].color.r, 3);
+        Assert.Equal(159f / 255, lobby.ControllerBtn[0].color.r, 3);
+        Slider slider = lobby.JoystickValueSlider;
+        slider.value = 55.6f;
+        lobby.changeJoystickValue(slider);
+        Assert.Equal(55, PlayerPrefs.GetInt("JoyStickValue"));
+        Assert.Equal("56", lobby.JoystickValueText.text);
+        slider.value = 0;
+        lobby.controllerView(true);
+        Assert.Equal(55f, slider.value);
+
+        int raised = 0;
+        LobbyManager.OnChange += () => raised++;
+        lobby.changeLanguage(1);
+        Assert.Equal(SystemLanguage.Japanese, InsDonDestroy.Ins.SystemLanguage_);
+        Assert.Equal(1, raised);
+        Assert.Equal("Googleログアウト", LoginLabel());
+        Assert.Equal("ファンタジー", Text(Board(1), 6));
+        Assert.Equal("ふつう", Text(Board(1), 9));
+        Assert.Equal("Normal", Board(1).GetChild(6).GetComponent<Text>().font.name);
+        Assert.Equal("ファンタジー", Text(Board(1, rank.RankModePanel), 6));
+        lobby.changeLanguage(4);
+        Assert.Equal("판타지", Text(Board(1), 7));
+        Assert.Equal("판타지", Text(Board(1, rank.RankModePanel), 7));
+        Assert.Equal("Korean", Board(1).GetChild(6).GetComponent<Text>().font.name);
+        // An unknown choice falls back to English.
+        lobby.changeLanguage(9);
+        Assert.Equal(SystemLanguage.English, InsDonDestroy.Ins.SystemLanguage_);
+        Assert.Equal("Fantasy", Text(Board(1), 6));
+        Assert.Equal("Google Logout", LoginLabel());
+        Assert.Equal(3, raised);
+    }
+
+    [Fact]
+    public void L3_GooglePlay_SignInOutLabelAchievementsScreenAndCloudSaveLoad()
+    {
+        string cloud = Path.Combine(DataPath, "Cloud", "SaveData.json");
+        Lobby();
+        Host.Tick();
+        Button load = GameObject.Find("GoogleLoad_Button").GetComponent<Button>();
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal("Google Logout", LoginLabel());
+        Assert.False(load.interactable);
+
+        lobby.settingControl(6);
+        Assert.False(Social.localUser.authenticated);
+        Assert.Equal("Google Login", LoginLabel());
+        // Signed out, loading does nothing and saving signs in first.
+        InsCommon.Ins.aTotalKey = 5;
+        lobby.settingControl(8);
+        Assert.Equal(5, InsCommon.Ins.aTotalKey);
+        lobby.settingControl(7);
+        Assert.True(Social.localUser.authenticated);
+        Assert.False(File.Exists(cloud));
+
+        lobby.settingControl(7);
+        Assert.True(File.Exists(cloud));
+        Assert.True(load.interactable);
+        Assert.False(load.transform.GetChild(7).gameObject.activeSelf);
+        InsCommon.Ins.aTotalKey = 0;
+        InsCommon.Ins.aTotalHeart = 1;
+        lobby.settingControl(8);
+        Assert.Equal(5, InsCommon.Ins.aTotalKey);
+        Assert.Equal(20, InsCommon.Ins.aTotalHeart);
+        Assert.Equal("5", scroll.KeyText.text);
+
+        lobby.settingControl(6);
+        lobby.settingControl(6);
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal("Google Logout", LoginLabel());
+        lobby.LogoutGoogle();
+        Assert.False(Social.localUser.authenticated);
+        Assert.False(load.interactable);
+        lobby.LoginGoogle();
+        Assert.True(Social.localUser.authenticated);
+        Assert.True(load.interactable);
+        lobby.LogoutGoogle();
+        lobby.Achive();
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal(1, Social.AchievementsUIShown);
+    }
+
+    [Fact]
+    public void L3_AchievementSyncAtStart_CheckpointClearMasterCollectorAndCounters()
+    {
+        InsNonGameData.Ins.ShowIntroCartoon = true;
+        InsNonGameData.Ins.aIsPassedCheckPoint[1] = true;
+        StageScore[] scores = InsNonGameData.Ins.aIntegrationStageScoreArr;
+        scores[2].Percent = 0.45f;
+        scores[3].Clear = true; scores[3].Crown = 3; scores[3].Coin = 100;
+        scores[4].Clear = true; scores[4].Crown = 3; scores[4].Coin = 99;
+        for (int i = 1; i < 25; i++) InsCommon.Ins.changePurchasedCharacter(i);
+        InsCommonAchievement.Ins.ach_dropInWater = 7;
+        InsCommonAchievement.Ins.ach_useWing = 3;
+        Social.localUser.Authenticate(null);
+        Lobby();
+        Host.Tick();
+
+        Dictionary<string, double> p = Social.Progress.ToDictionary(kv => kv.Key, kv => kv.Value);
+        Assert.Equal(100, p["CHECKPOINT_ACHIEVEMENT_ID_2"]);
+        Assert.False(p.ContainsKey("CHECKPOINT_ACHIEVEMENT_ID_1"));
+        Assert.Equal(45, p["STAGE_CLEAR_ACHIEVEMENT_ID_3"], 3);
+        Assert.Equal(100, p["STAGE_MASTER_ACHIEVEMENT_ID_4"]);
+        Assert.False(p.ContainsKey("STAGE_MASTER_ACHIEVEMENT_ID_5"));
+        Assert.Equal(100, p["CHARACTER_COLLECTOR_ACHIEVEMENT_ID"]);
+        Assert.Equal(7, p["DROP_IN_WATER_ACHIEVEMENT_ID"]);
+        Assert.Equal(3, p["USE_WING_ACHIEVEMENT_ID"]);
+        Assert.Equal(100, p["PUSH_MAN_FALLBACK_ACHIEVEMENT_ID"]);
+        Assert.False(p.ContainsKey("PUSH_MAN_ACHIEVEMENT_ID"));
+    }
+
+    [Fact]
+    public void L4_StageCarousel_CardsPagesRefreshScrollAndDragTutorial()
+    {
+        InsCommon.Ins.changeIsStageInfiniteUnLock(1, true);
+        InsCommon.Ins.changeIsStageNowUnLock(2, true);
+        StageScore s = InsNonGameData.Ins.aIntegrationStageScoreArr[1];
+        s.Percent = 0.876f; s.Coin = 120; s.Crown = 2;
+        InsNonGameData.Ins.aIntegrationStageScoreArr[2].Crown = 3;
+        Lobby();
+        Host.Tick();
+        HorizontalScrollSnap snap = scroll.GetComponent<HorizontalScrollSnap>();
+
+        Assert.Equal(10, scroll.StageScrollingPanel.childCount); // nine stages and the coming-soon card
+        Assert.Equal("1/10", scroll.CurrentPageText.text);
+        Transform c1 = Board(1);
+        Assert.Equal("88%", Text(c1, 14));
+        Assert.Equal("120", Text(c1, 17));
+        Assert.Equal("Fantasy", Text(c1, 6));
+        Assert.Equal("Normal", Text(c1, 9));
+        Assert.Equal("2", Text(c1, 12));
+        Assert.Equal(new[] { true, true, false, false, false, true }, Enumerable.Range(3, 6).Select(k => Shown(c1.GetChild(20), k)));
+        Assert.Equal(new[] { true, true, true, false, false, false }, Enumerable.Range(3, 6).Select(k => Shown(Board(2).GetChild(20), k)));
+        Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(i => Shown(Board(i), 24)));
+        Assert.True(Shown(Board(0), 0));
+        Assert.True(Shown(Board(8), 1));
+        Assert.Equal(1f, Board(0).localScale.x);
+        Assert.Equal(0.8f, c1.localScale.x);
+        Assert.False(Shown(Board(0), 26));
+        Assert.True(Shown(c1, 26));
+
+        scroll.StageScrollUp();
+        scroll.changePage();
+        Assert.Equal(1, snap._currentPage);
+        Assert.Equal("2/10", scroll.CurrentPageText.text);
+        Assert.Equal(1f, c1.localScale.x);
+        Assert.Equal(1f, c1.GetChild(2).GetComponent<Image>().color.a);
+        Assert.Equal(TweenState.Playing, c1.GetComponent<DOTweenAnimation>().state);
+        Assert.False(Shown(c1, 26));
+        Assert.Equal(0.8f, Board(0).localScale.x);
+        Assert.Equal(0f, Board(0).GetChild(2).GetComponent<Image>().color.a);
+        Assert.Equal("Stg1BGM", AudioController.Music);
+        Assert.Equal("PageMove", AudioController.Played.Last());
+        scroll.StageScrollDown();
+        scroll.changePage();
+        Assert.Equal(0, snap._currentPage);
+        Assert.Equal("Stg0BGM", AudioController.Music);
+        Assert.Equal(TweenState.Paused, c1.GetComponent<DOTweenAnimation>().state);
+        // Up on the coming-soon (last) page is ignored.
+        snap._currentPage = 9;
+        scroll.StageScrollUp();
+        Assert.Equal(9, snap._currentPage);
+
+        InsCommon.Ins.aTotalHeart = 9;
+        InsCommon.Ins.aTotalKey = 4;
+        InsCommon.Ins.changeIsStageInfiniteUnLock(3, true);
+        InsCommon.Ins.changeIsStageNowUnLock(2, false);
+        scroll.refreshItem();
+        Assert.Equal("9", scroll.HeartText.text);
+        Assert.Equal("4", scroll.KeyText_S.text);
+        Assert.False(Shown(Board(3), 24));
+        Assert.True(Shown(Board(2), 25));
+
+        scroll.dragTutorial();
+        scroll.dragTutorial();
+        Reload();
+        Assert.Equal(2, InsCommon.Ins.aScrollTutorial);
+        Assert.True(scroll.DragTutorialBlockImage.raycastTarget);
+        scroll.dragTutorial();
+        Assert.False(scroll.DragTutorialBlockImage.raycastTarget);
+        Assert.True(scroll.DragTutorialSet.activeSelf);
+        Host.Run(1.05f);
+        Assert.False(scroll.DragTutorialSet.activeSelf);
+        Assert.Equal(0f, scroll.DragTutorialBlockImage.color.a);
+        scroll.dragTutorial();
+        Reload();
+        Assert.Equal(3, InsCommon.Ins.aScrollTutorial);
+    }
+
+    [Fact]
+    public void L4_CardsFollowSortOrder_AndAnUnlistedLanguageReadsEnglish()
+    {
+        Lobby(new[] { 8, 7, 6, 5, 4, 3, 2, 1, 0 }, SystemLanguage.French);
+        Host.Tick();
+        Transform panel = scroll.StageScrollingPanel;
+        Assert.Equal(new[] { "Stage8", "Stage7", "Stage6" }, Enumerable.Range(0, 3).Select(i => panel.GetChild(i).name));
+        Assert.Equal("Stage0", rank.RankModePanel.GetChild(8).name);
+        Assert.True(Shown(Board(8), 0));
+        Assert.True(Shown(Board(0), 1));
+        Assert.Equal(1f, Board(8).localScale.x); // page 0 is the card sorted first
+        Assert.Equal("1", Text(Board(8), 12));
+        Assert.Equal("City", Text(Board(0), 6));
+        Assert.Equal("Easy", Text(Board(0), 9));
+        Assert.Equal("Normal", Board(0).GetChild(6).GetComponent<Text>().font.name);
+        Assert.Equal("City", Text(Board(0, rank.RankModePanel), 6));
+        Assert.Equal("Google Logout", LoginLabel());
+        Assert.Equal("Select", lobby.ControllerText[1].text);
+    }
+}
