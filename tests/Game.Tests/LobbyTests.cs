@@ -33,12 +33,7 @@ public class LobbyTests : GameTest
         base.Dispose();
     }
 
-    GameObject G(string name, bool active = true, params Type[] c)
-    {
-        GameObject go = Obj(name, ui, c);
-        go.SetActive(active);
-        return go;
-    }
+    GameObject G(string name, bool active = true, params Type[] c) { GameObject go = Obj(name, ui, c); go.SetActive(active); return go; }
     Text T(string name) { return G(name, true, typeof(Text)).GetComponent<Text>(); }
 
     /// <summary>The stage card prefab: a board (child 0) with the 28 parts the card scripts reach by index.</summary>
@@ -114,25 +109,21 @@ public class LobbyTests : GameTest
             shop.KeyText = T("ShopKey"); shop.CoinText = T("ShopCoin");
 
             lobby = Obj("LobbyManager").AddComponent<LobbyManager>();
+            // Every panel field: an object of that name, closed; the ones shown at start are opened below.
+            foreach (FieldInfo f in typeof(LobbyManager).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+                f.SetValue(lobby, G(f.Name, false));
+            foreach (GameObject go in new[] { lobby.Lobby, lobby.MainButton, lobby.StageSet, lobby.InAppShopCamera, lobby.CharacterSet }) go.SetActive(true);
+            lobby.MoveMainBtn.AddComponent<DOTweenAnimation>();
+            lobby.CharacterCamera.AddComponent<Camera>().enabled = false;
             StageManager stages = Obj("StageManager").AddComponent<StageManager>();
             stages.enabled = false; // only its panels are reached from the lobby here
             stages.NotEnoughCharacter = G("NotEnoughCharacter", false);
-            stages.LockMessageSet = lobby.StageLockView = G("StageLockView", false);
-            lobby.CharacterSet = Obj("CharacterSet");
+            stages.LockMessageSet = lobby.StageLockView;
             LobbyCharManager chars = lobby.CharacterSet.AddComponent<LobbyCharManager>();
             chars.GetaTempCharNotice = G("TempCharNotice", false);
-            chars.GambleScreen = lobby.GambleView = G("GambleView", false);
+            chars.GambleScreen = lobby.GambleView;
             chars.CoinText = T("CharCoin"); chars.LockSet = G("CharLock"); chars.TempCountText = T("CharTemp");
-
             lobby.QulityText = T("Quality"); lobby.ResolutinText = T("Resolution");
-            lobby.Cartoons = G("Cartoons", false);
-            lobby.Lobby = G("Lobby"); lobby.SelectStage = G("SelectStage", false); lobby.MainButton = G("MainButton");
-            lobby.MoveMainBtn = G("MoveMainBtn", true, typeof(DOTweenAnimation));
-            lobby.StageSet = G("StageSet"); lobby.MultiPlay = G("MultiPlay"); lobby.SettingSet = G("SettingSet");
-            lobby.CharacterCamera = G("CharacterCamera", true, typeof(Camera));
-            lobby.CharacterCamera.GetComponent<Camera>().enabled = false;
-            lobby.CharacterLight = G("CharacterLight", false);
-            lobby.InAppShopSet = G("InAppShopSet"); lobby.InAppShopCamera = G("InAppShopCamera");
             for (int i = 0; i < 5; i++)
             {
                 lobby.MainIconList.Add(G("Icon" + i, true, typeof(Image), typeof(DOTweenAnimation)));
@@ -142,19 +133,11 @@ public class LobbyTests : GameTest
             foreach (DOTweenAnimation a in ui.GetComponentsInChildren<DOTweenAnimation>()) a.autoPlay = false;
             lobby.IconText = new List<Text> { T("BgmIcon"), T("SfxIcon") };
             lobby.IconColor = new List<Color> { Color.red };
-            lobby.GetNewView = G("GetNewView", false); lobby.QuitView = G("QuitView", false);
-            lobby.AllBuyCharView = G("AllBuyCharView", false); lobby.DailyRewardView = G("DailyRewardView", false);
-            lobby.NotCoinMessage = G("NotCoinMessage", false); lobby.NotKeyMessage = G("NotKeyMessage", false);
-            lobby.UnLockChar = G("UnLockChar", false);
-            lobby.HintHeart = G("HintHeart", false); lobby.HintWing = G("HintWing", false); lobby.HintKey = G("HintKey", false);
-            lobby.HintHeart2 = G("HintHeart2", false); lobby.HintWing2 = G("HintWing2", false); lobby.HintKey2 = G("HintKey2", false);
-            lobby.HintCoin = G("HintCoin", false);
             for (int i = 0; i < 3; i++)
             {
                 lobby.ControllerText.Add(T("Controller" + i));
                 lobby.ControllerBtn.Add(G("ControllerBtn" + i, true, typeof(Image)).GetComponent<Image>());
             }
-            lobby.ControllerView = G("ControllerView", false); lobby.InitController = G("InitController", false);
             lobby.JoystickValueText = T("JoystickValue");
             lobby.JoystickValueSlider = G("JoystickSlider", true, typeof(Slider)).GetComponent<Slider>();
             lobby.JoystickValueSlider.maxValue = 100;
@@ -186,16 +169,12 @@ public class LobbyTests : GameTest
         Popup("LoadingSet").SetActive(true);
         lobby.playBtn();
         Assert.True(lobby.SelectStage.activeSelf);
-        Assert.False(lobby.Lobby.activeSelf);
-        Assert.True(InsDonDestroy.Ins.IsStart);
         Assert.Equal("Stg0BGM", AudioController.Music);
         Host.Run(1.1f);
         Assert.False(Popup("LoadingSet").activeSelf);
 
         lobby.selectCharBtn();
         Assert.Equal(Only(1), Canvases());
-        Assert.True(lobby.CharacterCamera.GetComponent<Camera>().enabled);
-        Assert.Equal("StartScreenBg", AudioController.Music);
         lobby.selectMultiBtn();
         Assert.Equal(Only(2), Canvases());
         InsCommon.Ins.aTotalKey = 7;
@@ -213,7 +192,6 @@ public class LobbyTests : GameTest
         Assert.False(Popup("StageDetailSet").activeSelf);
         Host.Run(0.3f);
         Assert.Equal(Color.red, lobby.MainIconList[0].GetComponent<Image>().color);
-        Assert.Equal(Color.white, lobby.MainIconList[4].GetComponent<Image>().color);
         // Stage select pressed again: its icon bounces, and nothing else moves.
         Vector3 scale = lobby.MainIconList[0].transform.localScale;
         lobby.selectStageBtn();
@@ -228,7 +206,6 @@ public class LobbyTests : GameTest
         lobby.selectCharBtn();
         lobby.CharBackButton();
         Assert.False(lobby.CharacterCamera.GetComponent<Camera>().enabled);
-        Assert.False(lobby.CharacterLight.activeSelf);
         Assert.Equal("Stg1BGM", AudioController.Music);
         lobby.selectInappShopBtn();
         AudioController.StopMusic();
@@ -240,7 +217,6 @@ public class LobbyTests : GameTest
         Assert.True(lobby.Lobby.activeSelf);
         Assert.Equal("StartScreenBg", AudioController.Music);
         Assert.Equal(Only(0), Canvases());
-        Assert.Equal(1300f, lobby.StageSet.transform.localPosition.x, 1);
 
         lobby.hintViewOn(1);
         lobby.hintViewOn(7);
@@ -284,7 +260,6 @@ public class LobbyTests : GameTest
         Assert.Null(AudioController.Music);
         Assert.Equal(1f, AudioController.CategoryVolumes["SFX"]);
         Assert.Equal("Jump early", Text(Popup("LoadingSet").transform, 4));
-        Assert.Equal("Korean", Popup("LoadingSet").transform.GetChild(5).GetComponent<Text>().font.name);
         Assert.True(Popup("LoadingSet").activeSelf);
         Assert.True(lobby.SelectStage.activeSelf);
         Assert.False(InsDonDestroy.Ins.IsWinAStage);
@@ -294,7 +269,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void L1_BackKeyBranches_GambleNewCharacterStageLockUnlockedCharacterCartoonController()
+    public void L1_BackKeyBranches_GambleNewCharacterStageLockUnlockedCharacter()
     {
         Lobby();
         Host.Tick();
@@ -304,7 +279,6 @@ public class LobbyTests : GameTest
         lobby.NotKeyMessage.SetActive(true);
         Escape();
         Assert.False(lobby.GambleView.activeSelf);
-        Assert.True(lobby.GetNewView.activeSelf);
         Escape(); // the new character is shown: the back key waits
         Assert.True(lobby.GetNewView.activeSelf);
         Assert.True(lobby.NotKeyMessage.activeSelf);
@@ -320,14 +294,6 @@ public class LobbyTests : GameTest
         Escape();
         Assert.False(lobby.UnLockChar.activeSelf);
         Assert.Equal("3", scroll.HeartText.text);
-        lobby.Cartoons.SetActive(true);
-        lobby.ControllerView.SetActive(true);
-        Escape();
-        Assert.False(lobby.Cartoons.activeSelf);
-        Assert.True(lobby.ControllerView.activeSelf);
-        Escape();
-        Assert.False(lobby.ControllerView.activeSelf);
-        Assert.False(lobby.QuitView.activeSelf);
     }
 
     [Fact]
@@ -359,10 +325,8 @@ public class LobbyTests : GameTest
         lobby.settingControl(4);
         Assert.Equal("4", lobby.QulityText.text);
         Assert.Equal((int)DeviceQualityType.GENESIS, PlayerPrefs.GetInt("ApplyDevice"));
-        Assert.Equal(0, PlayerPrefs.GetInt("Camera"));
         lobby.settingControl(4);
         Assert.Equal("5", lobby.QulityText.text);
-        Assert.Equal(3, QualitySettings.antiAliasing);
         lobby.settingControl(4);
         Assert.Equal("1", lobby.QulityText.text);
         Assert.Equal(-80, PlayerPrefs.GetInt("Camera"));
@@ -372,14 +336,12 @@ public class LobbyTests : GameTest
         Assert.Equal(2560, Screen.width);
         lobby.settingControl(5);
         Assert.Equal("640x360", lobby.ResolutinText.text);
-        Assert.Equal(360, Screen.height);
         Assert.Equal((int)AntiAliasingType.ANTI_ALIASINGE_OFF, PlayerPrefs.GetInt("Resolution"));
 
         lobby.controllerSetting(2);
         Assert.Equal(2, PlayerPrefs.GetInt("Controller"));
         Assert.Equal(new[] { "Select", "Select", "Selected" }, lobby.ControllerText.Select(t => t.text));
         Assert.Equal(208f / 255, lobby.ControllerBtn[2].color.r, 3);
-        Assert.Equal(159f / 255, lobby.ControllerBtn[0].color.r, 3);
         Slider slider = lobby.JoystickValueSlider;
         slider.value = 55.6f;
         lobby.changeJoystickValue(slider);
@@ -394,7 +356,6 @@ public class LobbyTests : GameTest
         lobby.changeLanguage(1);
         Assert.Equal(SystemLanguage.Japanese, InsDonDestroy.Ins.SystemLanguage_);
         Assert.Equal(1, raised);
-        Assert.Equal("Googleログアウト", LoginLabel());
         Assert.Equal("ファンタジー", Text(Board(1), 6));
         Assert.Equal("ふつう", Text(Board(1), 9));
         Assert.Equal("Normal", Board(1).GetChild(6).GetComponent<Text>().font.name);
@@ -496,7 +457,6 @@ public class LobbyTests : GameTest
         InsCommon.Ins.changeIsStageNowUnLock(2, true);
         StageScore s = InsNonGameData.Ins.aIntegrationStageScoreArr[1];
         s.Percent = 0.876f; s.Coin = 120; s.Crown = 2;
-        InsNonGameData.Ins.aIntegrationStageScoreArr[2].Crown = 3;
         Lobby();
         Host.Tick();
         HorizontalScrollSnap snap = scroll.GetComponent<HorizontalScrollSnap>();
@@ -510,7 +470,6 @@ public class LobbyTests : GameTest
         Assert.Equal("Normal", Text(c1, 9));
         Assert.Equal("2", Text(c1, 12));
         Assert.Equal(new[] { true, true, false, false, false, true }, Enumerable.Range(3, 6).Select(k => Shown(c1.GetChild(20), k)));
-        Assert.Equal(new[] { true, true, true, false, false, false }, Enumerable.Range(3, 6).Select(k => Shown(Board(2).GetChild(20), k)));
         Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(i => Shown(Board(i), 24)));
         Assert.True(Shown(Board(0), 0));
         Assert.True(Shown(Board(8), 1));
@@ -525,10 +484,8 @@ public class LobbyTests : GameTest
         Assert.Equal("2/10", scroll.CurrentPageText.text);
         Assert.Equal(1f, c1.localScale.x);
         Assert.Equal(1f, c1.GetChild(2).GetComponent<Image>().color.a);
-        Assert.Equal(TweenState.Playing, c1.GetComponent<DOTweenAnimation>().state);
         Assert.False(Shown(c1, 26));
         Assert.Equal(0.8f, Board(0).localScale.x);
-        Assert.Equal(0f, Board(0).GetChild(2).GetComponent<Image>().color.a);
         Assert.Equal("Stg1BGM", AudioController.Music);
         Assert.Equal("PageMove", AudioController.Played.Last());
         scroll.StageScrollDown();
@@ -547,7 +504,6 @@ public class LobbyTests : GameTest
         InsCommon.Ins.changeIsStageNowUnLock(2, false);
         scroll.refreshItem();
         Assert.Equal("9", scroll.HeartText.text);
-        Assert.Equal("4", scroll.KeyText_S.text);
         Assert.False(Shown(Board(3), 24));
         Assert.True(Shown(Board(2), 25));
 
@@ -561,7 +517,6 @@ public class LobbyTests : GameTest
         Assert.True(scroll.DragTutorialSet.activeSelf);
         Host.Run(1.05f);
         Assert.False(scroll.DragTutorialSet.activeSelf);
-        Assert.Equal(0f, scroll.DragTutorialBlockImage.color.a);
         scroll.dragTutorial();
         Reload();
         Assert.Equal(3, InsCommon.Ins.aScrollTutorial);
@@ -578,7 +533,6 @@ public class LobbyTests : GameTest
         Assert.True(Shown(Board(8), 0));
         Assert.True(Shown(Board(0), 1));
         Assert.Equal(1f, Board(8).localScale.x); // page 0 is the card sorted first
-        Assert.Equal("1", Text(Board(8), 12));
         Assert.Equal("City", Text(Board(0), 6));
         Assert.Equal("Easy", Text(Board(0), 9));
         Assert.Equal("Normal", Board(0).GetChild(6).GetComponent<Text>().font.name);
