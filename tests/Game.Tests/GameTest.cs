@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
         Application.persistentDataPath = DataPath;
         Application.systemLanguage = SystemLanguage.English;
+        Screen.SetResolution(1920, 1080, true);
         InsCommon.Ins = new InsCommon();
         InsNonGameData.Ins = new InsNonGameData();
         InsCommonAchievement.Ins = new InsCommonAchievement();
