@@ -511,10 +511,9 @@ public class Health : MonoBehaviour
 
     public void Death()
     {
-        refreshGameOverData();
-
         if (IsDead) return;
         IsDead = true;
+        refreshGameOverData();
         MobileCanvas.GetComponent<Canvas>().enabled = false;
         AudioController.Play("Water");
         AudioController.Play("Die");
