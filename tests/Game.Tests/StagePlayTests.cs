@@ -38,7 +38,7 @@ public class StagePlayTests : GameTest
         return panel;
     }
 
-    /// <summary>Stage 0 of two, the given level, six props with three shown at a time, two Easy checkpoints at z 40 and 70, the end at z 100.</summary>
+    /// <summary>Stage 0 of two, the given level, six props with three shown at a time, two checkpoints of the level at z 40 and 70, the end at z 100.</summary>
     void Stage(int level = 0)
     {
         InsDonDestroy.Ins.SceneNames_OrderbyIndex.AddRange(new[] { "City", "Jungle" });
@@ -73,7 +73,7 @@ public class StagePlayTests : GameTest
             GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraFollow));
             cam.transform.position = new Vector3(0, 5, -10);
 
-            GameObject points = Obj("Points", Obj("EasyCheckPoint"));
+            GameObject points = Obj("Points", Obj(level == 1 ? "NormalCheckPoint" : "EasyCheckPoint"));
             for (int i = 0; i < 2; i++)
             {
                 GameObject cp = Obj("CheckPoint" + i, points);
@@ -385,5 +385,54 @@ public class StagePlayTests : GameTest
         Assert.True(failSet.activeSelf);
         Assert.Equal(0, InsCommon.Ins.aTotalHeart);
         Assert.Equal(16, InsCommon.Ins.aTotalCoin);
+    }
+
+    [Fact]
+    public void G7_G8_ANormalLevelAllowsSixRevivesARetryRestoresThemAndARentalCharacterSpendsAUseOnEach()
+    {
+        InsCommon.Ins.aTotalReviveGoods = 10;
+        InsCommon.Ins.aSelectedCharacterIndex = 3;
+        InsNonGameData.Ins.changeTempCharactersUsingNumberOfTimes(3, 9);
+        Stage(1);
+        At(50);
+        PassCheckPoint();
+        for (int i = 0; i < 6; i++)
+        {
+            Die();
+            Assert.Equal((6 - i).ToString(), Label("LeftReviveNum"));
+            health.revive();
+        }
+        Assert.Equal(4, InsCommon.Ins.aTotalReviveGoods);
+        Assert.Equal(3, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(3));
+        Die();
+        Assert.True(failSet.activeSelf);
+        Assert.False(checkPointSet.activeSelf);
+
+        health.reGame();
+        Assert.Equal(2, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(3));
+        Die();
+        Assert.False(checkPointSet.activeSelf);
+        health.reGame();
+        At(50);
+        PassCheckPoint();
+        Die();
+        Assert.True(checkPointSet.activeSelf);
+        Assert.Equal("6", Label("LeftReviveNum"));
+    }
+
+    [Fact]
+    public void G5_ALowerRunKeepsTheStageBestAndEachMilestoneIsReportedOnce()
+    {
+        Stage();
+        At(45);
+        Host.Run(5f);
+        Die();
+        health.reGame();
+        At(30);
+        Host.Run(3f);
+        Die();
+        Assert.Equal(0.45f, InsNonGameData.Ins.getIntergrationStagePercent(0), 3);
+        Assert.Equal(9, Tapjoy.Tracked.Count(e => e.Category == "스테이지 퍼센트 첫 통과"));
+        Assert.Equal(45f, move.PreviousBest, 2);
     }
 }
