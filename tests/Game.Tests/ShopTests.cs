@@ -377,6 +377,7 @@ public class ShopTests : GameTest
             stages = StageSelect(2);
             chars = Characters(7);
             Ani("GetCoinAni(+100)(UnityAds)");
+            Panel("Loading", 6, Obj("LoadingSet"));
             win = Obj("InGameUIWinSet", null, typeof(UISetControl)).GetComponent<UISetControl>();
         });
         Host.Tick();
@@ -403,12 +404,18 @@ public class ShopTests : GameTest
         Assert.True(chars.GetaTempCharNotice.activeSelf);
         Assert.False(chars.LockSet.activeSelf);
 
-        // Pattern 5: after a clear of stage 8 (page 0), the next stage (page 1: stage 7) opens for now.
+        // Pattern 5: after a clear of stage 8 (page 0), the next stage (page 1: stage 7) opens for
+        // now, and once the connection probe answers, it loads.
+        InsDonDestroy.Ins.SceneNames_OrderbyIndex.AddRange(Enumerable.Range(0, 9).Select(i => "Stage" + i));
+        InsDonDestroy.Ins.StageLevelDevelopInformList.AddRange(Enumerable.Range(0, 9).Select(i => new InsDonDestroy.StageLevelDevelopInform()));
+        InsDonDestroy.Ins.aSelectedStepIndex = 1;
         InsCommon.Ins.aSelectedStageIndex = 8;
         win.showAdsAndMoveNextStage();
         Host.Tick();
         Assert.True(InsCommon.Ins.getStageNowUnLock(7));
         Assert.False(InsCommon.Ins.getStageNowUnLock(5));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Stage7", 10));
+        Assert.Equal(7, InsCommon.Ins.aSelectedStageIndex);
     }
 
     // ---------------------------------------------------------------- S4
