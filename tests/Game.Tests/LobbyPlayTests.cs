@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -22,7 +24,7 @@ public class LobbyPlayTests : GameTest
 
     public LobbyPlayTests()
     {
-        server.Start(0, DataPath);
+        server.Start(0, Directory.CreateDirectory(Path.Combine(DataPath, "bundles")).FullName);
         // The google.com probe goes through the local server.
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
         SceneManager.sceneLoaded += (s, m) => loaded = s.name;
@@ -176,6 +178,36 @@ public class LobbyPlayTests : GameTest
         Assert.Equal("Scene0", loaded);
         Assert.Equal(19, InsCommon.Ins.aTotalHeart);
         Assert.Equal(1, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(0));
+    }
+
+    [Fact]
+    public void L5_ALaterStagePlaysWithItsCurrentBundleElseOffersTheDownload()
+    {
+        string bundles = Path.Combine(DataPath, "bundles"), local = Directory.CreateDirectory(Path.Combine(DataPath, "AssetBundles")).FullName;
+        File.WriteAllText(Path.Combine(bundles, "versions.txt"), "scenefood/3\nscenetundra/2");
+        File.WriteAllBytes(Path.Combine(bundles, "scenefood"), new byte[10]);
+        File.WriteAllBytes(Path.Combine(bundles, "scenetundra"), new byte[1572864]);
+        File.WriteAllBytes(Path.Combine(local, "scenefood"), new byte[10]);
+        InsNonGameData.Ins.aBundleVersion["scenefood"] = 3;
+        InsNonGameData.Ins.aExServerFileSizeDic["scenefood"] = 10;
+        InsDonDestroy.Ins.aAssetbundleNameDic = new Dictionary<int, string> { { 5, "scenetundra" }, { 7, "scenefood" } };
+        InsDonDestroy.Ins.TargetServerURI = "http://127.0.0.1:" + server.Port + "/";
+        InsCommon.Ins.changeIsStageInfiniteUnLock(5, true);
+        InsCommon.Ins.changeIsStageInfiniteUnLock(7, true);
+        Lobby();
+        GameObject download = Closed("Open", Obj("AdditiveDownloadScene"));
+        for (int i = 0; i < 12; i++) Obj("Part" + i, download, typeof(Text));
+        Panel("Confirm", 2, download);
+
+        stage.StagePlay(5);
+        Assert.True(Host.RunUntil(() => download.activeSelf, 10f));
+        Assert.Equal("1.50MB", download.transform.GetChild(5).GetComponent<Text>().text);
+        Assert.Equal(20, InsCommon.Ins.aTotalHeart);
+
+        stage.StagePlay(7);
+        Loads();
+        Assert.Equal("Scene7", loaded);
+        Assert.Equal(19, InsCommon.Ins.aTotalHeart);
     }
 
     [Fact]
