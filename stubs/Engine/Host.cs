@@ -60,6 +60,8 @@ namespace UnityEngine
         /// <summary>Clears every object, coroutine and timer, and resets time: a fresh player.</summary>
         public static void Reset()
         {
+            ThrowErrors = false;
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); timers.Clear(); pendingAwake.Clear();
             building = 0; ticking = false; pendingLoad = null;
             Time.Reset();
