@@ -230,6 +230,8 @@ public class MiniGamePlayerMove : MonoBehaviour {
             }
         }
 
+        StartCoroutine("displayProgress");
+
         InsNonGameData.Ins.aisMiniGameMode1 = true;
         Tapjoy.TrackEvent("MiniGameMode1_Start", 0);
     }
