@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -87,7 +88,8 @@ public abstract class SceneTest : GameTest
         GameObject end = Obj("EndPoint");
         end.transform.position = new Vector3(0, 0, 100);
         foreach (var f in new[] { ("mainCam", (object)GameObject.Find("Main Camera").transform), ("floorChecks", player.transform.GetChild(0)),
-            ("StartPoint", Obj("StartPoint")), ("EndPoint", end), ("DoorPoint", end), ("NowProgressText", GameObject.Find("NowProgressText").GetComponent<Text>()) })
+            ("StartPoint", Obj("StartPoint")), ("EndPoint", end), ("DoorPoint", end), ("NowProgressText", GameObject.Find("NowProgressText").GetComponent<Text>()),
+            ("StartPointList", new List<GameObject>()), ("EndPointList", new List<GameObject>()) })
             typeof(T).GetField(f.Item1)?.SetValue(move, f.Item2);
         Health health = player.AddComponent<Health>();
         health.ChangeEffect = Obj("ChangeEffect");
