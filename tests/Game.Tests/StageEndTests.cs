@@ -50,6 +50,7 @@ public abstract class SceneTest : GameTest
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
     }
 
+    /// <summary>A UI set: an active wrapper (with the Animator the alerts use) holding its inactive panel.</summary>
     protected static GameObject Set(string name, int children = 2, GameObject parent = null)
     {
         GameObject set = Obj(name, parent, typeof(Animator));
@@ -85,6 +86,7 @@ public abstract class SceneTest : GameTest
         Obj("JumpParticle", Obj("Shadow", player), typeof(ParticleSystem));
         Obj("CameraPoint", player);
         T move = player.AddComponent<T>();
+        // PlayerMove and MiniGamePlayerMove share these inspector names.
         GameObject end = Obj("EndPoint");
         end.transform.position = new Vector3(0, 0, 100);
         foreach (var f in new[] { ("mainCam", (object)GameObject.Find("Main Camera").transform), ("floorChecks", player.transform.GetChild(0)),
