@@ -359,6 +359,7 @@ public class StageManager : MonoBehaviour
 
     public void openDownloadNewSceneSet(int SceneIndex)
     {
+        TempClickSceneIndex = SceneIndex;
         StartCoroutine(openDownloadNewSceneCo(SceneIndex));
     }
 

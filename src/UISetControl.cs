@@ -252,6 +252,7 @@ public class UISetControl : MonoBehaviour
     // Activate New Scene Download Popup
     public void openDownloadNewSceneSet(int SceneIndex)
     {
+        TempClickSceneIndex = SceneIndex;
         StartCoroutine(openDownloadNewSceneCo(SceneIndex));
     }   
     private IEnumerator openDownloadNewSceneCo(int SceneIndex)

@@ -8,12 +8,17 @@ using Xunit;
 
 public class BootTests : GameTest
 {
-    static readonly (int, string)[] Bundles = { (2, "scenetoyland"), (3, "scenecave"), (4, "scenespace"), (5, "scenetundra"),
+    static readonly (int, string)[] Bundles = { (1, "scenecity"), (2, "scenetoyland"), (3, "scenecave"), (4, "scenespace"), (5, "scenetundra"),
         (7, "scenefood"), (10, "scenecityhard"), (11, "scenefantasyhard"), (12, "sceneghost"), (13, "scenehonesty") };
     readonly string model = SystemInfo.deviceModel;
 
+    GameServer server;
+    readonly System.Net.IWebProxy proxy = System.Net.Http.HttpClient.DefaultProxy;
+
     public override void Dispose()
     {
+        server?.Stop();
+        System.Net.Http.HttpClient.DefaultProxy = proxy;
         Screen.width = 1920; Screen.height = 1080;
         SystemInfo.deviceModel = model;
         base.Dispose();
@@ -102,14 +107,16 @@ public class BootTests : GameTest
         });
         Host.Tick();
         Host.Broadcast("OnApplicationFocus", true);
+        Assert.Equal("120초", timer.CountTimeText.text);
         InsCommon.Ins.aPreviousTime = DateTime.Now.AddDays(-1); // a stale stamp: the press restarts the clock
 
         ui.getHeartWithTimer();
         Assert.True(InsCommon.Ins.aIsWaitingHeart);
         Assert.True(notice.transform.GetChild(0).gameObject.activeSelf);
         Assert.False(SaveAndLoadData.checkFirstGame());
-        Host.Tick();
-        Assert.Equal("120초", timer.CountTimeText.text);
+        Assert.Equal(0, InsCommon.Ins.aAccureTime);
+        Assert.InRange((DateTime.Now - InsCommon.Ins.aPreviousTime).TotalSeconds, 0, 30);
+        InsCommon.Ins.aPreviousTime = DateTime.Now; // from here the test keeps the clock
 
         Back(60);
         Assert.Equal(60, (int)InsCommon.Ins.aAccureTime);
@@ -203,5 +210,146 @@ public class BootTests : GameTest
     {
         InsCommonAchievement.Ins.aHeartAutoRechargeStartTime = InsCommonAchievement.Ins.aHeartAutoRechargeStartTime.AddSeconds(-seconds);
         Host.Tick();
+    }
+
+    /// <summary>The bundle server on this machine, with the google.com probe routed to it; its files are (name, version, size).</summary>
+    void Serve(params (string, int, int)[] files)
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(DataPath, "server")).FullName;
+        foreach (var f in files) File.WriteAllBytes(Path.Combine(folder, f.Item1), Enumerable.Repeat((byte)f.Item2, f.Item3).ToArray());
+        File.WriteAllLines(Path.Combine(folder, "versions.txt"), files.Select(f => f.Item1 + "/" + f.Item2));
+        server = new GameServer();
+        server.Start(0, folder);
+        System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
+    }
+
+    /// <summary>An installed bundle: its file, recorded version and recorded size.</summary>
+    void Installed(string name, int version, int size)
+    {
+        File.WriteAllBytes(Path.Combine(BundleDir, name), new byte[size]);
+        InsNonGameData.Ins.aBundleVersion[name] = version;
+        InsNonGameData.Ins.aExServerFileSizeDic[name] = size;
+    }
+
+    /// <summary>A download pop-up as the scripts read it: window child 0 with 13 children, child 12 holding the start button as its child 1.</summary>
+    static Transform Popup(string name)
+    {
+        GameObject window = Panel("Window", 13, Obj(name));
+        Panel("Close", 0, window.transform.GetChild(12).gameObject);
+        Panel("Start", 0, window.transform.GetChild(12).gameObject);
+        window.SetActive(false);
+        return window.transform;
+    }
+
+    static void Press(Transform window) { window.GetChild(12).GetChild(1).GetComponent<Button>().onClick.Invoke(); }
+
+    const int MB = 1024 * 1024;
+    InsDonDestroy ins;
+    StageManager stage;
+    UISetControl ui;
+    Transform data, scene, offline;
+
+    void Lobby6()
+    {
+        ins = Boot(() =>
+        {
+            data = Popup("AdditiveDownloadData");
+            scene = Popup("AdditiveDownloadScene");
+            offline = Popup("NoInternetConnection");
+            stage = Lobby();
+            ui = Obj("UISet").AddComponent<UISetControl>();
+        });
+        ins.TargetServerURI = "http://127.0.0.1:" + server.Port + "/Version1/";
+        ins.StageInformList = Enumerable.Range(0, 6).Select(i => new InsDonDestroy.StageInform { StageIndex = i }).ToList();
+        Host.Run(0.2f);
+    }
+
+    [Fact]
+    public void B3_OutdatedBundlesAndOneStageAreDownloadedRecordedAndSaved()
+    {
+        Serve(("scenetoyland", 2, MB), ("scenecave", 2, MB / 2), ("scenespace", 2, 1000), ("scenetundra", 1, MB * 3 / 4), ("scenefood", 1, MB / 4));
+        Installed("scenetoyland", 1, 10);
+        Installed("scenecave", 1, 10);
+        Installed("scenespace", 2, 1000);
+        Lobby6();
+
+        ins.getServerVersion();
+        Assert.True(Host.RunUntil(() => ins.ServerBundleDictionary.Count == 5));
+        Assert.False(ins.IsSameVersionAllChallengeAssetbundle()); // queues the two old ones: not the current one, nor the missing one
+        ins.openNeedUpdateset();
+        Assert.True(Host.RunUntil(() => data.gameObject.activeSelf));
+        Assert.Equal("1.50MB", data.GetChild(5).GetComponent<Text>().text);
+        Press(data);
+        Assert.True(Host.RunUntil(() => !SaveAndLoadData.checkFirstGame()));
+        Host.Run(0.2f);
+        string folder = Path.Combine(DataPath, "server");
+        foreach (string b in new[] { "scenetoyland", "scenecave" })
+        {
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, b)), File.ReadAllBytes(Path.Combine(BundleDir, b)));
+            Assert.Equal(2, InsNonGameData.Ins.aBundleVersion[b]);
+            Assert.Equal(new FileInfo(Path.Combine(folder, b)).Length, InsNonGameData.Ins.aExServerFileSizeDic[b]);
+        }
+        Assert.NotNull(ins.SceneToyland);
+        Assert.Null(ins.SceneTundra);
+
+        stage.openDownloadNewSceneSet(7);
+        Assert.True(Host.RunUntil(() => scene.GetChild(0).GetComponent<Text>().text == "7"));
+        Assert.Equal("0.25MB", scene.GetChild(5).GetComponent<Text>().text);
+        Press(scene);
+        Assert.True(Host.RunUntil(() => !scene.gameObject.activeSelf));
+        ui.openDownloadNewSceneSet(5);
+        Assert.True(Host.RunUntil(() => scene.GetChild(0).GetComponent<Text>().text == "5"));
+        Assert.Equal("0.75MB", scene.GetChild(5).GetComponent<Text>().text);
+        Press(scene);
+        Assert.True(Host.RunUntil(() => !scene.gameObject.activeSelf));
+        Host.Run(0.2f);
+        Assert.NotNull(ins.SceneFood);
+        Assert.NotNull(ins.SceneTundra);
+
+        // The saved records come back, and both checks agree on every stage.
+        new SaveAndLoadData().Load();
+        Assert.Equal(MB / 4, InsNonGameData.Ins.aExServerFileSizeDic["scenefood"]);
+        Assert.Equal(1, InsNonGameData.Ins.aBundleVersion["scenetundra"]);
+        for (int i = 1; i < 8; i++)
+        {
+            Assert.True(ins.checkEachStageValid(i));
+            Assert.True(ins.checkEachStageVersionInform(i));
+        }
+        Assert.False(offline.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void B3_WithTheServerDownNoInternetShowsAndNothingIsRecorded()
+    {
+        Serve(("scenetoyland", 2, 1000), ("scenecave", 1, 1000), ("scenespace", 1, 1000), ("scenetundra", 1, 1000), ("scenefood", 1, 1000));
+        Installed("scenetoyland", 1, 10);
+        Lobby6();
+        ins.getServerVersion();
+        Assert.True(Host.RunUntil(() => ins.ServerBundleDictionary.Count == 5));
+        Assert.False(ins.IsSameVersionAllChallengeAssetbundle());
+        ins.openNeedUpdateset();
+        Assert.True(Host.RunUntil(() => data.gameObject.activeSelf));
+        stage.openDownloadNewSceneSet(7);
+        Assert.True(Host.RunUntil(() => scene.GetChild(0).GetComponent<Text>().text == "7"));
+        server.Stop();
+
+        Press(scene); // one stage's download
+        Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
+        Assert.False(scene.gameObject.activeSelf);
+        offline.gameObject.SetActive(false);
+        Press(data); // the whole-update download
+        Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
+        Assert.False(data.gameObject.activeSelf);
+        offline.gameObject.SetActive(false);
+        ui.openDownloadNewSceneSet(5); // the pop-up itself
+        Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
+        Host.Run(0.2f);
+
+        Assert.Equal(1, InsNonGameData.Ins.aBundleVersion["scenetoyland"]);
+        Assert.Equal(10, InsNonGameData.Ins.aExServerFileSizeDic["scenetoyland"]);
+        Assert.Single(InsNonGameData.Ins.aBundleVersion);
+        Assert.Single(Directory.GetFiles(BundleDir));
+        Assert.True(SaveAndLoadData.checkFirstGame());
+        Assert.False(ins.checkEachStageValid(7));
     }
 }
