@@ -60,6 +60,8 @@ namespace UnityEngine
         /// <summary>Clears every object, coroutine and timer, and resets time: a fresh player.</summary>
         public static void Reset()
         {
+            ThrowErrors = false;
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); timers.Clear(); pendingAwake.Clear();
             building = 0; ticking = false; pendingLoad = null;
             Time.Reset();
@@ -347,7 +349,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<Component> added)
         {
-            GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer, active = src.active };
+            GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]) { tag = src.tag, layer = src.layer, active = src.active };
             go.name = src.name + (map.Count == 0 ? "(Clone)" : "");
             map[src] = go;
             Transform t = go.transform;
