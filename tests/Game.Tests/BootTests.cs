@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -52,6 +53,7 @@ public class BootTests : GameTest
         {
             var c = cases[n];
             Host.Reset();
+            Host.ThrowErrors = true;
             Application.persistentDataPath = Path.Combine(DataPath, "device" + n);
             InsCommon.Ins = new InsCommon();
             InsNonGameData.Ins = new InsNonGameData();
@@ -351,5 +353,81 @@ public class BootTests : GameTest
         Assert.Single(Directory.GetFiles(BundleDir));
         Assert.True(SaveAndLoadData.checkFirstGame());
         Assert.False(ins.checkEachStageValid(7));
+    }
+
+    /// <summary>A stage's player with what Health and PlayerMove find, and the ad managers.</summary>
+    Health Stage()
+    {
+        typeof(Health).GetField("OnDie", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        SpawnManager.Ins = new SpawnManager(); // its coin and crown counts only
+        Health h = null;
+        Host.Build(() =>
+        {
+            foreach (string n in new[] { "InGameUIFailSet", "InGameUIWinSet", "InGameUICheckPointSet", "ReChargeHeartSet", "GetFlyMessage", "RanKModeUIFailSet", "GetHeartAni(Timer)" })
+                Obj("Panel", Obj(n)).SetActive(false);
+            Panel("Best", 2, Obj("BestScoreAni"));
+            Obj("NowProgressText", null, typeof(Text));
+            Obj("ManagerSet");
+            Obj("AdmobManager", null, typeof(AdmobManager));
+            Obj("VungleADSManager", null, typeof(VungleADSManager));
+            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraFollow));
+            GameObject player = Obj("Player", null, typeof(Rigidbody), typeof(BoxCollider), typeof(CharacterMotor));
+            foreach (string n in new[] { "Floor", "Body", "Shadow", "CameraPoint" }) Obj(n, player);
+            Obj("Jump", player.transform.GetChild(2).gameObject, typeof(ParticleSystem));
+            PlayerMove move = player.AddComponent<PlayerMove>();
+            move.mainCam = cam.transform;
+            move.StartPoint = Obj("StartPoint");
+            move.EndPoint = Obj("EndPoint");
+            move.EndPoint.transform.position = new Vector3(0, 0, 100);
+            h = player.AddComponent<Health>();
+            h.MobileCanvas = Obj("MobileCanvas", null, typeof(Canvas), typeof(GraphicRaycaster));
+            h.ReadyGoSet = Obj("ReadyGoSet");
+            h.ChangeEffect = Obj("ChangeEffect");
+            h.InGameUI = Obj("InGameUI");
+        });
+        return h;
+    }
+
+    /// <summary>A game over: the death, its 0.5 s pause, and the ad's frame.</summary>
+    static void Die(Health h)
+    {
+        h.IsDead = false;
+        h.Death();
+        Host.Run(0.6f);
+    }
+
+    [Fact]
+    public void B6_AnInterstitialComesAtTheIntervalAfterItsPreloadAndNeverForABundleBuyer()
+    {
+        InsDonDestroy ins = Boot();
+        ins.IsVungleFirst = true;
+        Vungle.Available = false; // no Vungle ad to fill at start
+        Health h = Stage();
+        Host.Tick();
+
+        ins.startAdmobPattern2();
+        Host.Run(64.5f, 0.5f);
+        Assert.Equal(1, PlayerPrefs.GetInt("AdMobValue", 1));
+        Host.Run(1f, 0.5f);
+        Assert.Equal(ins.AdmobPlayInterval, PlayerPrefs.GetInt("AdMobValue", 1));
+        Vungle.Available = true;
+
+        Die(h); // at the interval: one ad, by either network, and the count starts over
+        Assert.Equal(1, InterstitialAd.Shown.Count + Vungle.Played.Count);
+        Assert.Equal(1, PlayerPrefs.GetInt("AdMobValue", 1));
+        Assert.Equal(0, ins.AdmobPlayIntervalStartTime_);
+
+        for (int n = 2; n < ins.AdmobPlayInterval; n++) Die(h);
+        Assert.Equal(4, PlayerPrefs.GetInt("AdMobValue", 1));
+        Assert.False(Vungle.isAdvertAvailable("YOUR_INTERSTITIAL_PLACEMENT_ID"));
+        Die(h); // one step before: the Vungle placement is loaded, nothing shown
+        Assert.True(Vungle.isAdvertAvailable("YOUR_INTERSTITIAL_PLACEMENT_ID"));
+        Assert.Equal(1, InterstitialAd.Shown.Count + Vungle.Played.Count);
+
+        InsNonGameData.Ins.aIsBuyBundleProduct = true;
+        Die(h);
+        Die(h);
+        Assert.Equal(1, InterstitialAd.Shown.Count + Vungle.Played.Count);
+        Assert.Equal(ins.AdmobPlayInterval, PlayerPrefs.GetInt("AdMobValue", 1));
     }
 }
