@@ -430,4 +430,66 @@ public class BootTests : GameTest
         Assert.Equal(1, InterstitialAd.Shown.Count + Vungle.Played.Count);
         Assert.Equal(ins.AdmobPlayInterval, PlayerPrefs.GetInt("AdMobValue", 1));
     }
+
+    [Fact]
+    public void B1_TheDeviceIsDetectedOncePerInstallAndStoredSettingsApply()
+    {
+        SystemInfo.deviceModel = "SM-G160N"; // a model the code sends to the lowest resolution
+        InsDonDestroy ins = Boot();
+        Assert.Equal(0, PlayerPrefs.GetInt("Resolution", -1));
+        Assert.False(PlayerPrefs.HasKey("ApplyDevice")); // in neither list: no tier stored, the middle one applies
+        Assert.Equal(-20, PlayerPrefs.GetInt("Camera", -1));
+        Assert.Equal(640, Screen.width);
+
+        SystemInfo.deviceModel = "SM-G950F";
+        ins.screenResolution(); // a later start: not detected again
+        Assert.False(PlayerPrefs.HasKey("ApplyDevice"));
+        Assert.Equal(640, Screen.width);
+
+        PlayerPrefs.SetInt("ApplyDevice", 4); // as the settings' quality and resolution cycles store them
+        PlayerPrefs.SetInt("Resolution", 3);
+        ins.screenResolution();
+        Assert.Equal(3, QualitySettings.antiAliasing);
+        Assert.Equal(0, PlayerPrefs.GetInt("Camera", -1));
+        Assert.Equal(2560, Screen.width);
+        Assert.Equal(1440, Screen.height);
+        PlayerPrefs.SetInt("ApplyDevice", 1);
+        ins.screenResolution();
+        Assert.Equal(0, QualitySettings.antiAliasing);
+        Assert.Equal(-40, PlayerPrefs.GetInt("Camera", -1));
+    }
+
+    [Fact]
+    public void B3_AStageBundleCountsOnlyWhenWholeAndItsVersionOnlyWhenCurrent()
+    {
+        InsDonDestroy ins = Boot();
+        Host.Run(0.2f);
+        ins.ServerBundleDictionary["scenetoyland"] = 2;
+        ins.ServerBundleDictionary["scenecave"] = 2;
+        foreach (int i in new[] { 0, 1, 6, 8, 9, 14 }) // built in, or with no bundle
+            Assert.True(ins.checkEachStageValid(i) && ins.checkEachStageVersionInform(i));
+        Assert.False(ins.checkEachStageValid(2)); // no file
+        File.WriteAllBytes(Path.Combine(BundleDir, "scenetoyland"), new byte[50]);
+        Assert.False(ins.checkEachStageValid(2)); // no size recorded
+        InsNonGameData.Ins.aExServerFileSizeDic["scenetoyland"] = 60;
+        Assert.False(ins.checkEachStageValid(2)); // cut short
+        InsNonGameData.Ins.aExServerFileSizeDic["scenetoyland"] = 50;
+        Assert.True(ins.checkEachStageValid(2));
+        Assert.False(ins.checkEachStageVersionInform(2)); // no version recorded
+        InsNonGameData.Ins.aBundleVersion["scenetoyland"] = 1;
+        Assert.False(ins.checkEachStageVersionInform(2));
+        InsNonGameData.Ins.aBundleVersion["scenetoyland"] = 2;
+        Assert.True(ins.checkEachStageVersionInform(2));
+
+        // Loading takes only the whole bundles, and the all-stages check holds once every listed stage's bundle is whole.
+        ins.loadAssetbundle();
+        Host.Run(0.2f);
+        Assert.NotNull(ins.SceneToyland);
+        Assert.Null(ins.SceneCave);
+        ins.StageInformList = Enumerable.Range(0, 4).Select(i => new InsDonDestroy.StageInform()).ToList();
+        Assert.False(ins.isExistAllChallengeAssetbundle());
+        File.WriteAllBytes(Path.Combine(BundleDir, "scenecave"), new byte[70]);
+        InsNonGameData.Ins.aExServerFileSizeDic["scenecave"] = 70;
+        Assert.True(ins.isExistAllChallengeAssetbundle());
+    }
 }
