@@ -20,7 +20,6 @@ public class BootTests : GameTest
     {
         server?.Stop();
         System.Net.Http.HttpClient.DefaultProxy = proxy;
-        Screen.width = 1920; Screen.height = 1080;
         SystemInfo.deviceModel = model;
         base.Dispose();
     }
