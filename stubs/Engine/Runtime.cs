@@ -144,11 +144,11 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Art is not shipped: a blank placeholder of the asked type, named by its path. A prefab is a GameObject outside the scene.</summary>
+        /// <summary>Art is not shipped: a blank placeholder of the asked type, named by its path. A prefab is a GameObject outside the scene, with the Animator the character skins read.</summary>
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static Object Load(string path, Type type)
         {
-            if (type == typeof(GameObject)) { GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1)); Host.Unregister(go); return go; }
+            if (type == typeof(GameObject)) { GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), typeof(Animator)); Host.Unregister(go); return go; }
             Object o = (Object)Activator.CreateInstance(type);
             o.name = path;
             return o;
