@@ -185,6 +185,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform t in go.transform.children.ToList()) DestroyNow(t.gameObject);
+                // Every script of the object is disabled before any of its components goes, as in Unity.
+                foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().Where(m => m.enabledCalled).ToList()) { mb.enabledCalled = false; Call(mb, "OnDisable", null); }
                 foreach (Component c in go.components.ToList()) DestroyComponent(c);
                 go.destroyed = true;
                 go.transform.SetParentSilently(null);
