@@ -357,7 +357,6 @@ public class BootTests : GameTest
     /// <summary>A stage's player with what Health and PlayerMove find, and the ad managers.</summary>
     Health Stage()
     {
-        typeof(Health).GetField("OnDie", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         SpawnManager.Ins = new SpawnManager(); // its coin and crown counts only
         Health h = null;
         Host.Build(() =>

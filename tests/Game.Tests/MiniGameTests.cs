@@ -5,26 +5,19 @@ using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-public class MiniGameTests : SceneTest
+public class MiniGameTests : StageScene
 {
     MiniGameManager mini;
 
     void MiniGame(float savedBest)
     {
         InsNonGameData.Ins.aMiniGameMode1Score = savedBest;
-        Host.Build(() =>
+        BuildStage(mini: true, extra: () =>
         {
-            Ui();
-            mini = GameObject.Find("ManagerSet").AddComponent<MiniGameManager>();
-            Set("InGameUIWinSet");
+            mini = Manager.AddComponent<MiniGameManager>();
             mini.startSet = Obj("StartSet");
             mini.BestScoreText = Obj("BestScoreText", null, typeof(Text)).GetComponent<Text>();
-            GameObject floor = Obj("Floor", null, typeof(BoxCollider));
-            floor.transform.position = new Vector3(0, -1, 0);
-            floor.GetComponent<BoxCollider>().size = new Vector3(10, 1, 400);
-            Player<MiniGamePlayerMove>();
         });
-        Host.Tick();
     }
 
     void Run(float seconds)
@@ -52,12 +45,12 @@ public class MiniGameTests : SceneTest
         Host.Run(0.2f);
         CrossPlatformInputManager.SetButtonDown("Jump");
         Host.Tick();
-        Assert.Equal(13f, player.GetComponent<Rigidbody>().velocity.y, 3);
+        Assert.Equal(13f, Player.GetComponent<Rigidbody>().velocity.y, 3);
         Assert.Single(AudioController.Played, "JumpUp");
 
         float best = mini.BestScore;
         Assert.Equal(20f, InsNonGameData.Ins.aMiniGameMode1Score);
-        player.GetComponent<MiniGamePlayerMove>().goHomeForMiniGameMode1();
+        Player.GetComponent<MiniGamePlayerMove>().goHomeForMiniGameMode1();
         Assert.Equal(best, InsNonGameData.Ins.aMiniGameMode1Score);
         Assert.Contains(Social.Scores, s => s.Value == (long)best);
         Assert.True(Shown("LoadingSet").activeSelf);
@@ -105,10 +98,10 @@ public class MiniGameTests : SceneTest
         Assert.False(Shown("InGameUIPauseSet").activeSelf);
 
         GameObject box = Obj("StartBox", null, typeof(StartBox));
-        Animator skin = player.transform.GetChild(4).GetComponent<Animator>();
+        Animator skin = Player.transform.GetChild(4).GetComponent<Animator>();
         Host.Send(box, "OnCollisionEnter", new Collision(Obj("Ball")));
         Assert.Equal(0f, skin.floats["DistanceToTarget"]);
-        Host.Send(box, "OnCollisionEnter", new Collision(player));
+        Host.Send(box, "OnCollisionEnter", new Collision(Player));
         Assert.Equal(0.6f, skin.floats["DistanceToTarget"]);
     }
 }

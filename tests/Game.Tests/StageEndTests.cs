@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -9,144 +8,47 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// Builds the scenes of a stage and of the mini-game as the scripts find them: UI sets are active
-/// wrappers whose inactive child 0 is the panel; the player's children are 0 floor checks, 1 body,
-/// 2 shadow (with the jump particle), 3 camera point, and the character skin becomes child 4.
-/// </summary>
-public abstract class SceneTest : GameTest
+public class StageEndTests : StageScene
 {
-    protected GameObject player;
-    protected GameServer server;
+    GameObject end;
+    GameServer server;
     readonly IWebProxy proxy = HttpClient.DefaultProxy;
-
-    protected SceneTest()
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            InsDonDestroy.Ins.StageInformList.Add(new InsDonDestroy.StageInform { StageTitle_ = "Stage" + i, StageIndex = i, StageSortIndex = i });
-            InsDonDestroy.Ins.SceneNames_OrderbyIndex.Add("Stage" + i);
-            InsDonDestroy.Ins.StageLevelDevelopInformList.Add(new InsDonDestroy.StageLevelDevelopInform { IsEasyStageDeveloped = true });
-        }
-        InsDonDestroy.Ins.NormalFont = new Font();
-        InsDonDestroy.Ins.KoreanFont = new Font();
-        lock (Debug.Lines) Debug.Lines.Clear();
-    }
 
     public override void Dispose()
     {
         server?.Stop();
         HttpClient.DefaultProxy = proxy;
         base.Dispose();
-        // A script exception in a coroutine is only logged: it fails the test here.
-        lock (Debug.Lines) Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
     }
 
     /// <summary>The local server; the google.com probe is routed to it.</summary>
-    protected void StartServer()
+    void StartServer()
     {
         server = new GameServer();
         server.Start(0, DataPath);
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
     }
 
-    /// <summary>A UI set: an active wrapper (with the Animator the alerts use) holding its inactive panel.</summary>
-    protected static GameObject Set(string name, int children = 2, GameObject parent = null)
-    {
-        GameObject set = Obj(name, parent, typeof(Animator));
-        Panel(name + "Panel", children, set).SetActive(false);
-        return set;
-    }
-
-    protected static GameObject Shown(string set) { return GameObject.Find(set).transform.GetChild(0).gameObject; }
-
-    /// <summary>What a stage and the mini-game both hold: camera, counters, pop-up sets, loading screen, save.</summary>
-    protected static void Ui()
-    {
-        Obj("Main Camera", null, typeof(Camera), typeof(CameraFollow));
-        Obj("NowCoinText", null, typeof(Text));
-        Obj("NowProgressText", null, typeof(Text));
-        foreach (string s in new[] { "GetHeartAni(UnityAds)", "GetWingAni(UnityAds)", "GetHeartAni(Timer)", "GetCrownAni", "BestScoreAni",
-            "InGameUIFailSet", "InGameUICheckPointSet", "ReChargeHeartSet", "GetFlyMessage", "RanKModeUIFailSet", "InGameUIPauseSet",
-            "NotEnoughKey", "NextStageOpenNotice", "NotExistNextStg" }) Set(s);
-        Set("LoadingSet", 6);
-        if (SaveAndLoadData.InsSaveLoad == null) Obj("SaveAndLoadData", null, typeof(SaveAndLoadData));
-        GameObject manager = Obj("ManagerSet", null, typeof(UIManager));
-        SpawnManager spawn = manager.AddComponent<SpawnManager>();
-        spawn.PropsTop = Obj("PropsTop");
-        spawn.LandingEffect = Obj("LandingEffect", null, typeof(ParticleSystem));
-    }
-
-    /// <summary>The player with its move script and Health, on the way from StartPoint (z 0) to EndPoint (z 100).</summary>
-    protected GameObject Player<T>() where T : Component
-    {
-        player = Obj("Player", null, typeof(Rigidbody), typeof(BoxCollider), typeof(CharacterMotor));
-        Obj("Check", Obj("FloorChecks", player));
-        Obj("Body", player);
-        Obj("JumpParticle", Obj("Shadow", player), typeof(ParticleSystem));
-        Obj("CameraPoint", player);
-        T move = player.AddComponent<T>();
-        // PlayerMove and MiniGamePlayerMove share these inspector names.
-        GameObject end = Obj("EndPoint");
-        end.transform.position = new Vector3(0, 0, 100);
-        foreach (var f in new[] { ("mainCam", (object)GameObject.Find("Main Camera").transform), ("floorChecks", player.transform.GetChild(0)),
-            ("StartPoint", Obj("StartPoint")), ("EndPoint", end), ("DoorPoint", end), ("NowProgressText", GameObject.Find("NowProgressText").GetComponent<Text>()),
-            ("StartPointList", new List<GameObject>()), ("EndPointList", new List<GameObject>()) })
-            typeof(T).GetField(f.Item1)?.SetValue(move, f.Item2);
-        Health health = player.AddComponent<Health>();
-        health.ChangeEffect = Obj("ChangeEffect");
-        health.MobileCanvas = Obj("MobileCanvas", null, typeof(Canvas), typeof(GraphicRaycaster));
-        health.ReadyGoSet = Obj("ReadyGoSet");
-        health.InGameUI = Obj("InGameUI");
-        return player;
-    }
-
-    protected static int Sent(string category) { return Tapjoy.Tracked.Count(e => e.Category == category); }
-
-    /// <summary>A restart: the player data comes back from the save file.</summary>
-    protected static void Restart()
-    {
-        InsCommon.Ins = new InsCommon();
-        InsNonGameData.Ins = new InsNonGameData();
-        InsTapjoyData.Ins = new InsTapjoyData();
-        SaveAndLoadData.InsSaveLoad.Load();
-    }
-}
-
-public class StageEndTests : SceneTest
-{
-    GameObject end;
-
-    /// <summary>Loads stage <paramref name="stage"/>'s scene and fills it, then runs its first frame.</summary>
+    /// <summary>Loads stage <paramref name="stage"/>'s scene with its end trigger and fills it, then runs its first frame.</summary>
     void Stage(int stage, Action more = null)
     {
-        InsCommon.Ins.aSelectedStageIndex = stage;
-        SceneManager.LoadScene("Stage" + stage);
-        Host.Build(() =>
+        BuildStage(stage: stage, extra: () =>
         {
-            Ui();
-            Obj("InsDonDestroy");
             Obj("DualTouchControls", null, typeof(Canvas));
-            GameObject win = Obj("InGameUIWinSet", null, typeof(UISetControl));
-            GameObject panel = Obj("WinPanel", win);
-            foreach (string s in new[] { "ProgressTextForWin", "KeyReward", "CoinTextForWin", "CoronaTextForWin" }) Obj(s, panel, typeof(Text));
-            panel.SetActive(false);
-            Player<PlayerMove>();
             end = Obj("EndTrigger", null, typeof(BoxCollider), typeof(EndTrigger));
             more?.Invoke();
         });
-        Host.Tick();
     }
 
     void Clear(int coins, int crowns)
     {
         for (int i = 0; i < coins; i++) SpawnManager.Ins.plusCoin();
         SpawnManager.Ins.CrownNumber = crowns;
-        Host.Send(end, "OnTriggerEnter", player.GetComponent<Collider>());
+        Host.Send(end, "OnTriggerEnter", Player.GetComponent<Collider>());
     }
 
+    static int Sent(string category) { return Tapjoy.Tracked.Count(e => e.Category == category); }
     static UISetControl Menu() { return GameObject.Find("InGameUIWinSet").GetComponent<UISetControl>(); }
-    static string Label(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
     [Fact]
     public void G9_StageClear_BanksSavesAndGivesKeysOnTheFirstClearOnly()
@@ -156,7 +58,7 @@ public class StageEndTests : SceneTest
         GameObject panel = Shown("InGameUIWinSet");
 
         // A dead player, or anything not named Player, clears nothing.
-        player.GetComponent<Health>().IsDead = true;
+        Player.GetComponent<Health>().IsDead = true;
         Clear(7, 2);
         Host.Send(end, "OnTriggerEnter", Obj("Ball", null, typeof(BoxCollider)).GetComponent<Collider>());
         Host.Run(7f);
@@ -164,8 +66,8 @@ public class StageEndTests : SceneTest
         Assert.False(panel.activeSelf);
         Assert.False(InsNonGameData.Ins.getIntergrationStageClear(1));
 
-        player.GetComponent<Health>().IsDead = false;
-        Host.Send(end, "OnTriggerEnter", player.GetComponent<Collider>());
+        Player.GetComponent<Health>().IsDead = false;
+        Host.Send(end, "OnTriggerEnter", Player.GetComponent<Collider>());
         Assert.Equal(107, InsCommon.Ins.aTotalCoin);
         Assert.Equal(7, InsCommon.Ins.getStageMaxCoin(1));
         Assert.Equal(2, InsCommon.Ins.getStageMaxCrown(1));
@@ -223,12 +125,12 @@ public class StageEndTests : SceneTest
     {
         Stage(0, () => Obj("TipManager", null, typeof(TipManager)).GetComponent<TipManager>().TipList.Add("Jump early"));
         UIManager ui = GameObject.Find("ManagerSet").GetComponent<UIManager>();
-        player.GetComponent<Health>().closeReadySet();
+        Player.GetComponent<Health>().closeReadySet();
         Host.Run(4.5f);
-        float z = player.transform.position.z;
+        float z = Player.transform.position.z;
         Menu().openPauseSet();
         Host.Run(1f);
-        Assert.Equal(z, player.transform.position.z);
+        Assert.Equal(z, Player.transform.position.z);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Shown("InGameUIPauseSet").activeSelf && AudioController.MusicPaused);
         Menu().closePauseSet();
@@ -242,7 +144,7 @@ public class StageEndTests : SceneTest
 
         // Leaving with 5 coins, at the progress of the run.
         Host.Run(0.5f);
-        float progress = player.GetComponent<PlayerMove>().Stageper;
+        float progress = Player.GetComponent<PlayerMove>().Stageper;
         Assert.InRange(progress, 0.3f, 0.5f);
         for (int i = 0; i < 5; i++) SpawnManager.Ins.plusCoin();
         Menu().exitGameForStage();
@@ -299,7 +201,7 @@ public class StageEndTests : SceneTest
         // Restarting the stage spends a use of a rented character and loads the stage again.
         InsCommon.Ins.aSelectedCharacterIndex = 3;
         InsNonGameData.Ins.changeTempCharactersUsingNumberOfTimes(3, 2);
-        GameObject old = player;
+        GameObject old = Player;
         Menu().reStageForStage();
         Assert.Equal(1, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(3));
         Assert.True(old == null);
@@ -351,7 +253,7 @@ public class StageEndTests : SceneTest
         Assert.Equal("CharImage/7", Quest(9, 2).GetComponent<Image>().sprite.name);
 
         // At 40 % with 5 coins and a crown, each refresh marks one more; quest 3 is never met.
-        player.GetComponent<PlayerMove>().Stageper = 0.4f;
+        Player.GetComponent<PlayerMove>().Stageper = 0.4f;
         for (int i = 0; i < 5; i++) SpawnManager.Ins.plusCoin();
         SpawnManager.Ins.CrownNumber = 1;
         Menu().refreshMission();
@@ -408,7 +310,7 @@ public class StageEndTests : SceneTest
         Stage(1);
         Assert.Equal(1, Sent("캐릭터 첫 플레이"));
         Assert.Equal(1, Sent("스테이지 첫 플레이"));
-        player.transform.position = new Vector3(0, 0, 12);
+        Player.transform.position = new Vector3(0, 0, 12);
         Host.Run(1.1f);
         GameObject.Find("ManagerSet").GetComponent<UIManager>().goHome();
         Assert.Equal(new[] { "5 퍼센트 통과", "10 퍼센트 통과" }, Marks());

@@ -6,8 +6,43 @@ using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-public class StageObjectTests : StageTest
+public class StageObjectTests : StageScene
 {
+    static T Add<T>(string name, GameObject parent = null) where T : Component
+    {
+        return Obj(name, parent, typeof(T)).GetComponent<T>();
+    }
+
+    /// <summary>Something that is not the player, with a collider, away from the player's ground ray.</summary>
+    static Collider Thing(string name, string tag = "Untagged")
+    {
+        GameObject go = Obj(name, null, typeof(BoxCollider));
+        go.tag = tag;
+        go.transform.position = new Vector3(100, 0, 0);
+        return go.GetComponent<Collider>();
+    }
+
+    /// <summary>Presses Jump for one frame; the player's vertical speed after it.</summary>
+    float Press()
+    {
+        CrossPlatformInputManager.SetButtonDown("Jump");
+        Host.Tick();
+        return Body.velocity.y;
+    }
+
+    /// <summary>Gravity's part: the player is slowed to 1 upward, so a jump shows as a new vertical speed.</summary>
+    void Fall() { Body.velocity = new Vector3(Body.velocity.x, 1, Body.velocity.z); }
+
+    /// <summary>The physics' part of a landing: after some air time, back on the ground, still; the next frames see the ground.</summary>
+    void Land()
+    {
+        Host.Run(0.1f);
+        Body.velocity = Vector3.zero;
+        Player.transform.position = new Vector3(Player.transform.position.x, 0, Player.transform.position.z);
+        Host.Tick();
+        Host.Tick();
+    }
+
     [Fact]
     public void G2_RunAndJumps_SteeringGroundJumpAndEveryJumpObject()
     {

@@ -1,27 +1,18 @@
 using System.Linq;
-using System.Reflection;
 using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>A stage in play: coins, crowns and props (G4), progress (G5), death (G6), revive (G7), retry (G8).</summary>
-public class StagePlayTests : GameTest
+public class StagePlayTests : StageScene
 {
-    Health health;
-    PlayerMove move;
-    SpawnManager spawn;
-    GameObject props, failSet, checkPointSet, reChargeSet, flyMessage, rankFail, crownAni, bestAni, challengeDie;
+    GameObject failSet, checkPointSet, reChargeSet, flyMessage, rankFail, crownAni, bestAni, challengeDie;
     int died;
 
     void Died() { died++; }
 
-    public StagePlayTests()
-    {
-        // OnDie is static: handlers left by earlier tests' objects are dropped.
-        typeof(Health).GetField("OnDie", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        Health.OnDie += Died;
-    }
+    public StagePlayTests() { Health.OnDie += Died; }
 
     public override void Dispose()
     {
@@ -29,117 +20,57 @@ public class StagePlayTests : GameTest
         base.Dispose();
     }
 
-    /// <summary>An active wrapper that Find sees, holding the inactive panel (child 0) with two Text children and the named Texts.</summary>
-    static GameObject Set(string name, params string[] texts)
-    {
-        GameObject panel = Panel(name + "Panel", 2, Obj(name, null, typeof(Animator), typeof(UISetControl)));
-        foreach (string t in texts) Obj(t, panel, typeof(Text));
-        panel.SetActive(false);
-        return panel;
-    }
-
-    /// <summary>Stage 0 of two, the given level, six props with three shown at a time, two checkpoints of the level at z 40 and 70, the end at z 100.</summary>
+    /// <summary>Stage 0, the given level, six props with three shown at a time, two checkpoints of the level at z 40 and 70, the end at z 100;
+    /// the rank-mode fail panel and the challenge result panel.</summary>
     void Stage(int level = 0)
     {
-        InsDonDestroy.Ins.SceneNames_OrderbyIndex.AddRange(new[] { "City", "Jungle" });
-        InsDonDestroy.Ins.StageInformList.Add(new InsDonDestroy.StageInform { StageTitle_ = "City", StageSortIndex = 0 });
-        InsDonDestroy.Ins.StageInformList.Add(new InsDonDestroy.StageInform { StageTitle_ = "Jungle", StageSortIndex = 1 });
-        InsDonDestroy.Ins.aStageLevel = level;
-        Host.Build(() =>
+        BuildStage(level, () =>
         {
-            Obj("InsDonDestroy");
-            Obj("UnityAdsManager", null, typeof(UnityAdsManager));
-            foreach (string n in new[] { "GetHeartAni(Timer)", "GetHeartAni(UnityAds)", "GetWingAni(UnityAds)", "InGameUIWinSet" }) Set(n);
-            failSet = Set("InGameUIFailSet", "FailSetProgressText", "FailSetCoinText");
-            checkPointSet = Set("InGameUICheckPointSet", "LeftReviveNum", "ProgressText_", "CoinProgressText_", "FailSetCoronaText", "NextCheckPointProgressText_");
-            reChargeSet = Set("ReChargeHeartSet");
-            flyMessage = Set("GetFlyMessage");
-            rankFail = Set("RanKModeUIFailSet");
-            RankModeInGameFailset rf = rankFail.AddComponent<RankModeInGameFailset>();
-            rf.ProgressText = rankFail.transform.GetChild(0).GetComponent<Text>();
-            rf.CoinText = rankFail.transform.GetChild(1).GetComponent<Text>();
-            rf.CrownText = rankFail.GetComponent<Text>();
-            crownAni = Set("GetCrownAni");
-            bestAni = Set("BestScoreAni");
-            challengeDie = Set("ChallengeDie", "BeforeResult", "AllStagePoint", "AllProgress", "AllCoin", "AllCrown", "StagePointWeight",
-                "ProgressWeight", "CoinWeight", "CrownWeight", "StagePointResult", "ProgressResult", "CoinResult", "CrownResult", "ChallengeResult");
+            RankModeInGameFailset rf = Shown("RanKModeUIFailSet").AddComponent<RankModeInGameFailset>();
+            rf.ProgressText = rf.transform.GetChild(0).GetComponent<Text>();
+            rf.CoinText = rf.transform.GetChild(1).GetComponent<Text>();
+            rf.CrownText = rf.GetComponent<Text>();
+            GameObject panel = Set("ChallengeDie", 2, "BeforeResult", "AllStagePoint", "AllProgress", "AllCoin", "AllCrown", "StagePointWeight",
+                "ProgressWeight", "CoinWeight", "CrownWeight", "StagePointResult", "ProgressResult", "CoinResult", "CrownResult", "ChallengeResult").transform.GetChild(0).gameObject;
             foreach (string n in new[] { "StageClearPoint", "StageProgress", "StageCoin", "StageCrown", "StageName" })
-                for (int i = 1; i <= 2; i++) Obj(n + i, challengeDie, typeof(Text));
+                for (int i = 1; i <= 3; i++) Obj(n + i, panel, typeof(Text));
             Set("BestScore");
-
-            GameObject canvas = Obj("MobileCanvas", null, typeof(Canvas), typeof(GraphicRaycaster));
-            Obj("NowCoinText", canvas, typeof(Text));
-            Obj("NowProgressText", canvas, typeof(Text));
-            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraFollow));
-            cam.transform.position = new Vector3(0, 5, -10);
-
-            GameObject points = Obj("Points", Obj(level == 1 ? "NormalCheckPoint" : "EasyCheckPoint"));
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject cp = Obj("CheckPoint" + i, points);
-                Obj("Marker", cp).transform.position = new Vector3(0, 0, 40 + 30 * i);
-                Obj("RevivePoint", cp).transform.position = new Vector3(1, 1, 38 + 30 * i);
-            }
-
-            GameObject player = Obj("Player");
-            GameObject floor = Obj("FloorChecks", player);
-            Obj("Check1", floor);
-            Obj("Body", player);
-            Obj("JumpEffect", Obj("Shadow", player), typeof(ParticleSystem));
-            Obj("CameraPoint", player);
-            player.AddComponent<Rigidbody>();
-            player.AddComponent<BoxCollider>();
-            player.AddComponent<CharacterMotor>();
-            move = player.AddComponent<PlayerMove>();
-            move.floorChecks = floor.transform;
-            move.mainCam = cam.transform;
-            move.StartPoint = Obj("StartPoint");
-            move.EndPoint = Obj("EndPoint");
-            move.EndPoint.transform.position = new Vector3(0, 0, 100);
-            health = player.AddComponent<Health>();
-            health.MobileCanvas = canvas;
-            health.ReadyGoSet = Obj("ReadyGoSet", canvas);
-            health.ChangeEffect = Obj("ChangeEffect");
-            health.InGameUI = Obj("InGameUI", canvas);
-
-            props = Obj("PropsTop");
-            for (int i = 0; i < 6; i++) Obj("Prop" + i, props).SetActive(false);
-            spawn = Obj("ManagerSet").AddComponent<SpawnManager>();
-            spawn.PropsTop = props;
-            spawn.preCount = 3;
-            spawn.CoinEffect = Obj("CoinEffect");
-            Obj("Sparkle", spawn.CoinEffect, typeof(ParticleSystem));
-            spawn.LandingEffect = Obj("LandingEffect", null, typeof(ParticleSystem));
         });
-        Host.Tick();
+        failSet = Shown("InGameUIFailSet");
+        checkPointSet = Shown("InGameUICheckPointSet");
+        reChargeSet = Shown("ReChargeHeartSet");
+        flyMessage = Shown("GetFlyMessage");
+        rankFail = Shown("RanKModeUIFailSet");
+        crownAni = Shown("GetCrownAni");
+        bestAni = Shown("BestScoreAni");
+        challengeDie = Shown("ChallengeDie");
     }
 
-    int[] Shown() { return Enumerable.Range(0, props.transform.childCount).Where(i => props.transform.GetChild(i).gameObject.activeSelf).ToArray(); }
-    static string Label(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+    int[] Shown() { return Enumerable.Range(0, Props.transform.childCount).Where(i => Props.transform.GetChild(i).gameObject.activeSelf).ToArray(); }
     string Child1(GameObject panel) { return panel.transform.GetChild(1).GetComponent<Text>().text; }
     /// <summary>The player is at <paramref name="z"/> (set twice, as the motor's target trails a frame), and progress has been read there.</summary>
     void At(float z)
     {
-        health.transform.position = new Vector3(0, 0, z);
+        Health.transform.position = new Vector3(0, 0, z);
         Host.Tick();
-        health.transform.position = new Vector3(0, 0, z);
-        health.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Health.transform.position = new Vector3(0, 0, z);
+        Health.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Host.Run(0.6f);
     }
-    void Coins(int n) { for (int i = 0; i < n; i++) spawn.plusCoin(); }
+    void Coins(int n) { for (int i = 0; i < n; i++) Spawn.plusCoin(); }
 
     /// <summary>The host's part of a checkpoint trigger (a scene script outside src): the player is past checkpoint 0.</summary>
     void PassCheckPoint()
     {
-        health.aIsPassSavePoint = true;
-        health.aNextCheckPointPosIndex = 1;
-        health.aRevivePropsIndex = 2;
-        spawn.setCurrentCheckPointCoinCrown();
+        Health.aIsPassSavePoint = true;
+        Health.aNextCheckPointPosIndex = 1;
+        Health.aRevivePropsIndex = 2;
+        Spawn.setCurrentCheckPointCoinCrown();
     }
 
     void Die()
     {
-        health.Death();
+        Health.Death();
         Host.Run(0.6f);
     }
 
@@ -152,39 +83,39 @@ public class StagePlayTests : GameTest
         Assert.Equal("0 / 3", Child1(crownAni));
 
         Coins(2);
-        spawn.plusCrown();
+        Spawn.plusCrown();
         Assert.Equal("2", Label("NowCoinText"));
         Assert.True(crownAni.activeSelf);
         Assert.Equal("1 / 3", Child1(crownAni));
         Assert.Equal(new[] { "Alarm" }, crownAni.transform.parent.GetComponent<Animator>().triggers);
 
-        spawn.spawnProps();
+        Spawn.spawnProps();
         Assert.Equal(new[] { 1, 2, 3 }, Shown());
-        spawn.spaceSpawnProps();
+        Spawn.spaceSpawnProps();
         Assert.Equal(new[] { 1, 2, 3, 4 }, Shown());
 
-        spawn.setCurrentCheckPointCoinCrown();
+        Spawn.setCurrentCheckPointCoinCrown();
         Coins(3);
-        spawn.plusCrown();
+        Spawn.plusCrown();
         Assert.Equal("5", Label("NowCoinText"));
         Assert.Equal("2 / 3", Child1(crownAni));
 
-        spawn.reviveGame(2);
-        Assert.Equal(2, spawn.CoinNumber);
-        Assert.Equal(1, spawn.CrownNumber);
+        Spawn.reviveGame(2);
+        Assert.Equal(2, Spawn.CoinNumber);
+        Assert.Equal(1, Spawn.CrownNumber);
         Assert.Equal("2", Label("NowCoinText"));
         Assert.Equal(new[] { 2, 3, 4 }, Shown());
 
-        // Asking for props past the last one leaves the window at the end.
-        for (int i = 0; i < 4; i++) spawn.spawnProps();
+        // Asking for Props past the last one leaves the window at the end.
+        for (int i = 0; i < 4; i++) Spawn.spawnProps();
         Assert.Equal(new[] { 3, 4, 5 }, Shown());
 
-        spawn.spawnCoinEffect(new Vector3(1, 2, 30));
-        spawn.spawnLandingEffect(new Vector3(0, 0, 31));
-        Assert.Equal(new Vector3(1, 4, 30), spawn.CoinEffect.transform.position);
-        Assert.True(spawn.CoinEffect.GetComponentInChildren<ParticleSystem>().IsAlive());
-        Assert.Equal(new Vector3(0, 0, 31), spawn.LandingEffect.transform.position);
-        Assert.True(spawn.LandingEffect.GetComponent<ParticleSystem>().IsAlive());
+        Spawn.spawnCoinEffect(new Vector3(1, 2, 30));
+        Spawn.spawnLandingEffect(new Vector3(0, 0, 31));
+        Assert.Equal(new Vector3(1, 4, 30), Spawn.CoinEffect.transform.position);
+        Assert.True(Spawn.CoinEffect.GetComponentInChildren<ParticleSystem>().IsAlive());
+        Assert.Equal(new Vector3(0, 0, 31), Spawn.LandingEffect.transform.position);
+        Assert.True(Spawn.LandingEffect.GetComponent<ParticleSystem>().IsAlive());
     }
 
     [Fact]
@@ -198,26 +129,26 @@ public class StagePlayTests : GameTest
         Host.Run(1f);
         Assert.Equal("12", Label("NowProgressText"));
         Assert.Equal(new[] { true, true, false }, marks.Take(3));
-        Assert.Equal(20f, move.PreviousBest, 2);
+        Assert.Equal(20f, Move.PreviousBest, 2);
         Assert.False(bestAni.activeSelf);
 
         At(30);
-        Assert.Equal(30f, move.PreviousBest, 2);
+        Assert.Equal(30f, Move.PreviousBest, 2);
         Assert.True(bestAni.activeSelf);
         Assert.Equal("30%", Child1(bestAni));
 
         At(45);
         Host.Run(3.5f);
         Assert.Equal("45", Label("NowProgressText"));
-        Assert.Equal(45f, move.PreviousBest, 2);
+        Assert.Equal(45f, Move.PreviousBest, 2);
         Assert.Equal("30%", Child1(bestAni));
         Assert.Single(AudioController.Played, "NewRecord");
         Assert.Equal(9, marks.Count(m => m));
         Assert.False(marks[9]);
 
         Coins(4);
-        spawn.plusCrown();
-        health.changeStageBestScore();
+        Spawn.plusCrown();
+        Health.changeStageBestScore();
         StageScore saved = InsNonGameData.Ins.aIntegrationStageScoreArr[0];
         Assert.Equal(0.45f, saved.Percent, 3);
         Assert.Equal(4, saved.Coin);
@@ -237,8 +168,8 @@ public class StagePlayTests : GameTest
         Stage();
         At(30);
         Coins(2);
-        health.Death();
-        health.Death();
+        Health.Death();
+        Health.Death();
         Host.Run(0.6f);
         Assert.Equal(1, died);
         Assert.Equal(1, InsNonGameData.Ins.TotalGameOver);
@@ -247,11 +178,11 @@ public class StagePlayTests : GameTest
         Assert.False(checkPointSet.activeSelf);
         Assert.Equal("30%", Label("FailSetProgressText"));
         Assert.Equal("2", Label("FailSetCoinText"));
-        Assert.Equal(Vector3.zero, health.transform.position);
-        Assert.False(health.InGameUI.activeSelf);
+        Assert.Equal(Vector3.zero, Health.transform.position);
+        Assert.False(Health.InGameUI.activeSelf);
         Assert.Equal(30f, InsNonGameData.Ins.getIntergrationStagePercent(0) * 100f, 2);
 
-        health.reGame();
+        Health.reGame();
         At(50);
         Coins(3);
         PassCheckPoint();
@@ -272,7 +203,7 @@ public class StagePlayTests : GameTest
         Stage();
         At(40);
         Coins(5);
-        spawn.plusCrown();
+        Spawn.plusCrown();
         Die();
         Assert.True(rankFail.activeSelf);
         Assert.False(failSet.activeSelf);
@@ -285,12 +216,12 @@ public class StagePlayTests : GameTest
         PlayerPrefs.SetInt("AllProgress", 100);
         PlayerPrefs.SetInt("AllCoin", 30);
         PlayerPrefs.SetInt("AllCrown", 2);
-        health.reGame();
+        Health.reGame();
         At(45);
         Coins(20);
-        spawn.plusCrown();
-        health.DeathChallengeMode();
-        health.DeathChallengeMode();
+        Spawn.plusCrown();
+        Health.DeathChallengeMode();
+        Health.DeathChallengeMode();
         Host.Run(0.6f);
         Assert.Equal(2, died);
         Assert.True(challengeDie.activeSelf);
@@ -299,9 +230,9 @@ public class StagePlayTests : GameTest
         Assert.Equal(600, InsNonGameData.Ins.aChallengePoint);
         Assert.Equal(20, PlayerPrefs.GetInt("StageCoin1"));
 
-        health.reGame();
+        Health.reGame();
         At(10);
-        health.DeathChallengeMode();
+        Health.DeathChallengeMode();
         Host.Run(0.6f);
         Assert.Equal("420", Label("ChallengeResult"));
         Assert.Equal("600", Label("BeforeResult"));
@@ -318,26 +249,26 @@ public class StagePlayTests : GameTest
         Coins(3);
         PassCheckPoint();
         Coins(2);
-        spawn.spawnProps();
+        Spawn.spawnProps();
         Die();
         Assert.True(checkPointSet.activeSelf);
         Assert.False(flyMessage.activeSelf);
 
-        health.revive();
+        Health.revive();
         Assert.Equal(1, InsCommon.Ins.aTotalReviveGoods);
         Assert.Equal(1, InsNonGameData.Ins.StageUseFly[0]);
-        Assert.Equal(3, spawn.CoinNumber);
+        Assert.Equal(3, Spawn.CoinNumber);
         Assert.Equal("3", Label("NowCoinText"));
         Assert.Equal(new[] { 2, 3, 4 }, Shown());
-        Assert.Equal(health.RevivePoint.transform.position, health.transform.position);
-        Assert.False(health.IsDead);
+        Assert.Equal(Health.RevivePoint.transform.position, Health.transform.position);
+        Assert.False(Health.IsDead);
         Assert.False(checkPointSet.activeSelf);
-        Assert.True(health.ReadyGoSet.activeSelf);
-        Assert.True(health.InGameUI.activeSelf);
+        Assert.True(Health.ReadyGoSet.activeSelf);
+        Assert.True(Health.InGameUI.activeSelf);
 
         InsNonGameData.Ins.aIsInfiniteWing = true;
         Die();
-        health.revive();
+        Health.revive();
         Assert.Equal(1, InsCommon.Ins.aTotalReviveGoods);
         Assert.Equal(2, InsNonGameData.Ins.TotalUseFly);
 
@@ -345,9 +276,9 @@ public class StagePlayTests : GameTest
         InsCommon.Ins.aTotalReviveGoods = 0;
         Die();
         flyMessage.SetActive(false);
-        health.revive();
+        Health.revive();
         Assert.True(flyMessage.activeSelf);
-        Assert.True(health.IsDead);
+        Assert.True(Health.IsDead);
         Assert.Equal(0, InsCommon.Ins.aTotalReviveGoods);
         Assert.Equal(2, InsNonGameData.Ins.TotalUseFly);
     }
@@ -361,21 +292,21 @@ public class StagePlayTests : GameTest
         UISetControl retry = failSet.transform.parent.GetComponent<UISetControl>();
         At(40);
         Coins(4);
-        spawn.plusCrown();
-        spawn.spawnProps();
+        Spawn.plusCrown();
+        Spawn.spawnProps();
         Die();
 
         retry.reGameForStage();
         Assert.Equal(14, InsCommon.Ins.aTotalCoin);
         Assert.Equal(4, InsCommon.Ins.aTotalHeart);
-        Assert.Equal(0, spawn.CoinNumber);
+        Assert.Equal(0, Spawn.CoinNumber);
         Assert.Equal("0", Label("NowCoinText"));
         Assert.Equal("0 / 3", Child1(crownAni));
         Assert.Equal(new[] { 0, 1, 2 }, Shown());
-        Assert.Equal(Vector3.zero, health.transform.position);
+        Assert.Equal(Vector3.zero, Health.transform.position);
         Assert.False(failSet.activeSelf);
-        Assert.False(health.IsDead);
-        Assert.True(health.ReadyGoSet.activeSelf);
+        Assert.False(Health.IsDead);
+        Assert.True(Health.ReadyGoSet.activeSelf);
 
         InsCommon.Ins.aTotalHeart = 0;
         Coins(2);
@@ -400,7 +331,7 @@ public class StagePlayTests : GameTest
         {
             Die();
             Assert.Equal((6 - i).ToString(), Label("LeftReviveNum"));
-            health.revive();
+            Health.revive();
         }
         Assert.Equal(4, InsCommon.Ins.aTotalReviveGoods);
         Assert.Equal(3, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(3));
@@ -408,11 +339,11 @@ public class StagePlayTests : GameTest
         Assert.True(failSet.activeSelf);
         Assert.False(checkPointSet.activeSelf);
 
-        health.reGame();
+        Health.reGame();
         Assert.Equal(2, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(3));
         Die();
         Assert.False(checkPointSet.activeSelf);
-        health.reGame();
+        Health.reGame();
         At(50);
         PassCheckPoint();
         Die();
@@ -427,12 +358,12 @@ public class StagePlayTests : GameTest
         At(45);
         Host.Run(5f);
         Die();
-        health.reGame();
+        Health.reGame();
         At(30);
         Host.Run(3f);
         Die();
         Assert.Equal(0.45f, InsNonGameData.Ins.getIntergrationStagePercent(0), 3);
         Assert.Equal(9, Tapjoy.Tracked.Count(e => e.Category == "스테이지 퍼센트 첫 통과"));
-        Assert.Equal(45f, move.PreviousBest, 2);
+        Assert.Equal(45f, Move.PreviousBest, 2);
     }
 }
