@@ -7,19 +7,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class BootTests : GameTest
+public class BootTests : LobbyScene
 {
-    static readonly (int, string)[] Bundles = { (1, "scenecity"), (2, "scenetoyland"), (3, "scenecave"), (4, "scenespace"), (5, "scenetundra"),
-        (7, "scenefood"), (10, "scenecityhard"), (11, "scenefantasyhard"), (12, "sceneghost"), (13, "scenehonesty") };
     readonly string model = SystemInfo.deviceModel;
-
-    GameServer server;
-    readonly System.Net.IWebProxy proxy = System.Net.Http.HttpClient.DefaultProxy;
 
     public override void Dispose()
     {
-        server?.Stop();
-        System.Net.Http.HttpClient.DefaultProxy = proxy;
         SystemInfo.deviceModel = model;
         base.Dispose();
     }
@@ -30,9 +23,8 @@ public class BootTests : GameTest
         InsDonDestroy ins = null;
         Host.Build(() =>
         {
-            ins = Obj("InsDonDestroy").AddComponent<InsDonDestroy>();
-            ins.AssetbundleIndexNameList = Bundles.Select(b => new InsDonDestroy.AssetbundleIndexNameClass { IndexKey = b.Item1, AssetbundleNameValue = b.Item2 }).ToList();
-            Obj("SaveAndLoadData", null, typeof(SaveAndLoadData));
+            ins = Keeper();
+            Add<SaveAndLoadData>();
             more?.Invoke();
         });
         return ins;
@@ -98,12 +90,11 @@ public class BootTests : GameTest
         GameObject notice = null;
         Boot(() =>
         {
-            notice = Obj("RapidRechargeNotice");
-            Obj("Notice", notice).SetActive(false);
-            timer = Obj("Timer").AddComponent<TimerManager>();
-            timer.CountTimeText = Obj("Count", timer.gameObject, typeof(Text)).GetComponent<Text>();
+            notice = Dialog("RapidRechargeNotice");
+            timer = Add<TimerManager>("Timer");
+            timer.CountTimeText = Label("Count", timer.gameObject);
             timer.TimeNidle = Obj("Needle", timer.gameObject);
-            ui = Obj("ReChargeHeartSet").AddComponent<UISetControl>();
+            ui = Add<UISetControl>("ReChargeHeartSet");
             Obj("ReChargePanel", ui.gameObject);
         });
         Host.Tick();
@@ -161,24 +152,12 @@ public class BootTests : GameTest
         Host.Tick();
     }
 
-    /// <summary>The lobby's StageManager with the recharge counters it shows.</summary>
-    StageManager Lobby()
-    {
-        StageManager sm = Obj("StageManager").AddComponent<StageManager>();
-        Obj("UnityAnalytics", null, typeof(UnityAnalytics));
-        sm.HeartAutoRechargeSet = Obj("HeartAutoRechargeSet");
-        sm.InappHeartRechargeSet = Obj("InappHeartRechargeSet");
-        sm.HeartAutoRechargeText = Obj("HeartAutoRechargeText", null, typeof(Text)).GetComponent<Text>();
-        sm.InappHeartRechargeText = Obj("InappHeartRechargeText", null, typeof(Text)).GetComponent<Text>();
-        return sm;
-    }
-
     [Fact]
     public void B5_AutoRechargeGivesOneHeartPerFullIntervalUpToTheBowl()
     {
         InsCommon.Ins.aTotalHeart = 15;
         StageManager sm = null;
-        Boot(() => sm = Lobby());
+        Boot(() => sm = StageSelect());
         Host.Tick();
         InsCommonAchievement a = InsCommonAchievement.Ins;
 
@@ -219,9 +198,7 @@ public class BootTests : GameTest
         string folder = Directory.CreateDirectory(Path.Combine(DataPath, "server")).FullName;
         foreach (var f in files) File.WriteAllBytes(Path.Combine(folder, f.Item1), Enumerable.Repeat((byte)f.Item2, f.Item3).ToArray());
         File.WriteAllLines(Path.Combine(folder, "versions.txt"), files.Select(f => f.Item1 + "/" + f.Item2));
-        server = new GameServer();
-        server.Start(0, folder);
-        System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
+        Serve(folder);
     }
 
     /// <summary>An installed bundle: its file, recorded version and recorded size.</summary>
@@ -230,16 +207,6 @@ public class BootTests : GameTest
         File.WriteAllBytes(Path.Combine(BundleDir, name), new byte[size]);
         InsNonGameData.Ins.aBundleVersion[name] = version;
         InsNonGameData.Ins.aExServerFileSizeDic[name] = size;
-    }
-
-    /// <summary>A download pop-up as the scripts read it: window child 0 with 13 children, child 12 holding the start button as its child 1.</summary>
-    static Transform Popup(string name)
-    {
-        GameObject window = Panel("Window", 13, Obj(name));
-        Panel("Close", 0, window.transform.GetChild(12).gameObject);
-        Panel("Start", 0, window.transform.GetChild(12).gameObject);
-        window.SetActive(false);
-        return window.transform;
     }
 
     static void Press(Transform window) { window.GetChild(12).GetChild(1).GetComponent<Button>().onClick.Invoke(); }
@@ -254,14 +221,14 @@ public class BootTests : GameTest
     {
         ins = Boot(() =>
         {
-            data = Popup("AdditiveDownloadData");
-            scene = Popup("AdditiveDownloadScene");
-            offline = Popup("NoInternetConnection");
-            stage = Lobby();
-            ui = Obj("UISet").AddComponent<UISetControl>();
+            data = Download("AdditiveDownloadData");
+            scene = Download("AdditiveDownloadScene");
+            offline = Download("NoInternetConnection");
+            stage = StageSelect();
+            ui = Add<UISetControl>("UISet");
         });
-        ins.TargetServerURI = "http://127.0.0.1:" + server.Port + "/Version1/";
-        ins.StageInformList = Enumerable.Range(0, 6).Select(i => new InsDonDestroy.StageInform { StageIndex = i }).ToList();
+        ins.TargetServerURI = ServerUrl + "Version1/";
+        StageList(6);
         Host.Run(0.2f);
     }
 
@@ -332,7 +299,7 @@ public class BootTests : GameTest
         Assert.True(Host.RunUntil(() => data.gameObject.activeSelf));
         stage.openDownloadNewSceneSet(7);
         Assert.True(Host.RunUntil(() => scene.GetChild(0).GetComponent<Text>().text == "7"));
-        server.Stop();
+        Server.Stop();
 
         Press(scene); // one stage's download
         Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
@@ -363,7 +330,7 @@ public class BootTests : GameTest
         Host.Build(() =>
         {
             foreach (string n in new[] { "InGameUIFailSet", "InGameUIWinSet", "InGameUICheckPointSet", "ReChargeHeartSet", "GetFlyMessage", "RanKModeUIFailSet", "GetHeartAni(Timer)" })
-                Obj("Panel", Obj(n)).SetActive(false);
+                Dialog(n);
             Panel("Best", 2, Obj("BestScoreAni"));
             Obj("NowProgressText", null, typeof(Text));
             Obj("ManagerSet");

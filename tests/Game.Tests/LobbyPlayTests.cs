@@ -2,79 +2,27 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using DG.Tweening;
-using TapjoyUnity;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
 /// <summary>The lobby's stage play, unlocks, ranking mode, characters and heart countdown (L5, L6, L9, L10, B5).</summary>
-public class LobbyPlayTests : GameTest
+public class LobbyPlayTests : LobbyScene
 {
-    readonly GameServer server = new GameServer();
-    readonly IWebProxy oldProxy = HttpClient.DefaultProxy;
     StageManager stage;
     StageScrollManager scroll;
     string loaded;
 
     public LobbyPlayTests()
     {
-        server.Start(0, Directory.CreateDirectory(Path.Combine(DataPath, "bundles")).FullName);
-        // The google.com probe goes through the local server.
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
+        Serve(Directory.CreateDirectory(Path.Combine(DataPath, "bundles")).FullName);
         SceneManager.sceneLoaded += (s, m) => loaded = s.name;
         InsDonDestroy.Ins.SystemLanguage_ = SystemLanguage.English;
-        for (int i = 0; i < 10; i++)
-        {
-            InsDonDestroy.Ins.StageInformList.Add(new InsDonDestroy.StageInform { StageIndex = i, StageSortIndex = i, StageLevel_ = "Easy" });
-            InsDonDestroy.Ins.SceneNames_OrderbyIndex.Add("Scene" + i);
-            InsDonDestroy.Ins.ThemeDescription.Add("About " + i);
-        }
-    }
-
-    public override void Dispose()
-    {
-        // Destroying calls OnDestroy, which takes the cards off the static LobbyManager.OnChange.
-        foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null).ToList()) UnityEngine.Object.Destroy(go);
-        HttpClient.DefaultProxy = oldProxy;
-        server.Stop();
-        base.Dispose();
-    }
-
-    static GameObject Closed(string name, GameObject parent = null, params Type[] components)
-    {
-        GameObject go = Obj(name, parent, components);
-        go.SetActive(false);
-        return go;
-    }
-
-    static Text Label(string name) { return Obj(name, null, typeof(Text)).GetComponent<Text>(); }
-
-    /// <summary>A stage or rank card as the scripts index it: child 0 with 28 children (20 with 9, 22 with 2, 24 with 1).</summary>
-    static GameObject Card(string name, params Type[] components)
-    {
-        GameObject card = Obj(name, null, components);
-        GameObject face = new GameObject("Face", typeof(RectTransform), typeof(Image), typeof(DOTweenAnimation));
-        face.transform.SetParent(card.transform);
-        for (int i = 0; i < 28; i++)
-        {
-            GameObject c = Obj("C" + i, face, typeof(Text), typeof(Image));
-            if (i == 2) c.AddComponent<DOTweenAnimation>();
-            for (int j = 0; j < (i == 20 ? 9 : i == 22 ? 2 : i == 24 ? 1 : 0); j++) Obj("C" + i + "_" + j, c, typeof(Text), typeof(Image));
-        }
-        return card;
-    }
-
-    static RectTransform Content(string name, GameObject parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return (RectTransform)go.transform;
+        StageList(10);
+        InsDonDestroy.Ins.SceneNames_OrderbyIndex.AddRange(Enumerable.Range(0, 10).Select(i => "Scene" + i));
     }
 
     /// <summary>The lobby's stage side: StageManager with its pop-ups, and what it finds by name; with the carousel when asked.</summary>
@@ -82,39 +30,16 @@ public class LobbyPlayTests : GameTest
     {
         Host.Build(() =>
         {
-            Obj("SaveAndLoadData", null, typeof(SaveAndLoadData));
-            Obj("UnityAnalytics", null, typeof(UnityAnalytics));
-            Obj("UnityAdsManager", null, typeof(UnityAdsManager));
-            Obj("TipManager", null, typeof(TipManager)).GetComponent<TipManager>().TipList.Add("Jump early");
-            Obj("StageDevelopementManager", null, typeof(StageDevelopementManager)).GetComponent<StageDevelopementManager>()
-                .ThemeTotalSceneNameList.AddRange(InsDonDestroy.Ins.SceneNames_OrderbyIndex);
+            Add<SaveAndLoadData>();
+            Add<UnityAdsManager>();
+            Add<TipManager>().TipList.Add("Jump early");
+            Add<StageDevelopementManager>().ThemeTotalSceneNameList.AddRange(InsDonDestroy.Ins.SceneNames_OrderbyIndex);
             if (carousel)
             {
-                Obj("LanguageDic", null, typeof(LanguageDictionary));
-                GameObject snap = Obj("Stage Scroll Snap", null, typeof(HorizontalScrollSnap));
-                scroll = snap.AddComponent<StageScrollManager>();
-                scroll.StageScrollingPanel = Content("Content", snap);
-                scroll.StageButtonPrefab = Card("StageCardPrefab");
-                scroll.ComingSoonStagePrefab = Obj("ComingSoonPrefab");
-                scroll.CurrentPageText = Label("Page");
-                scroll.HeartText = Label("Heart"); scroll.FlyText = Label("Fly"); scroll.KeyText = Label("Key");
-                scroll.HeartText_S = Label("Heart_S"); scroll.FlyText_S = Label("Fly_S"); scroll.KeyText_S = Label("Key_S");
+                Add<LanguageDictionary>("LanguageDic");
+                scroll = Carousel();
             }
-            stage = Obj("StageManager").AddComponent<StageManager>();
-            stage.LockMessageSet = Closed("LockMessageSet");
-            stage.NoSansoView = Closed("NoSansoView");
-            stage.NotEnoughCharacter = Closed("NotEnoughCharacter");
-            stage.NotKeyMessageSet = Closed("NotKeyMessageSet");
-            stage.LoadingScreen = Closed("LoadingScreen");
-            Panel("Tips", 6, stage.LoadingScreen);
-            stage.GetKeyAni = Obj("GetKeyAni", null, typeof(Animator));
-            Closed("Glow", stage.GetKeyAni);
-            stage.HeartAutoRechargeSet = Closed("HeartAutoRechargeSet");
-            stage.InappHeartRechargeSet = Closed("InappHeartRechargeSet");
-            stage.HeartAutoRechargeText = Label("HeartAutoRechargeText");
-            stage.InappHeartRechargeText = Label("InappHeartRechargeText");
-            stage.StageKeyCost = new[] { 0, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
-            stage.WaitingTimeForUnLockStage = 600;
+            stage = StageSelect();
         });
         Host.Tick();
     }
@@ -191,13 +116,11 @@ public class LobbyPlayTests : GameTest
         InsNonGameData.Ins.aBundleVersion["scenefood"] = 3;
         InsNonGameData.Ins.aExServerFileSizeDic["scenefood"] = 10;
         InsDonDestroy.Ins.aAssetbundleNameDic = new Dictionary<int, string> { { 5, "scenetundra" }, { 7, "scenefood" } };
-        InsDonDestroy.Ins.TargetServerURI = "http://127.0.0.1:" + server.Port + "/";
+        InsDonDestroy.Ins.TargetServerURI = ServerUrl;
         InsCommon.Ins.changeIsStageInfiniteUnLock(5, true);
         InsCommon.Ins.changeIsStageInfiniteUnLock(7, true);
         Lobby();
-        GameObject download = Closed("Open", Obj("AdditiveDownloadScene"));
-        for (int i = 0; i < 12; i++) Obj("Part" + i, download, typeof(Text));
-        Panel("Confirm", 2, download);
+        GameObject download = Download("AdditiveDownloadScene").gameObject;
 
         stage.StagePlay(5);
         Assert.True(Host.RunUntil(() => download.activeSelf, 10f));
@@ -277,22 +200,15 @@ public class LobbyPlayTests : GameTest
         Lobby();
         Host.Build(() =>
         {
-            Obj("LanguageDic", null, typeof(LanguageDictionary));
-            board = Obj("RankManager", null, typeof(RankManager)).GetComponent<RankManager>();
-            board.serverURL = "http://127.0.0.1:" + server.Port + "/";
+            Add<LanguageDictionary>("LanguageDic");
+            board = Add<RankManager>();
+            board.serverURL = ServerUrl;
             board.ChangeNicknameCost = 100;
-            board.RankContent = Content("RankContent", null);
+            board.RankContent = Content("RankContent");
             board.RankRow = Panel("RankRowPrefab", 3);
-            Closed("Open", Obj("RankModeSet"));
-            Closed("Open", Obj("RankTip"));
-            Closed("Open", Obj("RankTap"));
-            nicknameDialog = Closed("Open", Obj("RankNicknameSetting"));
-            GameObject set = Obj("RankingModeSet");
-            rank = set.AddComponent<RankingModeSetManager_Lobby>();
-            rank.RankModePanel = Content("RankModePanel", set);
-            rank.RankModeCard = Card("RankModeCardPrefab", typeof(RankCardInformManager));
-            rank.NicknameInputfield = Obj("Nickname", set, typeof(InputField)).GetComponent<InputField>();
-            rank.NotCoinMessage = Closed("NotCoinMessage", set);
+            foreach (string n in new[] { "RankModeSet", "RankTip", "RankTap" }) Dialog(n);
+            nicknameDialog = Dialog("RankNicknameSetting").transform.GetChild(0).gameObject;
+            rank = RankMode();
         });
         Host.Tick();
     }
@@ -361,7 +277,7 @@ public class LobbyPlayTests : GameTest
     string[] Rows(int stageIndex)
     {
         using (HttpClient c = new HttpClient())
-            return c.GetStringAsync("http://127.0.0.1:" + server.Port + "/rank?stage=" + stageIndex).Result.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            return c.GetStringAsync(ServerUrl + "rank?stage=" + stageIndex).Result.Split('\n', StringSplitOptions.RemoveEmptyEntries);
     }
 
     [Fact]
@@ -382,16 +298,7 @@ public class LobbyPlayTests : GameTest
     void CharacterLobby()
     {
         Lobby();
-        Host.Build(() =>
-        {
-            GameObject set = Obj("CharacterSet");
-            chars = set.AddComponent<LobbyCharManager>();
-            chars.CoinText = Obj("Coins", set, typeof(Text)).GetComponent<Text>();
-            chars.LockSet = Obj("LockSet", set);
-            chars.TempCountText = Obj("TempCount", set, typeof(Text)).GetComponent<Text>();
-            chars.GambleScreen = Obj("GambleScreen", set);
-            chars.GetaTempCharNotice = Closed("GetaTempCharNotice", set);
-        });
+        Host.Build(() => chars = Characters());
         Host.Tick();
     }
 
@@ -456,12 +363,7 @@ public class LobbyPlayTests : GameTest
     public void B5_StageManagerShowsTheAutoRechargeCountdownOrTheFullBasket()
     {
         // InsDonDestroy comes from the boot scene, so it updates before the lobby's scripts.
-        Host.Build(() =>
-        {
-            InsDonDestroy dd = Obj("InsDonDestroy").AddComponent<InsDonDestroy>();
-            dd.AssetbundleIndexNameList = new[] { 2, 3, 4, 5, 7, 10, 11, 12, 13 }
-                .Select(i => new InsDonDestroy.AssetbundleIndexNameClass { IndexKey = i, AssetbundleNameValue = "bundle" + i }).ToList();
-        });
+        Host.Build(() => Keeper());
         Lobby();
         Assert.Equal("하트 바구니가 가득 찼습니다.", stage.HeartAutoRechargeText.text);
         Assert.False(stage.HeartAutoRechargeSet.activeSelf);

@@ -1,146 +1,48 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
-public class LobbyTests : GameTest
+public class LobbyTests : LobbyScene
 {
-    static readonly string[] Levels = { "Easy", "Normal", "Hard" };
-    readonly int screenW = Screen.width, screenH = Screen.height;
     LobbyManager lobby;
     StageScrollManager scroll;
     RankingModeSetManager_Lobby rank;
     InappManager shop;
-    GameObject ui;
-
-    public LobbyTests()
-    {
-        // OnChange is static: drop handlers that lobbies of earlier tests left behind.
-        typeof(LobbyManager).GetField("OnChange", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        Screen.width = 1920; Screen.height = 1080;
-    }
-
-    public override void Dispose()
-    {
-        foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null).ToList()) UnityEngine.Object.Destroy(go);
-        Screen.width = screenW; Screen.height = screenH;
-        base.Dispose();
-    }
-
-    GameObject G(string name, bool active = true, params Type[] c) { GameObject go = Obj(name, ui, c); go.SetActive(active); return go; }
-    Text T(string name) { return G(name, true, typeof(Text)).GetComponent<Text>(); }
-
-    /// <summary>The stage card prefab: a board (child 0) with the 28 parts the card scripts reach by index.</summary>
-    static GameObject CardPrefab(GameObject holder)
-    {
-        GameObject card = Obj("Card", holder, typeof(RankCardInformManager));
-        GameObject board = new GameObject("Board", typeof(RectTransform), typeof(DOTweenAnimation));
-        board.transform.SetParent(card.transform);
-        for (int i = 0; i < 28; i++)
-        {
-            GameObject part = Obj("Part" + i, board, typeof(Text), typeof(Image));
-            for (int k = 0; k < (i == 20 ? 9 : i == 22 ? 2 : i == 24 ? 1 : 0); k++) Obj("Part" + i + "_" + k, part, typeof(Text));
-        }
-        board.transform.GetChild(2).gameObject.AddComponent<DOTweenAnimation>();
-        foreach (DOTweenAnimation a in card.GetComponentsInChildren<DOTweenAnimation>(true)) a.autoPlay = false;
-        return card;
-    }
 
     /// <summary>The lobby scene: nine stages (list position i is stage i, at sort index sort[i]).</summary>
     void Lobby(int[] sort = null, SystemLanguage language = SystemLanguage.English)
     {
         Host.Build(() =>
         {
-            Obj("LanguageDic", null, typeof(LanguageDictionary));
-            Obj("SaveAndLoadData", null, typeof(SaveAndLoadData));
-            InsDonDestroy ins = Obj("InsDonDestroy").AddComponent<InsDonDestroy>();
+            Add<LanguageDictionary>("LanguageDic");
+            Add<SaveAndLoadData>();
+            InsDonDestroy ins = Keeper();
             ins.enabled = false; // bundles and heart timers are not the lobby's jobs; Awake still runs
-            ins.AssetbundleIndexNameList = new List<InsDonDestroy.AssetbundleIndexNameClass>();
             ins.SystemLanguage_ = language;
             ins.NormalFont = new Font { name = "Normal" };
             ins.KoreanFont = new Font { name = "Korean" };
-            for (int i = 0; i < 9; i++)
-            {
-                ins.StageInformList.Add(new InsDonDestroy.StageInform { StageIndex = i, StageSortIndex = sort == null ? i : sort[i], StageLevel_ = Levels[i % 3] });
-                ins.ThemeDescription.Add("Theme" + i);
-            }
-            Obj("GooglePlayManager", null, typeof(GooglePlayManager));
-            Obj("TipManager", null, typeof(TipManager));
-            ui = Obj("UI");
+            StageList(9, sort);
+            Add<GooglePlayManager>();
+            Add<TipManager>();
             Panel("GoogleLogin_Button", 6);
             Panel("GoogleLoad_Button", 8);
             foreach (string n in new[] { "CouponGiftPopup", "CouponPopup", "RankTip", "RankNicknameSetting", "MiniGameMode2RewardView", "AdditiveStageCantDownSet",
-                "AdditiveDownloadScene", "NoInternetConnection", "RapidRechargeNotice", "LanguageSelectPopUp", "StageDetailSet", "RankModeSet", "RankTap", "LoadingSet" })
+                "AdditiveDownloadScene", "NoInternetConnection", "RapidRechargeNotice", "LanguageSelectPopUp", "StageDetailSet", "RankModeSet", "RankTap" })
                 foreach (Transform t in Panel(n, 3).transform) t.gameObject.SetActive(false);
-            for (int i = 0; i < 6; i++) Obj("Tip" + i, GameObject.Find("LoadingSet").transform.GetChild(0).gameObject, typeof(Text));
-
-            GameObject prefabs = Obj("Prefabs");
-            prefabs.SetActive(false);
-            GameObject card = CardPrefab(prefabs);
-            GameObject snap = Obj("Stage Scroll Snap", null, typeof(HorizontalScrollSnap));
-            GameObject content = new GameObject("Content", typeof(RectTransform));
-            content.transform.SetParent(snap.transform);
-            snap.GetComponent<HorizontalScrollSnap>().content = content.transform;
-            scroll = snap.AddComponent<StageScrollManager>();
-            scroll.StageScrollingPanel = (RectTransform)content.transform;
-            scroll.StageButtonPrefab = card;
-            scroll.ComingSoonStagePrefab = Obj("ComingSoon", prefabs);
-            scroll.CurrentPageText = T("Page");
-            scroll.HeartText = T("Heart"); scroll.FlyText = T("Fly"); scroll.KeyText = T("Key");
-            scroll.HeartText_S = T("Heart_S"); scroll.FlyText_S = T("Fly_S"); scroll.KeyText_S = T("Key_S");
-            scroll.DragTutorialSet = G("DragTutorialSet");
-            scroll.DragTutorialBlockImage = G("DragBlock", true, typeof(Image)).GetComponent<Image>();
-            rank = Obj("RankModeSetManager").AddComponent<RankingModeSetManager_Lobby>();
-            rank.RankModePanel = (RectTransform)new GameObject("RankModePanel", typeof(RectTransform)).transform;
-            rank.RankModeCard = card;
-
-            shop = Obj("InappManager").AddComponent<InappManager>();
-            shop.HeartWingCounters = G("Counters").AddComponent<CheckPointSetManager>();
-            shop.HeartWingCounters.InfiniteHearts = G("InfiniteHearts");
-            shop.HeartWingCounters.InfiniteWings = G("InfiniteWings");
-            shop.HeartWingCounters.HeartsText = T("HeartsText").gameObject;
-            shop.HeartWingCounters.WingText = T("WingText").gameObject;
-            shop.KeyText = T("ShopKey"); shop.CoinText = T("ShopCoin");
-
-            lobby = Obj("LobbyManager").AddComponent<LobbyManager>();
-            // Every panel field: an object of that name, closed; the ones shown at start are opened below.
-            foreach (FieldInfo f in typeof(LobbyManager).GetFields().Where(f => f.FieldType == typeof(GameObject)))
-                f.SetValue(lobby, G(f.Name, false));
-            foreach (GameObject go in new[] { lobby.Lobby, lobby.MainButton, lobby.StageSet, lobby.InAppShopCamera, lobby.CharacterSet }) go.SetActive(true);
-            lobby.MoveMainBtn.AddComponent<DOTweenAnimation>();
-            lobby.CharacterCamera.AddComponent<Camera>().enabled = false;
-            StageManager stages = Obj("StageManager").AddComponent<StageManager>();
+            Dialog("LoadingSet", 6);
+            scroll = Carousel();
+            rank = RankMode(scroll.StageButtonPrefab);
+            shop = Inapp();
+            lobby = Menus();
+            StageManager stages = StageSelect();
             stages.enabled = false; // only its panels are reached from the lobby here
-            stages.NotEnoughCharacter = G("NotEnoughCharacter", false);
             stages.LockMessageSet = lobby.StageLockView;
-            LobbyCharManager chars = lobby.CharacterSet.AddComponent<LobbyCharManager>();
-            chars.GetaTempCharNotice = G("TempCharNotice", false);
-            chars.GambleScreen = lobby.GambleView;
-            chars.CoinText = T("CharCoin"); chars.LockSet = G("CharLock"); chars.TempCountText = T("CharTemp");
-            lobby.QulityText = T("Quality"); lobby.ResolutinText = T("Resolution");
-            for (int i = 0; i < 5; i++)
-            {
-                lobby.MainIconList.Add(G("Icon" + i, true, typeof(Image), typeof(DOTweenAnimation)));
-                lobby.MainIconName.Add(G("IconName" + i, true, typeof(Text)));
-                lobby.CanvasSet = (lobby.CanvasSet ?? new GameObject[0]).Append(G("Canvas" + i, true, typeof(Canvas), typeof(CanvasScaler))).ToArray();
-            }
-            foreach (DOTweenAnimation a in ui.GetComponentsInChildren<DOTweenAnimation>()) a.autoPlay = false;
-            lobby.IconText = new List<Text> { T("BgmIcon"), T("SfxIcon") };
-            lobby.IconColor = new List<Color> { Color.red };
-            for (int i = 0; i < 3; i++)
-            {
-                lobby.ControllerText.Add(T("Controller" + i));
-                lobby.ControllerBtn.Add(G("ControllerBtn" + i, true, typeof(Image)).GetComponent<Image>());
-            }
-            lobby.JoystickValueText = T("JoystickValue");
-            lobby.JoystickValueSlider = G("JoystickSlider", true, typeof(Slider)).GetComponent<Slider>();
-            lobby.JoystickValueSlider.maxValue = 100;
+            Characters(lobby.CharacterSet).GambleScreen = lobby.GambleView;
         });
     }
 

@@ -1,10 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using System.Reflection;
-using DG.Tweening;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -15,11 +11,8 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
-public class ShopTests : GameTest
+public class ShopTests : LobbyScene
 {
-    GameServer server;
-    readonly IWebProxy proxy = HttpClient.DefaultProxy;
-
     public ShopTests()
     {
         // InAppPurchaser keeps its store in statics that outlive a scene: a fresh player has none.
@@ -27,127 +20,38 @@ public class ShopTests : GameTest
         StoreField("extensionProvider").SetValue(null, null);
     }
 
-    public override void Dispose()
-    {
-        // The carousel leaves LobbyManager.OnChange only when destroyed.
-        GameObject snap = GameObject.Find("Stage Scroll Snap");
-        if (snap != null) UnityEngine.Object.Destroy(snap);
-        HttpClient.DefaultProxy = proxy;
-        server?.Stop();
-        base.Dispose();
-    }
-
     static FieldInfo StoreField(string name) { return typeof(InAppPurchaser).GetField(name, BindingFlags.NonPublic | BindingFlags.Static); }
-
-    static Text T(string name, GameObject parent = null) { return Obj(name, parent, typeof(Text)).GetComponent<Text>(); }
-
-    /// <summary>A reward animation: an Animator with its popup (child 0) hidden.</summary>
-    static GameObject Ani(string name)
-    {
-        GameObject a = Obj(name, null, typeof(Animator));
-        Obj("Popup", a).SetActive(false);
-        return a;
-    }
 
     static bool Popped(string name) { return GameObject.Find(name).transform.GetChild(0).gameObject.activeSelf; }
 
     static InAppPurchaser Purchaser()
     {
-        InAppPurchaser p = Obj("Google_IOS_IAPManager", null, typeof(InAppPurchaser)).GetComponent<InAppPurchaser>();
-        p.RestoreView = Obj("RestoreView");
-        p.RestoreView.SetActive(false);
+        InAppPurchaser p = Add<InAppPurchaser>("Google_IOS_IAPManager");
+        p.RestoreView = Closed("RestoreView");
         return p;
-    }
-
-    static LobbyCharManager Characters(int shown)
-    {
-        LobbyCharManager c = Obj("CharacterSet", null, typeof(LobbyCharManager)).GetComponent<LobbyCharManager>();
-        c.CoinText = T("CoinText", c.gameObject);
-        c.LockSet = Obj("LockSet", c.gameObject);
-        c.TempCountText = T("TempCount", c.gameObject);
-        c.GetaTempCharNotice = Obj("Notice", c.gameObject);
-        c.GetaTempCharNotice.SetActive(false);
-        c.aSaveIndex = shown;
-        return c;
     }
 
     /// <summary>The ad managers of the boot scene and the reward animations they find.</summary>
     static void Ads()
     {
-        Obj("UnityAdsManager", null, typeof(UnityAdsManager));
-        Obj("AdmobManager", null, typeof(AdmobManager)).GetComponent<AdmobManager>().android_interstitial_id = "interstitial";
-        Obj("VungleADSManager", null, typeof(VungleADSManager));
-        Ani("GetHeartAni(UnityAds)");
-        Ani("GetWingAni(UnityAds)");
+        Add<UnityAdsManager>();
+        Add<AdmobManager>().android_interstitial_id = "interstitial";
+        Add<VungleADSManager>();
+        Dialog("GetHeartAni(UnityAds)", 0, typeof(Animator));
+        Dialog("GetWingAni(UnityAds)", 0, typeof(Animator));
     }
 
     static VungleADSManager VungleManager() { return GameObject.Find("VungleADSManager").GetComponent<VungleADSManager>(); }
 
-    /// <summary>Nine stages, listed in the reverse of their sort order (stage i shows on page 8 - i).</summary>
-    static void Stages()
-    {
-        for (int i = 0; i < 9; i++)
-            InsDonDestroy.Ins.StageInformList.Add(new InsDonDestroy.StageInform { StageIndex = i, StageSortIndex = 8 - i, StageLevel_ = "" });
-    }
-
-    /// <summary>The lobby's stage select: StageManager and the stage carousel on <paramref name="page"/>.</summary>
-    static StageManager StageSelect(int page)
-    {
-        Obj("LanguageDic", null, typeof(LanguageDictionary));
-        Obj("UnityAnalytics", null, typeof(UnityAnalytics));
-        GameObject card = Obj("StageCard");
-        GameObject face = Panel("Face", 28, card);
-        face.AddComponent<DOTweenAnimation>();
-        face.transform.GetChild(2).gameObject.AddComponent<DOTweenAnimation>();
-        for (int k = 0; k < 9; k++) Obj("Crown" + k, face.transform.GetChild(20).gameObject);
-        for (int k = 0; k < 2; k++) T("Label" + k, face.transform.GetChild(22).gameObject);
-        T("Level", face.transform.GetChild(24).gameObject);
-        card.SetActive(false);
-
-        GameObject snap = Obj("Stage Scroll Snap", null, typeof(HorizontalScrollSnap));
-        snap.GetComponent<HorizontalScrollSnap>()._currentPage = page;
-        StageScrollManager s = snap.AddComponent<StageScrollManager>();
-        GameObject content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(snap.transform);
-        s.StageScrollingPanel = (RectTransform)content.transform;
-        s.StageButtonPrefab = card;
-        s.ComingSoonStagePrefab = Obj("ComingSoon");
-        s.CurrentPageText = T("Page");
-        s.HeartText = T("Hearts"); s.FlyText = T("Wings"); s.KeyText = T("Keys");
-        s.HeartText_S = T("Hearts_S"); s.FlyText_S = T("Wings_S"); s.KeyText_S = T("Keys_S");
-
-        StageManager m = Obj("StageManager", null, typeof(StageManager)).GetComponent<StageManager>();
-        m.LockMessageSet = Obj("LockMessageSet");
-        m.GetKeyAni = Ani("GetKeyAni");
-        m.WaitingTimeForUnLockStage = 600;
-        m.HeartAutoRechargeSet = Obj("HeartAutoRechargeSet");
-        m.InappHeartRechargeSet = Obj("InappHeartRechargeSet");
-        m.HeartAutoRechargeText = T("HeartAutoRechargeText");
-        m.InappHeartRechargeText = T("InappHeartRechargeText");
-        return m;
-    }
-
     /// <summary>The lobby scene as LobbyManager.Start reads it on a return from a stage.</summary>
     static void Lobby()
     {
-        Obj("LanguageDic", null, typeof(LanguageDictionary));
-        Obj("TipManager", null, typeof(TipManager));
-        Panel("Loading", 6, Obj("LoadingSet"));
+        Add<LanguageDictionary>("LanguageDic");
+        Add<TipManager>();
+        Dialog("LoadingSet", 6);
         Panel("GoogleLogin_Button", 6);
-        Obj("Stage Scroll Snap", null, typeof(HorizontalScrollSnap));
-        LobbyManager l = Obj("LobbyManager", null, typeof(LobbyManager)).GetComponent<LobbyManager>();
-        l.JoystickValueSlider = Obj("JoystickSlider", null, typeof(Slider)).GetComponent<Slider>();
-        l.JoystickValueText = T("JoystickValue");
-        l.QulityText = T("Quality");
-        l.ResolutinText = T("Resolution");
-        l.IconText = new List<Text> { T("Music"), T("Effects") };
-        l.MainIconList.Add(Obj("StageIcon", null, typeof(Image)));
-        l.MainIconName.Add(T("StageIconName").gameObject);
-        l.IconColor.Add(Color.white);
-        l.MainButton = Obj("MainButton");
-        l.SelectStage = Obj("SelectStage");
-        l.StageSet = Obj("StageSet");
-        l.Lobby = Obj("Lobby");
+        Add<HorizontalScrollSnap>("Stage Scroll Snap");
+        Menus();
     }
 
     /// <summary>The shop's counter rows: InAppShop(Off)/0/0/0/1/row, texts at children 3 and 4.</summary>
@@ -169,7 +73,7 @@ public class ShopTests : GameTest
     {
         InAppPurchaser shop = null;
         LobbyCharManager chars = null;
-        Host.Build(() => { shop = Purchaser(); chars = Characters(5); });
+        Host.Build(() => { shop = Purchaser(); chars = Characters(); chars.aSaveIndex = 5; });
         InsCommon.Ins.aTotalHeart = 4;
 
         shop.BuyProductID(InAppPurchaser.productId1);   // before Start: the store is not there yet
@@ -219,7 +123,7 @@ public class ShopTests : GameTest
         Assert.NotNull(store);
 
         // Another scene's purchaser keeps the one connection.
-        Host.Build(() => Obj("Shop2", null, typeof(InAppPurchaser)));
+        Host.Build(() => Add<InAppPurchaser>("Shop2"));
         Host.Tick();
         Host.Tick();
         Assert.Same(store, StoreField("storeController").GetValue(null));
@@ -249,21 +153,9 @@ public class ShopTests : GameTest
     public void S2_ShopEffects_InfiniteHeartsWingsAndAdRemovalAreSavedAndShown()
     {
         InappManager manager = null;
-        CheckPointSetManager counters = null;
         UISetControl ui = null;
-        Host.Build(() =>
-        {
-            manager = Obj("InappManager", null, typeof(InappManager)).GetComponent<InappManager>();
-            counters = Obj("Counters", manager.gameObject, typeof(CheckPointSetManager)).GetComponent<CheckPointSetManager>();
-            counters.InfiniteHearts = Obj("InfiniteHearts", counters.gameObject);
-            counters.HeartsText = T("Hearts", counters.gameObject).gameObject;
-            counters.InfiniteWings = Obj("InfiniteWings", counters.gameObject);
-            counters.WingText = T("Wings", counters.gameObject).gameObject;
-            manager.HeartWingCounters = counters;
-            manager.KeyText = T("Keys");
-            manager.CoinText = T("Coins");
-            ui = Obj("SettingSet", null, typeof(UISetControl)).GetComponent<UISetControl>();
-        });
+        Host.Build(() => { manager = Inapp(); ui = Add<UISetControl>("SettingSet"); });
+        CheckPointSetManager counters = manager.HeartWingCounters;
         InsCommon.Ins.aTotalHeart = 5;
         InsCommon.Ins.aTotalReviveGoods = 3;
         InsCommon.Ins.aTotalKey = 2;
@@ -279,7 +171,7 @@ public class ShopTests : GameTest
         Assert.Equal("2", manager.KeyText.text);
         Assert.Equal("40", manager.CoinText.text);
 
-        Host.Build(() => Obj("SaveAndLoadData", null, typeof(SaveAndLoadData)));
+        Host.Build(() => Add<SaveAndLoadData>());
         manager.purchaseInfinteHeart();
         Assert.True(counters.InfiniteHearts.activeSelf);
         Assert.False(counters.HeartsText.activeSelf);
@@ -316,9 +208,8 @@ public class ShopTests : GameTest
         {
             Ads();
             Purchaser();
-            GameObject recharge = Obj("ReChargeHeartSet", null, typeof(UISetControl));
-            Obj("Popup", recharge);
-            ui = recharge.GetComponent<UISetControl>();
+            ui = Add<UISetControl>("ReChargeHeartSet");
+            Obj("Popup", ui.gameObject);
         });
         Host.Tick();
         Host.Tick();   // Unity Ads initialised, Vungle and AdMob have their ads
@@ -364,21 +255,22 @@ public class ShopTests : GameTest
     [Fact]
     public void S3_StageUnlockNextStageCoinAndRentalRewardsReachTheirHandlers()
     {
-        server = new GameServer();
-        server.Start(0, DataPath);
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
-        Stages();
+        Serve(DataPath);
+        StageList(9, new[] { 8, 7, 6, 5, 4, 3, 2, 1, 0 }); // stage i shows on page 8 - i
         StageManager stages = null;
         LobbyCharManager chars = null;
         UISetControl win = null;
         Host.Build(() =>
         {
             Ads();
-            stages = StageSelect(2);
-            chars = Characters(7);
-            Ani("GetCoinAni(+100)(UnityAds)");
-            Panel("Loading", 6, Obj("LoadingSet"));
-            win = Obj("InGameUIWinSet", null, typeof(UISetControl)).GetComponent<UISetControl>();
+            Add<LanguageDictionary>("LanguageDic");
+            Carousel(2);
+            stages = StageSelect();
+            chars = Characters();
+            chars.aSaveIndex = 7;
+            Dialog("GetCoinAni(+100)(UnityAds)", 0, typeof(Animator));
+            Dialog("LoadingSet", 6);
+            win = Add<UISetControl>("InGameUIWinSet");
         });
         Host.Tick();
         Host.Tick();
@@ -427,10 +319,10 @@ public class ShopTests : GameTest
         EndTrigger end = null;
         Host.Build(() =>
         {
-            admob = Obj("AdmobManager", null, typeof(AdmobManager)).GetComponent<AdmobManager>();
+            admob = Add<AdmobManager>();
             admob.android_interstitial_id = "interstitial";
             Obj("InGameUIWinSet");
-            end = Obj("Goal", null, typeof(EndTrigger)).GetComponent<EndTrigger>();
+            end = Add<EndTrigger>("Goal");
         });
         Host.Tick();
 
@@ -466,7 +358,7 @@ public class ShopTests : GameTest
         void WinAndReturn(int seed)
         {
             EndTrigger end = null;
-            Host.Build(() => { Obj("InGameUIWinSet"); end = Obj("Goal", null, typeof(EndTrigger)).GetComponent<EndTrigger>(); });
+            Host.Build(() => { Obj("InGameUIWinSet"); end = Add<EndTrigger>("Goal"); });
             end.loadAdmob();
             Host.Tick();
             InsDonDestroy.Ins.IsStart = true;
