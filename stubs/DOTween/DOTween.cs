@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public enum TweenState { Rewound, Playing, Paused, Completed }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: the host side that the example and the tests drive.
 // It keeps the loaded objects, calls Awake/OnEnable/Start/Update/FixedUpdate/LateUpdate/OnDisable/
-// OnDestroy through reflection as Unity does, runs coroutines and Invoke on scaled or real time,
+// OnDestroy through reflection as Unity does, runs coroutines on scaled or real time,
 // delivers messages (trigger and collision contacts) with SendMessage, and loads scenes.
 using System;
 using System.Collections;
@@ -29,9 +29,6 @@ namespace UnityEngine
         public bool keepWaiting { get { return Time.realtimeSinceStartup < until - 1e-5f; } }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator, IHostWait
     {
         public abstract bool keepWaiting { get; }
@@ -44,15 +41,12 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
         static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         static long counter;
         static int building;
         static bool ticking;
         static Action pendingLoad;
-
-        class Invocation { public MonoBehaviour target; public string method; public float at; public float repeat; }
 
         /// <summary>The loaded objects (this scene's and the DontDestroyOnLoad ones), in creation order.</summary>
         public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToList(); } }
@@ -62,7 +56,7 @@ namespace UnityEngine
         {
             ThrowErrors = false;
             foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); timers.Clear(); pendingAwake.Clear();
+            objects.Clear(); coroutines.Clear(); timers.Clear(); pendingAwake.Clear();
             building = 0; ticking = false; pendingLoad = null;
             Time.Reset();
             SceneManagement.SceneManager.Reset();
@@ -80,7 +74,7 @@ namespace UnityEngine
             if (building == 0) FlushAwake();
         }
 
-        /// <summary>Runs one frame: FixedUpdate, Rigidbody velocities added to positions (no gravity), timers and Invoke, Start, Update, coroutines, LateUpdate, then a pending scene load.</summary>
+        /// <summary>Runs one frame: FixedUpdate, Rigidbody velocities added to positions (no gravity), timers, Start, Update, coroutines, LateUpdate, then a pending scene load.</summary>
         public static void Tick(float deltaTime = 0.02f)
         {
             ticking = true;
@@ -206,7 +200,6 @@ namespace UnityEngine
                 if (mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable", null); }
                 if (mb.awoken) Call(mb, "OnDestroy", null);
                 coroutines.RemoveAll(x => x.owner == mb);
-                invokes.RemoveAll(x => x.target == mb);
             }
             c.destroyed = true;
         }
@@ -234,20 +227,7 @@ namespace UnityEngine
         static void RunTimers()
         {
             foreach (KeyValuePair<float, Action> t in timers.Where(t => t.Key <= Time.time + 1e-5f).ToList()) { timers.Remove(t); t.Value(); }
-            foreach (Invocation inv in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
-            {
-                if (!invokes.Contains(inv)) continue;
-                if (inv.repeat >= 0f) inv.at += Mathf.Max(inv.repeat, 0.0001f); else invokes.Remove(inv);
-                if (!inv.target.destroyed && inv.target.isActiveAndEnabled) Call(inv.target, inv.method, null);
-            }
         }
-
-        internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)
-        {
-            invokes.Add(new Invocation { target = mb, method = method, at = Time.time + delay, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(i => i.target == mb && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Any(i => i.target == mb && (method == null || i.method == method)); }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
@@ -256,11 +236,6 @@ namespace UnityEngine
             Step(c);
             if (!c.done) coroutines.Add(c);
             return c;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == owner && which(c)).ToList()) { c.done = true; coroutines.Remove(c); }
         }
 
         static void RunCoroutines()

@@ -5,16 +5,14 @@
 // enabled BoxColliders and nothing else.
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
         public float mass = 1f;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -58,8 +56,6 @@ namespace UnityEngine
         public Collision(GameObject other) { gameObject = other; }
         public GameObject gameObject { get; }
         public Transform transform { get { return gameObject.transform; } }
-        public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
     }
 
     public struct RaycastHit

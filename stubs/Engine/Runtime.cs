@@ -31,7 +31,7 @@ namespace UnityEngine
         internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
     public enum SystemLanguage
     {
@@ -138,7 +138,6 @@ namespace UnityEngine
         }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllLines(FilePath, Values.Select(kv => kv.Key + "\t" + kv.Value)); }
     }
 
@@ -153,7 +152,6 @@ namespace UnityEngine
             o.name = path;
             return o;
         }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
             Object[] found = Host.Objects.SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
@@ -177,7 +175,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -190,7 +188,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int index) { Host.Load(() => Switch(Named(index), index)); }
         public static void LoadScene(string name) { Host.Load(() => Switch(name, Index(name))); }
         public static AsyncOperation LoadSceneAsync(int index) { return new AsyncOperation(() => Switch(Named(index), index)); }
-        public static AsyncOperation LoadSceneAsync(string name) { return new AsyncOperation(() => Switch(name, Index(name))); }
 
         static string Named(int i) { return i < BuildScenes.Count ? BuildScenes[i] : "Scene" + i; }
         static int Index(string n) { int i = BuildScenes.IndexOf(n); return i >= 0 ? i : BuildScenes.Count; }

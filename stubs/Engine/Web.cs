@@ -122,12 +122,8 @@ namespace UnityEngine.Networking
         }
 
         bool Done { get { return call != null && call.done; } }
-        public bool isDone { get { return Done; } }
         public bool isError { get { return Done && call.networkError; } }
-        public bool isNetworkError { get { return isError; } }
-        public bool isHttpError { get { return Done && !call.networkError && call.code >= 400; } }
         public string error { get { return Done ? call.error : null; } }
-        public long responseCode { get { return Done ? call.code : 0; } }
         public ulong downloadedBytes { get { return call == null ? 0 : (ulong)call.downloaded; } }
         public string GetResponseHeader(string name)
         {
@@ -158,7 +154,6 @@ namespace UnityEngine
             call = new Networking.WebCall("GET", url, null);
         }
 
-        public bool isDone { get { return call.done; } }
         public override bool keepWaiting { get { return !call.done; } }
         public string error { get { return call.done ? call.error : null; } }
         public byte[] bytes { get { return call.done ? call.data : new byte[0]; } }

@@ -26,7 +26,6 @@ namespace UnityEngine.Advertisements
         public static void Reset() { initialized = false; Shown.Clear(); }
 
         public static bool isSupported { get { return true; } }
-        public static bool isInitialized { get { return initialized; } }
 
         public static void Initialize(string gameId, bool testMode) { initialized = true; }
 
