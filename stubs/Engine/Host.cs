@@ -43,7 +43,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
         static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
-        static long counter;
         static int building;
         static bool ticking;
         static Action pendingLoad;
@@ -129,7 +128,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Live()) Call(mb, message, argument);
         }
 
-        internal static void Register(GameObject go) { go.order = ++counter; objects.Add(go); }
+        internal static void Register(GameObject go) { objects.Add(go); }
         internal static void Unregister(GameObject go) { objects.Remove(go); }
 
         internal static void Added(Component c)
@@ -229,9 +228,9 @@ namespace UnityEngine
             foreach (KeyValuePair<float, Action> t in timers.Where(t => t.Key <= Time.time + 1e-5f).ToList()) { timers.Remove(t); t.Value(); }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { routine = routine, owner = owner, name = name };
+            Coroutine c = new Coroutine { routine = routine, owner = owner };
             if (owner.destroyed || !owner.gameObject.activeInHierarchy) { c.done = true; return c; }
             Step(c);
             if (!c.done) coroutines.Add(c);
@@ -263,7 +262,7 @@ namespace UnityEngine
             catch (Exception e) { c.done = true; Debug.LogException(Unwrap(e)); return; }
             if (!more) { c.done = true; return; }
             object y = c.routine.Current;
-            if (y is IEnumerator nested && !(y is IHostWait)) y = StartCoroutine(c.owner, nested, null);
+            if (y is IEnumerator nested && !(y is IHostWait)) y = StartCoroutine(c.owner, nested);
             c.waiting = y;
         }
 
@@ -290,7 +289,7 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(mb, a);
-                if (r is IEnumerator e) StartCoroutine(mb, e, name);
+                if (r is IEnumerator e) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e)
             {

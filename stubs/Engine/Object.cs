@@ -54,7 +54,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool dontDestroy;
         internal bool active = true;
-        internal long order;
         public string tag = "Untagged";
         public int layer;
 
@@ -176,21 +175,20 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal object waiting;
         internal bool done;
-        internal string name;
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, enabledCalled;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo m = Host.FindMethod(GetType(), methodName, value == null ? 0 : 1);
             if (m == null) throw new MissingMethodException(GetType().Name, methodName);
             IEnumerator e = (IEnumerator)m.Invoke(this, value == null ? new object[0] : new[] { value });
-            return Host.StartCoroutine(this, e, methodName);
+            return Host.StartCoroutine(this, e);
         }
 
         public static void print(object message) { Debug.Log(message); }
