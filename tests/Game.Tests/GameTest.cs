@@ -59,6 +59,12 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>A scene object holding one component of type T (named after the type when no name is given).</summary>
+    protected static T Add<T>(string name = null, GameObject parent = null) where T : Component
+    {
+        return Obj(name ?? typeof(T).Name, parent, typeof(T)).GetComponent<T>();
+    }
+
     /// <summary>A UI panel: <paramref name="children"/> children, each with a Text, an Image and a Button, as the scripts read them with GetChild(i).</summary>
     protected static GameObject Panel(string name, int children, GameObject parent = null)
     {

@@ -39,11 +39,6 @@ public abstract class LobbyScene : GameTest
     protected string ServerUrl { get { return "http://127.0.0.1:" + Server.Port + "/"; } }
 
     /// <summary>An object named after its one component (or <paramref name="name"/>).</summary>
-    protected static T Add<T>(string name = null, GameObject parent = null) where T : Component
-    {
-        return Obj(name ?? typeof(T).Name, parent, typeof(T)).GetComponent<T>();
-    }
-
     protected static GameObject Closed(string name, GameObject parent = null, params Type[] components)
     {
         GameObject go = Obj(name, parent, components);

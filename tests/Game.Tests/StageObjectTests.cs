@@ -8,11 +8,6 @@ using Xunit;
 
 public class StageObjectTests : StageScene
 {
-    static T Add<T>(string name, GameObject parent = null) where T : Component
-    {
-        return Obj(name, parent, typeof(T)).GetComponent<T>();
-    }
-
     /// <summary>Something that is not the player, with a collider, away from the player's ground ray.</summary>
     static Collider Thing(string name, string tag = "Untagged")
     {
