@@ -1,8 +1,10 @@
 // The start: does the Unity player's part for one short play, and prints what the game's code did.
 // It builds the scenes (objects and inspector values), ticks frames, presses the play button,
-// delivers the coin pickups and the goal contact; every rule and number printed comes from src/.
+// delivers the contacts with the coins, the crown, the props' end lines and the goal; every rule and
+// number printed comes from src/.
 // Run: dotnet run --project example (a second run loads the save the first one wrote).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -38,7 +40,8 @@ Host.Build(() =>
 
 // The next scenes are filled as they load.
 Button play = null;
-GameObject player = null, endTrigger = null, winSet = null, propsTop = null;
+GameObject player = null, endTrigger = null, winSet = null;
+List<GameObject> triggers = new List<GameObject>();
 SceneManager.sceneLoaded += (scene, mode) =>
 {
     if (scene.name == "Lobby") FillLobby();
@@ -58,25 +61,17 @@ Console.WriteLine("play pressed: scene " + SceneManager.GetActiveScene().name + 
 Host.Run(2f);
 player.GetComponent<Health>().closeReadySet();
 float start = Time.time;
-int spawned = 0;
+HashSet<GameObject> touched = new HashSet<GameObject>();
 while (player.transform.position.z < endTrigger.transform.position.z && Time.time - start < 60f)
 {
     Host.Tick();
-    float z = player.transform.position.z;
-    foreach (Transform prop in propsTop.transform)
-        foreach (Transform coin in prop)
-            if (coin.gameObject.activeInHierarchy && z >= coin.position.z)
-            {
-                SpawnManager.Ins.plusCoin();
-                coin.gameObject.SetActive(false);
-            }
-    // Each prop's end line spawns the next prop.
-    int passed = propsTop.transform.Cast<Transform>().Count(p => z >= p.position.z + 20f);
-    for (int i = spawned; i < passed; i++) SpawnManager.Ins.spawnProps();
-    spawned = Math.Max(spawned, passed);
+    // The player enters each shown trigger it reaches, once.
+    foreach (GameObject t in triggers)
+        if (t.activeInHierarchy && player.transform.position.z >= t.transform.position.z && touched.Add(t))
+            Host.Send(t, "OnTriggerEnter", player.GetComponent<Collider>());
 }
 Console.WriteLine("run: " + (Time.time - start).ToString("N1") + " s to z " + player.transform.position.z.ToString("N1")
-    + ", progress " + player.GetComponent<PlayerMove>().NowProgressText.text + "%, coins this run " + SpawnManager.Ins.CoinNumber);
+    + ", progress " + player.GetComponent<PlayerMove>().NowProgressText.text + "%, coins " + SpawnManager.Ins.CoinNumber + " and crowns " + SpawnManager.Ins.CrownNumber + " taken by contact");
 
 Host.Send(endTrigger, "OnTriggerEnter", player.GetComponent<Collider>());
 Host.Run(6.5f);
@@ -150,18 +145,23 @@ void FillStage()
     Obj("NowProgressText", canvas, typeof(Text));
 
     GameObject managers = Obj("ManagerSet");
-    propsTop = Obj("PropsTop");
+    GameObject propsTop = Obj("PropsTop");
     for (int i = 0; i < 5; i++)
     {
+        // Each prop: two coins, its end line, and a crown in the middle one.
         GameObject prop = At(Obj("Prop" + i, propsTop), 0f, 0f, 20f * i);
-        At(Obj("Coin", prop), 0f, 1f, 20f * i + 5f);
-        At(Obj("Coin", prop), 0f, 1f, 20f * i + 15f);
+        triggers.Add(At(Obj("Coin", prop, typeof(CoinTrigger)), 0f, 1f, 20f * i + 5f));
+        triggers.Add(At(Obj("Coin", prop, typeof(CoinTrigger)), 0f, 1f, 20f * i + 15f));
+        if (i == 2) triggers.Add(At(Obj("Crown", prop, typeof(CrownTrigger)), 0f, 1f, 20f * i + 10f));
+        triggers.Add(At(Obj("EndLine", prop, typeof(SpawnPropsTrigger)), 0f, 0f, 20f * i + 20f));
         prop.SetActive(false);
     }
     SpawnManager spawn = managers.AddComponent<SpawnManager>();
     spawn.PropsTop = propsTop;
     spawn.preCount = 2;
     spawn.LandingEffect = Obj("LandingEffect", null, typeof(ParticleSystem));
+    spawn.CoinEffect = Obj("CoinEffect");
+    Obj("Sparkle", spawn.CoinEffect, typeof(ParticleSystem));
     managers.AddComponent<UIManager>();
 
     BoxCollider floor = At(Obj("Floor", null, typeof(BoxCollider)), 0f, -0.5f, 60f).GetComponent<BoxCollider>();

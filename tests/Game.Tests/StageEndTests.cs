@@ -42,8 +42,8 @@ public class StageEndTests : StageScene
 
     void Clear(int coins, int crowns)
     {
-        for (int i = 0; i < coins; i++) SpawnManager.Ins.plusCoin();
-        SpawnManager.Ins.CrownNumber = crowns;
+        Take("Coins", coins);
+        Take("Crowns", crowns);
         Host.Send(end, "OnTriggerEnter", Player.GetComponent<Collider>());
     }
 
@@ -146,7 +146,7 @@ public class StageEndTests : StageScene
         Host.Run(0.5f);
         float progress = Player.GetComponent<PlayerMove>().Stageper;
         Assert.InRange(progress, 0.3f, 0.5f);
-        for (int i = 0; i < 5; i++) SpawnManager.Ins.plusCoin();
+        Take("Coins", 5);
         Menu().exitGameForStage();
         Assert.Equal(5, InsCommon.Ins.aTotalCoin);
         Assert.Equal(0, SpawnManager.Ins.CoinNumber);
@@ -254,8 +254,8 @@ public class StageEndTests : StageScene
 
         // At 40 % with 5 coins and a crown, each refresh marks one more; quest 3 is never met.
         Player.GetComponent<PlayerMove>().Stageper = 0.4f;
-        for (int i = 0; i < 5; i++) SpawnManager.Ins.plusCoin();
-        SpawnManager.Ins.CrownNumber = 1;
+        Take("Coins", 5);
+        Take("Crowns", 1);
         Menu().refreshMission();
         Assert.Equal(new[] { 1, 1, 0, 0 }, state.Take(4));
         Menu().refreshMission();

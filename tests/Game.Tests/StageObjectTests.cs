@@ -161,8 +161,7 @@ public class StageObjectTests : StageScene
 
         // Death brings the helicopter, the jelly and the ring back, and stops their falls.
         Host.Send(box, "OnCollisionEnter", new Collision(Player));
-        Health.Death();
-        Host.Run(0.6f);
+        Die();
         Assert.True(heli.GetComponent<MeshRenderer>().enabled);
         Host.Run(1f);
         Assert.Same(stage.transform, jelly.transform.parent);
@@ -328,8 +327,7 @@ public class StageObjectTests : StageScene
         Assert.Equal(TweenState.Paused, T("Log1").state);
         // A trigger left without its target does nothing, on contact or on death.
         Host.Send(G("NoTarget"), "OnTriggerEnter", PlayerCol);
-        Health.Death();
-        Host.Run(0.6f);
+        Die();
         Assert.Equal(TweenState.Rewound, T("Door").state);
     }
 }

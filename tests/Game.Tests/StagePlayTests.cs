@@ -57,65 +57,56 @@ public class StagePlayTests : StageScene
         Health.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Host.Run(0.6f);
     }
-    void Coins(int n) { for (int i = 0; i < n; i++) Spawn.plusCoin(); }
+    void Coins(int n) { Take("Coins", n); }
 
-    /// <summary>The host's part of a checkpoint trigger (a scene script outside src): the player is past checkpoint 0.</summary>
-    void PassCheckPoint()
-    {
-        Health.aIsPassSavePoint = true;
-        Health.aNextCheckPointPosIndex = 1;
-        Health.aRevivePropsIndex = 2;
-        Spawn.setCurrentCheckPointCoinCrown();
-    }
+    /// <summary>The player touches checkpoint 0 of the level.</summary>
+    void PassCheckPoint() { Host.Send(Health.CheckPointObjectSet_[0], "OnTriggerEnter", PlayerCol); }
 
-    void Die()
-    {
-        Health.Death();
-        Host.Run(0.6f);
-    }
+    /// <summary>The player crosses prop <paramref name="i"/>'s end line.</summary>
+    void Line(int i) { Host.Send(Props.transform.GetChild(i).GetChild(0).gameObject, "OnTriggerEnter", PlayerCol); }
 
     [Fact]
-    public void G4_CoinsAndCrownsCountAndShowAndThePropsWindowMovesAndComesBackAtTheCheckpoint()
+    public void G4_CoinsCrownsAndPropLinesCountByContactAndTakenCoinsComeBackOnARetry()
     {
         Stage();
+        GameObject coins = G("Coins"), crowns = G("Crowns");
         Assert.Equal(new[] { 0, 1, 2 }, Shown());
         Assert.Equal("0", Label("NowCoinText"));
         Assert.Equal("0 / 3", Child1(crownAni));
 
         Coins(2);
-        Spawn.plusCrown();
+        Take("Crowns", 1);
         Assert.Equal("2", Label("NowCoinText"));
+        Assert.False(coins.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(new Vector3(0, 3, 6), Spawn.CoinEffect.transform.position);
+        Assert.True(Spawn.CoinEffect.GetComponentInChildren<ParticleSystem>().IsAlive());
         Assert.True(crownAni.activeSelf);
         Assert.Equal("1 / 3", Child1(crownAni));
         Assert.Equal(new[] { "Alarm" }, crownAni.transform.parent.GetComponent<Animator>().triggers);
 
-        Spawn.spawnProps();
+        // Prop 0's line moves the window on; prop 1's keeps one more prop behind; past the last prop it stays.
+        Line(0);
         Assert.Equal(new[] { 1, 2, 3 }, Shown());
-        Spawn.spaceSpawnProps();
+        Line(1);
         Assert.Equal(new[] { 1, 2, 3, 4 }, Shown());
+        for (int i = 2; i < 6; i++) Line(i);
+        Assert.Equal(new[] { 1, 3, 4, 5 }, Shown());
 
-        Spawn.setCurrentCheckPointCoinCrown();
-        Coins(3);
-        Spawn.plusCrown();
-        Assert.Equal("5", Label("NowCoinText"));
-        Assert.Equal("2 / 3", Child1(crownAni));
-
-        Spawn.reviveGame(2);
-        Assert.Equal(2, Spawn.CoinNumber);
-        Assert.Equal(1, Spawn.CrownNumber);
-        Assert.Equal("2", Label("NowCoinText"));
-        Assert.Equal(new[] { 2, 3, 4 }, Shown());
-
-        // Asking for Props past the last one leaves the window at the end.
-        for (int i = 0; i < 4; i++) Spawn.spawnProps();
-        Assert.Equal(new[] { 3, 4, 5 }, Shown());
-
-        Spawn.spawnCoinEffect(new Vector3(1, 2, 30));
-        Spawn.spawnLandingEffect(new Vector3(0, 0, 31));
-        Assert.Equal(new Vector3(1, 4, 30), Spawn.CoinEffect.transform.position);
-        Assert.True(Spawn.CoinEffect.GetComponentInChildren<ParticleSystem>().IsAlive());
-        Assert.Equal(new Vector3(0, 0, 31), Spawn.LandingEffect.transform.position);
+        // A landing shows its effect where the player lands.
+        Health.closeReadySet();
+        Health.transform.position = new Vector3(0, 4, 30);
+        Host.Tick();
+        Health.transform.position = new Vector3(0, 0, 31);
+        Host.Tick();
+        Assert.Equal(31f, Spawn.LandingEffect.transform.position.z, 0);
         Assert.True(Spawn.LandingEffect.GetComponent<ParticleSystem>().IsAlive());
+
+        // The retry brings the taken coins and crown back, for the counters to start again.
+        Die();
+        failSet.transform.parent.GetComponent<UISetControl>().reGameForStage();
+        Assert.All(coins.transform.Cast<Transform>().Concat(crowns.transform.Cast<Transform>()), c => Assert.True(c.gameObject.activeSelf));
+        Coins(1);
+        Assert.Equal("1", Label("NowCoinText"));
     }
 
     [Fact]
@@ -147,7 +138,7 @@ public class StagePlayTests : StageScene
         Assert.False(marks[9]);
 
         Coins(4);
-        Spawn.plusCrown();
+        Take("Crowns", 1);
         Health.changeStageBestScore();
         StageScore saved = InsNonGameData.Ins.aIntegrationStageScoreArr[0];
         Assert.Equal(0.45f, saved.Percent, 3);
@@ -168,9 +159,8 @@ public class StagePlayTests : StageScene
         Stage();
         At(30);
         Coins(2);
-        Health.Death();
-        Health.Death();
-        Host.Run(0.6f);
+        Host.Send(G("Water"), "OnTriggerEnter", PlayerCol);
+        Die();
         Assert.Equal(1, died);
         Assert.Equal(1, InsNonGameData.Ins.TotalGameOver);
         Assert.Equal(1, InsNonGameData.Ins.StageGameOver[0]);
@@ -185,7 +175,9 @@ public class StagePlayTests : StageScene
         Health.reGame();
         At(50);
         Coins(3);
+        Assert.False(InsNonGameData.Ins.aIsPassedCheckPoint[0]);
         PassCheckPoint();
+        Assert.True(InsNonGameData.Ins.aIsPassedCheckPoint[0]);
         Die();
         Assert.Equal(2, died);
         Assert.True(checkPointSet.activeSelf);
@@ -203,7 +195,7 @@ public class StagePlayTests : StageScene
         Stage();
         At(40);
         Coins(5);
-        Spawn.plusCrown();
+        Take("Crowns", 1);
         Die();
         Assert.True(rankFail.activeSelf);
         Assert.False(failSet.activeSelf);
@@ -219,7 +211,7 @@ public class StagePlayTests : StageScene
         Health.reGame();
         At(45);
         Coins(20);
-        Spawn.plusCrown();
+        Take("Crowns", 1);
         Health.DeathChallengeMode();
         Health.DeathChallengeMode();
         Host.Run(0.6f);
@@ -249,7 +241,7 @@ public class StagePlayTests : StageScene
         Coins(3);
         PassCheckPoint();
         Coins(2);
-        Spawn.spawnProps();
+        Line(0);
         Die();
         Assert.True(checkPointSet.activeSelf);
         Assert.False(flyMessage.activeSelf);
@@ -265,6 +257,18 @@ public class StagePlayTests : StageScene
         Assert.False(checkPointSet.activeSelf);
         Assert.True(Health.ReadyGoSet.activeSelf);
         Assert.True(Health.InGameUI.activeSelf);
+
+        // The ready screen's end shows the after-revive countdown; the player runs on from the revive point when it ends.
+        GameObject count = G("AfterReviveCount").transform.GetChild(0).gameObject;
+        Health.closeReadySet();
+        Assert.True(count.activeSelf);
+        Host.Run(0.5f);
+        Assert.InRange(Health.transform.position.z, 30f, 38f);
+        count.GetComponent<AfterReviveCount>().endCount();
+        Host.Run(0.5f);
+        Assert.False(count.activeSelf);
+        Assert.True(InsDonDestroy.Ins.aIsInGamePlaying);
+        Assert.InRange(Health.transform.position.z, 39f, 60f);
 
         InsNonGameData.Ins.aIsInfiniteWing = true;
         Die();
@@ -292,8 +296,8 @@ public class StagePlayTests : StageScene
         UISetControl retry = failSet.transform.parent.GetComponent<UISetControl>();
         At(40);
         Coins(4);
-        Spawn.plusCrown();
-        Spawn.spawnProps();
+        Take("Crowns", 1);
+        Line(0);
         Die();
 
         retry.reGameForStage();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,14 +67,15 @@ public abstract class StageScene : GameTest
         return a;
     }
 
-    /// <summary>A checkpoint set: two checkpoints (marker at z 40 and 70, revive point child 1 just before),
-    /// starting as the level does not want it, so the switch shows.</summary>
+    /// <summary>A checkpoint set: two checkpoints (marker at z 40 and 70, revive point child 1 just before;
+    /// a revive restarts at prop 2 and 4), starting as the level does not want it, so the switch shows.</summary>
     static void CheckPoints(string name, bool on)
     {
         GameObject set = Obj(name + "_0", Obj(name));
         for (int i = 0; i < 2; i++)
         {
             GameObject cp = Obj("CheckPoint" + i, set);
+            cp.AddComponent<CheckPointTrigger>().RevivePropsIndex = 2 + 2 * i;
             Obj("Marker", cp).transform.position = new Vector3(0, 0, 40 + 30 * i);
             Obj("RevivePoint", cp).transform.position = new Vector3(1, 1, 38 + 30 * i);
         }
@@ -113,7 +115,17 @@ public abstract class StageScene : GameTest
             CheckPoints("NormalCheckPoint", level != 1);
 
             Props = Obj("PropsTop");
-            for (int i = 0; i < 6; i++) Obj("Prop" + i, Props).SetActive(false);
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject prop = Obj("Prop" + i, Props);
+                Obj("EndLine", prop, typeof(SpawnPropsTrigger)).GetComponent<SpawnPropsTrigger>().IsSpaceSpawn = i == 1;
+                prop.SetActive(false);
+            }
+            GameObject coins = Obj("Coins"), crowns = Obj("Crowns");
+            for (int i = 0; i < 20; i++) Obj("Coin" + i, coins, typeof(CoinTrigger)).transform.position = new Vector3(0, 1, 2 + 4 * i);
+            for (int i = 0; i < 3; i++) Obj("Crown" + i, crowns, typeof(CrownTrigger));
+            Obj("Water", null, typeof(WaterTrigger));
+            Obj("Count", Obj("AfterReviveCount"), typeof(AfterReviveCount)).SetActive(false);
             Manager = Obj("ManagerSet", null, typeof(UIManager));
             Spawn = Manager.AddComponent<SpawnManager>();
             Spawn.PropsTop = Props;
@@ -161,6 +173,19 @@ public abstract class StageScene : GameTest
             extra?.Invoke();
         });
         Host.Tick();
+    }
+
+    /// <summary>The player touches the next <paramref name="n"/> items still shown in <paramref name="set"/> ("Coins", "Crowns").</summary>
+    protected void Take(string set, int n)
+    {
+        foreach (Transform c in G(set).transform.Cast<Transform>().Where(c => c.gameObject.activeSelf).Take(n).ToList()) Host.Send(c.gameObject, "OnTriggerEnter", PlayerCol);
+    }
+
+    /// <summary>The player falls into the water; the game over (or revive panel) follows half a second later.</summary>
+    protected void Die()
+    {
+        Host.Send(G("Water"), "OnTriggerEnter", PlayerCol);
+        Host.Run(0.6f);
     }
 
     /// <summary>A restart: the player data comes back from the save file.</summary>
