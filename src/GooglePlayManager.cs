@@ -4,18 +4,19 @@ using UnityEngine.UI;
 using GooglePlayGames;
 
 /// <summary>
-/// Google Play sign-in and the cloud copy of the save. The cloud keeps the save file in
-/// persistentDataPath/Cloud; saving copies SaveAndLoadData's file there, loading copies it back
-/// and reloads the data. Both need a signed-in user.
+/// Google Play sign-in and the cloud copy of the save: saving writes SaveAndLoadData's file to
+/// the Google Play saved game "SaveData", loading reads it back and reloads the data. Both need a
+/// signed-in user.
 /// </summary>
 public class GooglePlayManager : MonoBehaviour
 {
-    static string CloudSavePath
+    const string CloudSaveName = "SaveData";
+
+    /// <summary>The cloud save's bytes; null when there is none or no user is signed in.</summary>
+    static byte[] ReadCloudSave()
     {
-        get
-        {
-            return Path.Combine(Application.persistentDataPath, "Cloud", Path.GetFileName(SaveAndLoadData.SavePath));
-        }
+        SavedGame save = PlayGamesPlatform.Instance.SavedGames.Open(CloudSaveName);
+        return save == null ? null : PlayGamesPlatform.Instance.SavedGames.Read(save);
     }
 
     public void InitGPGS()
@@ -42,7 +43,7 @@ public class GooglePlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the game and copies the save to the cloud; without a signed-in user nothing is copied.
+    /// Saves the game and writes the save to the cloud; without a signed-in user nothing is written.
     /// </summary>
     public void SaveToCloud()
     {
@@ -56,8 +57,8 @@ public class GooglePlayManager : MonoBehaviour
         }
         if (File.Exists(SaveAndLoadData.SavePath))
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(CloudSavePath));
-            File.Copy(SaveAndLoadData.SavePath, CloudSavePath, true);
+            SavedGame save = PlayGamesPlatform.Instance.SavedGames.Open(CloudSaveName);
+            PlayGamesPlatform.Instance.SavedGames.Write(save, File.ReadAllBytes(SaveAndLoadData.SavePath));
         }
     }
 
@@ -77,11 +78,12 @@ public class GooglePlayManager : MonoBehaviour
 
     public void LoadFromCloud()
     {
-        if (!Social.localUser.authenticated || !File.Exists(CloudSavePath))
+        byte[] data = ReadCloudSave();
+        if (data == null)
         {
             return;
         }
-        File.Copy(CloudSavePath, SaveAndLoadData.SavePath, true);
+        File.WriteAllBytes(SaveAndLoadData.SavePath, data);
         SaveAndLoadData.InsSaveLoad.Load();
 
         if (GameObject.Find("Stage Scroll Snap") != null)
@@ -100,7 +102,7 @@ public class GooglePlayManager : MonoBehaviour
     /// </summary>
     public void lobbycheckFileExistenceRoutine()
     {
-        bool canLoad = Social.localUser.authenticated && File.Exists(CloudSavePath);
+        bool canLoad = ReadCloudSave() != null;
         string[] buttons = new string[] { "GoogleLoad_Button_First", "GoogleLoad_Button" };
         for (int i = 0; i < buttons.Length; i++)
         {

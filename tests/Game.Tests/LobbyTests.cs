@@ -277,7 +277,6 @@ public class LobbyTests : LobbyScene
     [Fact]
     public void L3_GooglePlay_SignInOutLabelAchievementsScreenAndCloudSaveLoad()
     {
-        string cloud = Path.Combine(DataPath, "Cloud", "SaveData.json");
         Lobby();
         Host.Tick();
         Button load = GameObject.Find("GoogleLoad_Button").GetComponent<Button>();
@@ -294,10 +293,9 @@ public class LobbyTests : LobbyScene
         Assert.Equal(5, InsCommon.Ins.aTotalKey);
         lobby.settingControl(7);
         Assert.True(Social.localUser.authenticated);
-        Assert.False(File.Exists(cloud));
+        Assert.False(load.interactable);
 
         lobby.settingControl(7);
-        Assert.True(File.Exists(cloud));
         Assert.True(load.interactable);
         Assert.False(load.transform.GetChild(7).gameObject.activeSelf);
         InsCommon.Ins.aTotalKey = 0;
