@@ -20,20 +20,14 @@ namespace DG.Tweening
         public object target;
         public float duration;
         public float elapsed;
-        public bool isComplete, isKilled;
+        public bool isKilled;
         internal Action<float> apply;
 
         internal void Step(float dt)
         {
             elapsed = Mathf.Min(elapsed + dt, duration);
             apply(duration <= 0f ? 1f : elapsed / duration);
-            if (elapsed >= duration) { isComplete = true; isKilled = true; }
-        }
-        public void Kill(bool complete = false)
-        {
-            if (isKilled) return;
-            if (complete) { elapsed = duration; apply(1f); isComplete = true; }
-            isKilled = true;
+            if (elapsed >= duration) isKilled = true;
         }
     }
 
@@ -63,17 +57,17 @@ namespace DG.Tweening
             return t;
         }
 
-        public static int Kill(object target, bool complete = false)
+        public static int Kill(object target)
         {
             List<Tween> hit = Tweens.Where(t => t.target == target && !t.isKilled).ToList();
-            foreach (Tween t in hit) { t.Kill(complete); Tweens.Remove(t); }
+            foreach (Tween t in hit) { t.isKilled = true; Tweens.Remove(t); }
             return hit.Count;
         }
     }
 
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
+        public static int DOKill(this Component target) { return DOTween.Kill(target); }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
@@ -118,12 +112,11 @@ namespace DG.Tweening
     }
 
     /// <summary>The inspector-made animation: its tween's state, by id. It plays on Awake when autoPlay
-    /// is set, and completes after delay + duration * loops seconds of play (never when loops is -1).</summary>
+    /// is set, and completes after duration * loops seconds of play (never when loops is -1).</summary>
     public class DOTweenAnimation : MonoBehaviour
     {
         public string id = "";
         public bool autoPlay = true;
-        public float delay;
         public float duration = 1f;
         public int loops = 1;
         public TweenState state { get; private set; } = TweenState.Rewound;
@@ -138,14 +131,14 @@ namespace DG.Tweening
         {
             if (state != TweenState.Playing) return;
             elapsed += Time.deltaTime;
-            if (loops >= 0 && elapsed >= delay + duration * Mathf.Max(loops, 1)) DOComplete();
+            if (loops >= 0 && elapsed >= duration * Mathf.Max(loops, 1)) DOComplete();
         }
 
         public void DOPlay() { if (state == TweenState.Rewound || state == TweenState.Paused) state = TweenState.Playing; }
         public void DOPause() { if (state == TweenState.Playing) state = TweenState.Paused; }
         public void DORewind() { elapsed = 0f; state = TweenState.Rewound; }
         public void DORestart(bool fromHere = false) { elapsed = 0f; state = TweenState.Playing; }
-        public void DOComplete() { elapsed = delay + duration * Mathf.Max(loops, 1); state = TweenState.Completed; }
+        public void DOComplete() { elapsed = duration * Mathf.Max(loops, 1); state = TweenState.Completed; }
 
         /// <summary>Plays the animations of this object that carry the id.</summary>
         public void DOPlayById(string id) { foreach (DOTweenAnimation a in GetComponents<DOTweenAnimation>()) if (a.id == id) a.DOPlay(); }

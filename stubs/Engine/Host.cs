@@ -325,7 +325,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<Component> added)
         {
-            GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes) { tag = src.tag, layer = src.layer, active = src.active };
+            GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes) { tag = src.tag, active = src.active };
             go.name = src.name + (map.Count == 0 ? "(Clone)" : "");
             map[src] = go;
             Transform t = go.transform;

@@ -28,11 +28,9 @@ namespace UnityEngine
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (Dead(obj)) return;
-            if (t > 0f) { Host.After(t, () => Destroy(obj)); return; }
             Host.DestroyNow(obj);
         }
         public static void DontDestroyOnLoad(Object target)
@@ -55,7 +53,6 @@ namespace UnityEngine
         internal bool dontDestroy;
         internal bool active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)

@@ -5,20 +5,17 @@
 // enabled BoxColliders and nothing else.
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public float mass = 1f;
 
         public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
-            if (mode == ForceMode.Force || mode == ForceMode.Impulse) force = force / mass;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force = force * Time.fixedDeltaTime;
             velocity += force;
         }
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
@@ -33,7 +30,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         /// <summary>The world box around the collider: its size scaled by the transform, turned by the rotation and boxed again along the axes.</summary>
@@ -45,7 +41,7 @@ namespace UnityEngine
                 Vector3 e = Vector3.Scale(transform.lossyScale, size) * 0.5f;
                 Vector3 a = r * new Vector3(e.x, 0, 0), b = r * new Vector3(0, e.y, 0), c = r * new Vector3(0, 0, e.z);
                 Vector3 ext = new Vector3(Mathf.Abs(a.x) + Mathf.Abs(b.x) + Mathf.Abs(c.x), Mathf.Abs(a.y) + Mathf.Abs(b.y) + Mathf.Abs(c.y), Mathf.Abs(a.z) + Mathf.Abs(b.z) + Mathf.Abs(c.z));
-                return new Bounds(transform.TransformPoint(center), ext * 2f);
+                return new Bounds(transform.position, ext * 2f);
             }
         }
     }
@@ -60,9 +56,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -100,7 +94,7 @@ namespace UnityEngine
                     if (miss || tIn < 0f || tIn > best) continue;
                     best = tIn;
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + d * tIn, normal = new Vector3(n[0], n[1], n[2]), distance = tIn, collider = box };
+                    hitInfo = new RaycastHit { normal = new Vector3(n[0], n[1], n[2]), collider = box };
                 }
             }
             return found;

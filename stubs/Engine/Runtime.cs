@@ -15,31 +15,22 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             frameCount++;
         }
-        internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; }
+        internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = 0f; frameCount = 0; }
     }
 
     public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish,
-        Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { Chinese, English, French, Japanese, Korean, Spanish }
 
     public static class Application
     {
@@ -59,16 +50,14 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static string identifier = "com.example.game";
         public static int targetFrameRate = -1;
-        public static bool isQuitting { get; private set; }
-        public static void Quit() { isQuitting = true; }
+        public static void Quit() { }
     }
 
     public static class Screen
     {
         public static int width = 1920;
         public static int height = 1080;
-        public static bool fullScreen = true;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
     public static class SystemInfo
@@ -95,12 +84,10 @@ namespace UnityEngine
     {
         /// <summary>Everything the scripts logged, newest last (the host may read or clear it).</summary>
         public static readonly List<string> Lines = new List<string>();
-        public static bool Echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
         static void Write(string kind, object m)
         {
             string s = kind + (m == null ? "Null" : m.ToString());
             lock (Lines) { Lines.Add(s); if (Lines.Count > 5000) Lines.RemoveRange(0, 1000); }
-            if (Echo) Console.WriteLine(s);
         }
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }

@@ -98,12 +98,10 @@ namespace UnityEngine.Networking
     {
         WebCall call;
         readonly HttpContent content;
-        public string url { get; set; }
-        public string method { get; set; }
+        readonly string url, method;
         public DownloadHandler downloadHandler { get; set; }
 
-        public UnityWebRequest(string url, string method) : this(url, method, null) { }
-        UnityWebRequest(string url, string method, HttpContent content)
+        UnityWebRequest(string url, string method, HttpContent content = null)
         {
             this.url = url; this.method = method; this.content = content;
             downloadHandler = method == "HEAD" ? null : new DownloadHandler();
@@ -146,11 +144,9 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction
     {
         readonly Networking.WebCall call;
-        public string url { get; private set; }
 
         public WWW(string url)
         {
-            this.url = url;
             call = new Networking.WebCall("GET", url, null);
         }
 

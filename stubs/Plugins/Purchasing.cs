@@ -37,7 +37,6 @@ namespace UnityEngine.Purchasing
     {
         public string id;
         public string storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -60,7 +59,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             string specific = storeIDs.Where(k => k.Key == GooglePlay.Name).Select(k => k.Value).FirstOrDefault() ?? id;
-            products.Add(new ProductDefinition { id = id, storeSpecificId = specific, type = type });
+            products.Add(new ProductDefinition { id = id, storeSpecificId = specific });
             return this;
         }
     }

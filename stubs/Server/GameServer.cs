@@ -11,7 +11,7 @@
 //  - ranking (RankManager): POST /rank with form fields nickname, stage, score stores it;
 //    GET /rank?stage=N answers that stage's stored scores, best first (ties: earliest first),
 //    one "nickname,score" a line.
-// Everything posted is kept in memory for the server's life. Forms may be urlencoded or multipart.
+// Everything posted is kept in memory for the server's life. Forms are urlencoded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,9 +74,8 @@ public class GameServer
                     int c = h.IndexOf(':');
                     if (c > 0) headers[h.Substring(0, c).Trim()] = h.Substring(c + 1).Trim();
                 }
-                byte[] body = ReadBody(s, headers);
-                headers.TryGetValue("Content-Type", out string type);
-                Reply r = Answer(line[0].ToUpperInvariant(), line[1], type, body);
+                byte[] body = headers.TryGetValue("Content-Length", out string cl) && int.TryParse(cl, out int length) ? ReadExactly(s, length) : new byte[0];
+                Reply r = Answer(line[0].ToUpperInvariant(), line[1], body);
                 string head = "HTTP/1.1 " + r.Status + " " + (r.Status == 200 ? "OK" : r.Status == 404 ? "Not Found" : "Bad Request") + "\r\n"
                     + "Content-Type: " + r.Type + "\r\nContent-Length: " + r.Body.Length + "\r\nConnection: close\r\n\r\n";
                 byte[] hb = Encoding.ASCII.GetBytes(head);
@@ -97,7 +96,7 @@ public class GameServer
         public static Reply Text(int status, string text) { return new Reply { Status = status, Body = Encoding.UTF8.GetBytes(text) }; }
     }
 
-    Reply Answer(string method, string target, string contentType, byte[] body)
+    Reply Answer(string method, string target, byte[] body)
     {
         string path = target, query = "";
         if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -115,10 +114,10 @@ public class GameServer
         Dictionary<string, string> args = Form(query);
         bool get = method == "GET" || method == "HEAD";
 
-        if (path == "/rank" && method == "POST") return PostRank(Fields(contentType, body));
+        if (path == "/rank" && method == "POST") return PostRank(Form(Encoding.UTF8.GetString(body)));
         if (path == "/rank" && get) return GetRank(args);
         if (path == "/all" && get) return GetGuestbook(args);
-        if (path == "/" && method == "POST") return PostGuestbook(Fields(contentType, body));
+        if (path == "/" && method == "POST") return PostGuestbook(Form(Encoding.UTF8.GetString(body)));
 
         string name = Uri.UnescapeDataString(path.Substring(path.LastIndexOf('/') + 1));
         if (get && name == "AssetbundleVersionsText.txt") return Reply.Text(200, VersionList());
@@ -198,51 +197,11 @@ public class GameServer
         return d;
     }
 
-    static Dictionary<string, string> Fields(string contentType, byte[] body)
-    {
-        string text = Encoding.UTF8.GetString(body);
-        if (contentType == null || !contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)) return Form(text);
-        string boundary = contentType.Split(';').Select(p => p.Trim()).Where(p => p.StartsWith("boundary=")).Select(p => p.Substring(9).Trim('"')).FirstOrDefault();
-        Dictionary<string, string> d = new Dictionary<string, string>();
-        if (boundary == null) return d;
-        foreach (string part in text.Split(new[] { "--" + boundary }, StringSplitOptions.None))
-        {
-            int split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-            if (split < 0) continue;
-            string head = part.Substring(0, split);
-            int n = head.IndexOf("name=\"", StringComparison.Ordinal);
-            if (n < 0) continue;
-            string name = head.Substring(n + 6, head.IndexOf('"', n + 6) - n - 6);
-            string value = part.Substring(split + 4);
-            if (value.EndsWith("\r\n")) value = value.Substring(0, value.Length - 2);
-            d[name] = value;
-        }
-        return d;
-    }
-
     static string ReadLine(Stream s)
     {
         List<byte> bytes = new List<byte>();
         for (int b = s.ReadByte(); b >= 0 && b != '\n'; b = s.ReadByte()) if (b != '\r') bytes.Add((byte)b);
         return Encoding.UTF8.GetString(bytes.ToArray());
-    }
-
-    static byte[] ReadBody(Stream s, Dictionary<string, string> headers)
-    {
-        if (headers.TryGetValue("Transfer-Encoding", out string te) && te.IndexOf("chunked", StringComparison.OrdinalIgnoreCase) >= 0)
-        {
-            MemoryStream all = new MemoryStream();
-            while (true)
-            {
-                int size = Convert.ToInt32(ReadLine(s).Split(';')[0].Trim(), 16);
-                if (size == 0) { while (ReadLine(s).Length > 0) { } break; }
-                byte[] chunk = ReadExactly(s, size);
-                all.Write(chunk, 0, chunk.Length);
-                ReadLine(s);
-            }
-            return all.ToArray();
-        }
-        return headers.TryGetValue("Content-Length", out string cl) && int.TryParse(cl, out int length) ? ReadExactly(s, length) : new byte[0];
     }
 
     static byte[] ReadExactly(Stream s, int count)
