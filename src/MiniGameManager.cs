@@ -9,7 +9,6 @@ using UnityEngine.UI;
 public class MiniGameManager : MonoBehaviour
 {
     public GameObject startSet;
-    public Text BestScoreText;
     public float BestScore;
 
     MiniGamePlayerMove Player;
@@ -17,7 +16,6 @@ public class MiniGameManager : MonoBehaviour
     void Start()
     {
         BestScore = InsNonGameData.Ins.aMiniGameMode1Score;
-        BestScoreText.text = BestScore.ToString("N0");
     }
 
     void Update()

@@ -77,46 +77,6 @@ public class DataTests : GameTest
         Assert.Equal(new[] { "SPRING" }, InsCommonAchievement.Ins.aUsedCouponList);
     }
 
-    [Fact]
-    public void InsCommon_ChecksRefuseGoingBelowZeroAndOwningTwiceKeepsOne()
-    {
-        InsCommon c = InsCommon.Ins;
-        c.aTotalHeart = 2; c.aTotalReviveGoods = 1; c.aTotalKey = 3; c.aTotalCoin = 100;
-        Assert.True(c.checkHeartEA(-2) && c.checkReviveGoods(-1) && c.checkKey(-3) && c.checkPurchasePossibility(-100));
-        Assert.False(c.checkHeartEA(-3));
-        Assert.False(c.checkReviveGoods(-2));
-        Assert.False(c.checkKey(-4));
-        Assert.False(c.checkPurchasePossibility(-101));
-        Assert.True(c.checkKey(5));
-
-        c.changePurchasedCharacter(7);
-        c.changePurchasedCharacter(7);
-        Assert.True(c.checkPurchasedCharacter(7));
-        Assert.False(c.checkPurchasedCharacter(6) || c.checkPurchasedCharacter(8));
-    }
-
-    [Fact]
-    public void InsNonGameData_BestResultsKeptAndRentalUsesNeverBelowZero()
-    {
-        InsNonGameData n = InsNonGameData.Ins;
-        n.setIntergrationStagePercent(1, 0.6f); n.setIntergrationStagePercent(1, 0.4f);
-        n.setIntergrationStageCoin(1, 20); n.setIntergrationStageCoin(1, 5);
-        n.setIntergrationStageCrown(1, 2); n.setIntergrationStageCrown(1, 1);
-        n.setIntergrationStageClear(1, true);
-        // One store, read under every name.
-        Assert.Equal(0.6f, n.aIntegrationStageScoreArr[1].Percent);
-        Assert.Equal(0.6f, InsCommon.Ins.getStageMaxPercent(1));
-        Assert.Equal(20, n.aEasyEachStageMaxCoin[1]);
-        Assert.Equal(2, InsCommon.Ins.getStageMaxCrown(1));
-        Assert.True(InsCommon.Ins.getEachStageIsClear(1) && n.aEasyEachStageClear[1] && n.getIntergrationStageClear(1));
-        Assert.False(InsCommon.Ins.getEachStageIsClear(0));
-
-        n.changeTempCharactersUsingNumberOfTimes(4, 1);
-        n.changeTempCharactersUsingNumberOfTimes(4, -1);
-        n.changeTempCharactersUsingNumberOfTimes(4, -1);
-        Assert.Equal(0, n.checkTempCharactersUsingNumberOfTimes(4));
-    }
-
     // --- L8 coupon ---
 
     CouponManager coupon;

@@ -16,7 +16,6 @@ public class MiniGameTests : StageScene
         {
             mini = Manager.AddComponent<MiniGameManager>();
             mini.startSet = Obj("StartSet");
-            mini.BestScoreText = Obj("BestScoreText", null, typeof(Text)).GetComponent<Text>();
         });
     }
 
@@ -31,7 +30,6 @@ public class MiniGameTests : StageScene
     public void M1_MiniGame_ABestAboveTheSavedOneIsKeptReportedAndSavedOnLeaving()
     {
         MiniGame(20f);
-        Assert.Equal("20", mini.BestScoreText.text);
         Assert.True(InsNonGameData.Ins.aisMiniGameMode1);
         Assert.Contains(TapjoyUnity.Tapjoy.Tracked, e => e.Name == "MiniGameMode1_Start");
         mini.startMiniGame();
