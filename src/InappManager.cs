@@ -1,9 +1,10 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The shop's counters, and the shop goods that change a state rather than a count: ad removal,
-/// infinite hearts and infinite wings. Each purchase is set and saved, then the counters redrawn.
+/// infinite hearts and infinite wings. Each purchase is saved, then the counters redrawn.
 /// </summary>
 public class InappManager : MonoBehaviour
 {
@@ -30,13 +31,21 @@ public class InappManager : MonoBehaviour
 
     public void purchaseInfinteHeart()
     {
-        InsNonGameData.Ins.aIsInfiniteHeart = true;
-        saveAndRefresh();
+        StartCoroutine(saveAndRefreshNextFrame());
     }
 
     public void purchaseInfinteWing()
     {
-        InsNonGameData.Ins.aIsInfiniteWing = true;
+        StartCoroutine(saveAndRefreshNextFrame());
+    }
+
+    /// <summary>
+    /// The callers set the infinite flags themselves, InAppPurchaser only after calling here, so the
+    /// save and the redraw wait one frame.
+    /// </summary>
+    IEnumerator saveAndRefreshNextFrame()
+    {
+        yield return null;
         saveAndRefresh();
     }
 

@@ -19,16 +19,12 @@ public class LobbyCharManager : MonoBehaviour
     public GameObject GambleScreen;
     public GameObject GetaTempCharNotice;
 
-    int SaveIndex;
+    /// <summary>The character shown: the page of the character scroll.</summary>
     public int aSaveIndex
     {
         get
         {
-            return SaveIndex;
-        }
-        set
-        {
-            SaveIndex = value;
+            return GameObject.Find("Horizontal Scroll SnapForCharacter").GetComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>()._currentPage;
         }
     }
 
@@ -39,15 +35,15 @@ public class LobbyCharManager : MonoBehaviour
     {
         CoinText.text = InsCommon.Ins.aTotalCoin.ToString();
 
-        bool owned = InsCommon.Ins.checkPurchasedCharacter(SaveIndex);
-        int usesLeft = InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(SaveIndex);
+        bool owned = InsCommon.Ins.checkPurchasedCharacter(aSaveIndex);
+        int usesLeft = InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(aSaveIndex);
         LockSet.SetActive(!owned && usesLeft < 1);
         TempCountText.gameObject.SetActive(!owned && usesLeft > 0);
         TempCountText.text = usesLeft.ToString();
 
         if (owned || usesLeft > 0)
         {
-            InsCommon.Ins.aSelectedCharacterIndex = SaveIndex;
+            InsCommon.Ins.aSelectedCharacterIndex = aSaveIndex;
         }
     }
 
@@ -65,7 +61,7 @@ public class LobbyCharManager : MonoBehaviour
     /// </summary>
     public void openTempCharWithUnityAds()
     {
-        InsNonGameData.Ins.changeTempCharactersUsingNumberOfTimes(SaveIndex, TempCharUseCount);
+        InsNonGameData.Ins.changeTempCharactersUsingNumberOfTimes(aSaveIndex, TempCharUseCount);
         GetaTempCharNotice.SetActive(true);
         save();
         refresh();

@@ -228,6 +228,7 @@ public class LobbyManager : MonoBehaviour {
 
 
         InsDonDestroy.Ins.aIsRankMode = false;
+        InsNonGameData.Ins.aisMiniGameMode1 = false;
 
         //튜토리얼/플레이 시 설정할 스텝 초기화
         InsDonDestroy.Ins.aSelectedStepIndex = 1;

@@ -35,6 +35,7 @@ public class MiniGameManager : MonoBehaviour
     {
         startSet.SetActive(false);
         Player = GameObject.Find("Player").GetComponent<MiniGamePlayerMove>();
+        Player.PreviousBest = BestScore;
         Player.awakePlayer();
     }
 }

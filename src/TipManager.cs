@@ -8,7 +8,8 @@ public class TipManager : MonoBehaviour
 {
     public List<string> TipList = new List<string>();
 
-    string Tip = "";
+    // Kept across scene loads: the lobby shows the tip the stage picked on its way home.
+    static string Tip = "";
 
     public void setRandomTip()
     {

@@ -44,7 +44,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
         static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         static int building;
-        static bool ticking;
+        static bool ticking, focused;
         static Action pendingLoad;
 
         /// <summary>The loaded objects (this scene's and the DontDestroyOnLoad ones), in creation order.</summary>
@@ -56,7 +56,7 @@ namespace UnityEngine
             ThrowErrors = false;
             foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); timers.Clear(); pendingAwake.Clear();
-            building = 0; ticking = false; pendingLoad = null;
+            building = 0; ticking = false; focused = false; pendingLoad = null;
             Time.Reset();
             SceneManagement.SceneManager.Reset();
             Input.Reset();
@@ -73,7 +73,7 @@ namespace UnityEngine
             if (building == 0) FlushAwake();
         }
 
-        /// <summary>Runs one frame: FixedUpdate, Rigidbody velocities added to positions (no gravity), timers, Start, Update, coroutines, LateUpdate, then a pending scene load.</summary>
+        /// <summary>Runs one frame: FixedUpdate, Rigidbody velocities added to positions (no gravity), timers, OnApplicationFocus(true) on the app's first frame, Start, Update, coroutines, LateUpdate, then a pending scene load.</summary>
         public static void Tick(float deltaTime = 0.02f)
         {
             ticking = true;
@@ -84,6 +84,7 @@ namespace UnityEngine
                 foreach (Rigidbody rb in objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
                     if (!rb.isKinematic) rb.transform.position += rb.velocity * Time.deltaTime;
                 RunTimers();
+                if (!focused) { focused = true; Broadcast("OnApplicationFocus", true); }
                 foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start", null); }
                 foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update", null);
                 Updated?.Invoke();
@@ -211,6 +212,7 @@ namespace UnityEngine
 
         internal static void Load(Action load)
         {
+            focused = true; // a loaded scene comes after the app's start
             if (ticking) pendingLoad = load;
             else load();
         }

@@ -98,7 +98,6 @@ public class BootTests : LobbyScene
             Obj("ReChargePanel", ui.gameObject);
         });
         Host.Tick();
-        Host.Broadcast("OnApplicationFocus", true);
         Assert.Equal("120초", timer.CountTimeText.text);
         InsCommon.Ins.aPreviousTime = DateTime.Now.AddDays(-1); // a stale stamp: the press restarts the clock
 
@@ -367,6 +366,7 @@ public class BootTests : LobbyScene
         InsDonDestroy ins = Boot();
         ins.IsVungleFirst = true;
         Vungle.Available = false; // no Vungle ad to fill at start
+        Host.Tick(); // the boot scene's first frame, before the stage
         Health h = Stage();
         Host.Tick();
 

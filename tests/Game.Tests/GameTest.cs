@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
         InsTapjoyData.Ins = new InsTapjoyData();
         InsDonDestroy.Ins = new InsDonDestroy();
         SaveAndLoadData.InsSaveLoad = null;
+        typeof(TipManager).GetField("Tip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "");
         Social.Reset();
         TapjoyUnity.Tapjoy.Reset();
         Advertisement.Reset();

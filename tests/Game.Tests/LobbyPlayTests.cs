@@ -306,7 +306,7 @@ public class LobbyPlayTests : LobbyScene
     public void L10_Characters_RentalByAdPurchaseRefreshAndGambleScreen()
     {
         CharacterLobby();
-        chars.aSaveIndex = 7;
+        ShowCharacter(7);
         UnityAdsManager.Ins.ShowAd(6);
         Host.Tick();
         Assert.Equal(3, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(7));
@@ -316,7 +316,7 @@ public class LobbyPlayTests : LobbyScene
         Assert.Equal(7, InsCommon.Ins.aSelectedCharacterIndex);
 
         // A locked character is shown locked and not selected.
-        chars.aSaveIndex = 9;
+        ShowCharacter(9);
         InsCommon.Ins.aTotalCoin = 40;
         chars.refresh();
         Assert.True(chars.LockSet.activeSelf);

@@ -157,9 +157,10 @@ public abstract class LobbyScene : GameTest
         return r;
     }
 
-    /// <summary>The character screen on "CharacterSet" (or <paramref name="set"/>).</summary>
+    /// <summary>The character screen on "CharacterSet" (or <paramref name="set"/>), with its character scroll.</summary>
     protected static LobbyCharManager Characters(GameObject set = null)
     {
+        Add<HorizontalScrollSnap>("Horizontal Scroll SnapForCharacter");
         set = set ?? Obj("CharacterSet");
         LobbyCharManager c = set.AddComponent<LobbyCharManager>();
         c.CoinText = Label("CoinText", set);
@@ -169,6 +170,9 @@ public abstract class LobbyScene : GameTest
         c.GetaTempCharNotice = Closed("GetaTempCharNotice", set);
         return c;
     }
+
+    /// <summary>The player swipes the character scroll to <paramref name="page"/>.</summary>
+    protected static void ShowCharacter(int page) { GameObject.Find("Horizontal Scroll SnapForCharacter").GetComponent<HorizontalScrollSnap>()._currentPage = page; }
 
     /// <summary>The shop's InappManager with its heart/wing counters and key and coin texts.</summary>
     protected static InappManager Inapp()

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
@@ -147,13 +148,25 @@ public class LobbyTests : LobbyScene
     public void L1_LaterLaunchAppliesSoundFlags_ReturnFromStageReopensStageSelect()
     {
         InsNonGameData.Ins.ShowIntroCartoon = true;
+        InsNonGameData.Ins.aisMiniGameMode1 = true; // saved by an earlier mini-game
         InsCommon.Ins.isBgSoundChange(false);
+        // A stage is played from the stage select: its loading screen shows a tip, then the stage's scene loads.
+        Serve(DataPath);
+        StageList(9);
+        StageManager played = null;
+        Host.Build(() =>
+        {
+            Add<TipManager>().TipList.Add("Jump early");
+            Add<StageDevelopementManager>().ThemeTotalSceneNameList.Add("Stage0");
+            played = StageSelect();
+        });
+        played.StagePlay(0);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Stage0", 10f));
+        // The stage is won and left: the lobby loads again.
+        SceneManager.LoadScene(1);
         Lobby();
         InsDonDestroy.Ins.IsStart = true;
         InsDonDestroy.Ins.IsWinAStage = true;
-        TipManager tips = GameObject.Find("TipManager").GetComponent<TipManager>();
-        tips.TipList.Add("Jump early");
-        tips.setRandomTip();
         Host.Tick();
 
         Assert.False(lobby.Cartoons.activeSelf);
@@ -162,6 +175,7 @@ public class LobbyTests : LobbyScene
         Assert.Null(AudioController.Music);
         Assert.Equal(1f, AudioController.CategoryVolumes["SFX"]);
         Assert.Equal("Jump early", Text(Popup("LoadingSet").transform, 4));
+        Assert.False(InsNonGameData.Ins.aisMiniGameMode1);
         Assert.True(Popup("LoadingSet").activeSelf);
         Assert.True(lobby.SelectStage.activeSelf);
         Assert.False(InsDonDestroy.Ins.IsWinAStage);

@@ -36,7 +36,9 @@ public class MiniGameTests : StageScene
         Assert.Contains(TapjoyUnity.Tapjoy.Tracked, e => e.Name == "MiniGameMode1_Start");
         mini.startMiniGame();
         Assert.False(mini.startSet.activeSelf);
-        Run(5f);
+        Run(2f);
+        Assert.False(Shown("BestScoreAni").activeSelf); // past 10 %, below the saved best: no new best yet
+        Run(3f);
         Assert.InRange(mini.BestScore, 30f, 50f);
         Assert.True(Shown("BestScoreAni").activeSelf);
 

@@ -73,7 +73,7 @@ public class ShopTests : LobbyScene
     {
         InAppPurchaser shop = null;
         LobbyCharManager chars = null;
-        Host.Build(() => { shop = Purchaser(); chars = Characters(); chars.aSaveIndex = 5; });
+        Host.Build(() => { shop = Purchaser(); chars = Characters(); ShowCharacter(5); });
         InsCommon.Ins.aTotalHeart = 4;
 
         shop.BuyProductID(InAppPurchaser.productId1);   // before Start: the store is not there yet
@@ -171,12 +171,17 @@ public class ShopTests : LobbyScene
         Assert.Equal("2", manager.KeyText.text);
         Assert.Equal("40", manager.CoinText.text);
 
+        // A validated purchase as InAppPurchaser grants it: InappManager is called, the flag set after.
         Host.Build(() => Add<SaveAndLoadData>());
         manager.purchaseInfinteHeart();
+        InsNonGameData.Ins.aIsInfiniteHeart = true;
+        Host.Tick();
         Assert.True(counters.InfiniteHearts.activeSelf);
         Assert.False(counters.HeartsText.activeSelf);
         Assert.True(counters.WingText.activeSelf);
         manager.purchaseInfinteWing();
+        InsNonGameData.Ins.aIsInfiniteWing = true;
+        Host.Tick();
         Assert.True(counters.InfiniteWings.activeSelf);
         Assert.False(counters.WingText.activeSelf);
 
@@ -186,16 +191,16 @@ public class ShopTests : LobbyScene
         Assert.True(InsNonGameData.Ins.aIsInfiniteWing);
         Assert.True(InsNonGameData.Ins.aIsBuyBundleProduct);
 
-        // changeinfinite from finite counters: both become infinite, saved and shown.
-        InsNonGameData.Ins = new InsNonGameData();
-        manager.refreshItem();
-        Assert.True(counters.HeartsText.activeSelf);
-        ui.changeinfinite();
-        Assert.True(counters.InfiniteHearts.activeSelf);
-        Assert.True(counters.InfiniteWings.activeSelf);
-        InsNonGameData.Ins = new InsNonGameData();
-        SaveAndLoadData.InsSaveLoad.Load();
-        Assert.True(InsNonGameData.Ins.aIsInfiniteHeart && InsNonGameData.Ins.aIsInfiniteWing);
+        // changeinfinite switches both off, then on again; each state is saved and shown.
+        foreach (bool on in new[] { false, true })
+        {
+            ui.changeinfinite();
+            Host.Tick();
+            Assert.Equal(new[] { !on, !on }, new[] { counters.HeartsText.activeSelf, counters.WingText.activeSelf });
+            InsNonGameData.Ins = new InsNonGameData();
+            SaveAndLoadData.InsSaveLoad.Load();
+            Assert.Equal(new[] { on, on }, new[] { InsNonGameData.Ins.aIsInfiniteHeart, InsNonGameData.Ins.aIsInfiniteWing });
+        }
     }
 
     // ---------------------------------------------------------------- S3
@@ -267,7 +272,7 @@ public class ShopTests : LobbyScene
             Carousel(2);
             stages = StageSelect();
             chars = Characters();
-            chars.aSaveIndex = 7;
+            ShowCharacter(7);
             Dialog("GetCoinAni(+100)(UnityAds)", 0, typeof(Animator));
             Dialog("LoadingSet", 6);
             win = Add<UISetControl>("InGameUIWinSet");
