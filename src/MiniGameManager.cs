@@ -33,6 +33,7 @@ public class MiniGameManager : MonoBehaviour
     {
         startSet.SetActive(false);
         Player = GameObject.Find("Player").GetComponent<MiniGamePlayerMove>();
+        Player.PreviousBest = BestScore;
         Player.awakePlayer();
     }
 }
