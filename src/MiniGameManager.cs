@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The mini-game's start screen and best score. BestScore starts at the saved best and rises with

@@ -37,9 +37,10 @@ namespace UnityEngine.Networking
         {
             get
             {
+                // 1 only once the call is done (AsyncOperation.isDone reads it), not when the last byte arrives.
                 if (done) return 1f;
                 long t = Interlocked.Read(ref total);
-                return t > 0 ? Math.Min(1f, downloaded / (float)t) : 0f;
+                return t > 0 ? Math.Min(0.99f, downloaded / (float)t) : 0f;
             }
         }
 
