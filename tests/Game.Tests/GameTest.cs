@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
@@ -18,6 +20,8 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath;
+    readonly IWebProxy proxy = HttpClient.DefaultProxy;
+    protected GameServer Server;
 
     protected GameTest()
     {
@@ -47,9 +51,21 @@ public abstract class GameTest : IDisposable
 
     public virtual void Dispose()
     {
+        Server?.Stop();
+        HttpClient.DefaultProxy = proxy;
         Host.Reset();
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }
+
+    /// <summary>Starts the local server on <paramref name="folder"/> and routes the google.com probe to it.</summary>
+    protected void Serve(string folder)
+    {
+        Server = new GameServer();
+        Server.Start(0, folder);
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Server.Port) { BypassProxyOnLocal = true };
+    }
+
+    protected string ServerUrl { get { return "http://127.0.0.1:" + Server.Port + "/"; } }
 
     /// <summary>A scene object with the given components, under an optional parent.</summary>
     protected static GameObject Obj(string name, GameObject parent = null, params Type[] components)

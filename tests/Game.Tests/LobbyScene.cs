@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
@@ -18,26 +16,6 @@ public abstract class LobbyScene : GameTest
     static readonly (int, string)[] Bundles = { (1, "scenecity"), (2, "scenetoyland"), (3, "scenecave"), (4, "scenespace"), (5, "scenetundra"),
         (7, "scenefood"), (10, "scenecityhard"), (11, "scenefantasyhard"), (12, "sceneghost"), (13, "scenehonesty") };
     static readonly string[] Levels = { "Easy", "Normal", "Hard" };
-    readonly IWebProxy proxy = HttpClient.DefaultProxy;
-    protected GameServer Server;
-
-    public override void Dispose()
-    {
-        Server?.Stop();
-        HttpClient.DefaultProxy = proxy;
-        base.Dispose();
-    }
-
-    /// <summary>Starts the local server on <paramref name="folder"/> and routes the google.com probe to it.</summary>
-    protected void Serve(string folder)
-    {
-        Server = new GameServer();
-        Server.Start(0, folder);
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Server.Port) { BypassProxyOnLocal = true };
-    }
-
-    protected string ServerUrl { get { return "http://127.0.0.1:" + Server.Port + "/"; } }
-
     /// <summary>An object named after its one component (or <paramref name="name"/>).</summary>
     protected static GameObject Closed(string name, GameObject parent = null, params Type[] components)
     {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using TapjoyUnity;
 using UnityEngine;
@@ -11,24 +10,6 @@ using Xunit;
 public class StageEndTests : StageScene
 {
     GameObject end;
-    GameServer server;
-    readonly IWebProxy proxy = HttpClient.DefaultProxy;
-
-    public override void Dispose()
-    {
-        server?.Stop();
-        HttpClient.DefaultProxy = proxy;
-        base.Dispose();
-    }
-
-    /// <summary>The local server; the google.com probe is routed to it.</summary>
-    void StartServer()
-    {
-        server = new GameServer();
-        server.Start(0, DataPath);
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port) { BypassProxyOnLocal = true };
-    }
-
     /// <summary>Loads stage <paramref name="stage"/>'s scene with its end trigger and fills it, then runs its first frame.</summary>
     void Stage(int stage, Action more = null)
     {
@@ -95,12 +76,12 @@ public class StageEndTests : StageScene
     [Fact]
     public void G9_RankClear_PostsTheScoreAndFillsTheRankClearPanel()
     {
-        StartServer();
+        Serve(DataPath);
         InsDonDestroy.Ins.aIsRankMode = true;
         RankModeInGameClearSet rank = null;
         Stage(2, () =>
         {
-            Obj("RankManager", null, typeof(RankManager)).GetComponent<RankManager>().serverURL = "http://127.0.0.1:" + server.Port + "/";
+            Obj("RankManager", null, typeof(RankManager)).GetComponent<RankManager>().serverURL = ServerUrl;
             GameObject panel = Set("RankModeUIClearSet").transform.GetChild(0).gameObject;
             rank = panel.AddComponent<RankModeInGameClearSet>();
             rank.ProgressText = panel.GetComponent<Text>();
@@ -113,7 +94,7 @@ public class StageEndTests : StageScene
 
         // Passed the end (100) + 4 coins x 3 + 1 crown x 50 + cleared (200), under the default nickname.
         HttpClient http = new HttpClient();
-        Assert.True(Host.RunUntil(() => http.GetStringAsync("http://127.0.0.1:" + server.Port + "/rank?stage=2").Result.Contains("닉네임없음,362"), 5f));
+        Assert.True(Host.RunUntil(() => http.GetStringAsync(ServerUrl + "rank?stage=2").Result.Contains("닉네임없음,362"), 5f));
         Host.Run(6.1f);
         Assert.True(rank.gameObject.activeSelf);
         Assert.Equal(new[] { "100%", "4", "1" }, new[] { rank.ProgressText.text, rank.CoinText.text, rank.CrownText.text });
@@ -166,7 +147,7 @@ public class StageEndTests : StageScene
     [Fact]
     public void G10_NextStage_LoadsWhenUnlockedElseOffersAKeyOrAnAd()
     {
-        StartServer();
+        Serve(DataPath);
         InsCommon.Ins.changeIsStageInfiniteUnLock(1, true);
         Stage(0);
         Menu().moveNextGameForStage();
