@@ -540,15 +540,15 @@ public class InsDonDestroy : MonoBehaviour
         WWW request = new WWW(Path.Combine(TargetServerURI, "AssetbundleVersionsText.txt"));
         yield return request;
 
-        // After an error, parsing still goes ahead on whatever text the request returned.
         if (request.error != null)
         {
             Debug.Log("!!!!!!!!!!Error URL invalid!!!!!!!!!!");
+            yield break;
         }
 
         // The expected format is comma-separated "name/version" entries. A missing slash or a
         // non-integer version throws, and a repeated name throws on Add.
-        string[] tt = request.text.Split(',');
+        string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         BundleNameList.Clear();
         ServerBundleDictionary.Clear();
 
@@ -600,27 +600,30 @@ public class InsDonDestroy : MonoBehaviour
 
         UnityWebRequest File1 = UnityWebRequest.Head(Path.Combine(TargetServerURI, "scenetoyland"));
         yield return File1.Send();
-        // Add throws if the key is already present, so a second call without clearing
-        // ServerFileSizeDic fails on the first name.
-        ServerFileSizeDic.Add("scenetoyland", int.Parse(File1.GetResponseHeader("Content-Length")));
+        if (File1.error != null) yield break;
+        ServerFileSizeDic["scenetoyland"] = int.Parse(File1.GetResponseHeader("Content-Length"));
 
 
         UnityWebRequest File2 = UnityWebRequest.Head(Path.Combine(TargetServerURI, "scenecave"));
         yield return File2.Send();
-        ServerFileSizeDic.Add("scenecave", int.Parse(File2.GetResponseHeader("Content-Length")));
+        if (File2.error != null) yield break;
+        ServerFileSizeDic["scenecave"] = int.Parse(File2.GetResponseHeader("Content-Length"));
 
 
         UnityWebRequest File3 = UnityWebRequest.Head(Path.Combine(TargetServerURI, "scenespace"));
         yield return File3.Send();
-        ServerFileSizeDic.Add("scenespace", int.Parse(File3.GetResponseHeader("Content-Length")));
+        if (File3.error != null) yield break;
+        ServerFileSizeDic["scenespace"] = int.Parse(File3.GetResponseHeader("Content-Length"));
 
         UnityWebRequest File4 = UnityWebRequest.Head(Path.Combine(TargetServerURI, "scenetundra"));
         yield return File4.Send();
-        ServerFileSizeDic.Add("scenetundra", int.Parse(File4.GetResponseHeader("Content-Length")));
+        if (File4.error != null) yield break;
+        ServerFileSizeDic["scenetundra"] = int.Parse(File4.GetResponseHeader("Content-Length"));
 
         UnityWebRequest File5 = UnityWebRequest.Head(Path.Combine(TargetServerURI, "scenefood"));
         yield return File5.Send();
-        ServerFileSizeDic.Add("scenefood", int.Parse(File5.GetResponseHeader("Content-Length")));
+        if (File5.error != null) yield break;
+        ServerFileSizeDic["scenefood"] = int.Parse(File5.GetResponseHeader("Content-Length"));
 
         // The dictionary reference is shared with InsNonGameData, not copied, so later edits to
         // either one show up in both.
@@ -736,8 +739,13 @@ public class InsDonDestroy : MonoBehaviour
             // match what is on the server right now.
             WWW request = new WWW(Path.Combine(TargetServerURI, "AssetbundleVersionsText.txt"));
             yield return request;
+            if (request.error != null)
+            {
+                Debug.Log("!!!!!!!!!!Error URL invalid!!!!!!!!!!");
+                yield break;
+            }
 
-            string[] tt = request.text.Split(',');
+            string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             BundleNameList.Clear();
             ServerBundleDictionary.Clear();
 
@@ -766,7 +774,7 @@ public class InsDonDestroy : MonoBehaviour
                 // Sizes come from the Content-Length header of a HEAD request.
                 // EachAdditiveBundleSize[i] lines up with NeedUpdateBundleName[i], and the
                 // download loop relies on that.
-                EachAdditiveBundleSize.Add(int.Parse(File_.GetResponseHeader("Content-Length")));
+                EachAdditiveBundleSize.Add(int.Parse(File_.GetResponseHeader("Content-Length") ?? "0"));
                 totalAdditiveBundleSize += EachAdditiveBundleSize[i];
             }
 
@@ -899,6 +907,27 @@ public class InsDonDestroy : MonoBehaviour
                 }
                 yield return null;
             }
+            if (request1.error != null)
+            {
+                Debug.Log("Error : " + NeedUpdateBundleName[i] + " download failed " + request1.error);
+                if (GameObject.Find("AdditiveDownloadScene") != null)
+                {
+                    GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
+                    GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
+                    GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).gameObject.SetActive(false);
+                }
+                if (GameObject.Find("AdditiveDownloadData") != null)
+                {
+                    GameObject.Find("AdditiveDownloadData").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
+                    GameObject.Find("AdditiveDownloadData").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
+                    GameObject.Find("AdditiveDownloadData").transform.GetChild(0).gameObject.SetActive(false);
+                }
+                if (GameObject.Find("NoInternetConnection") != null)
+                {
+                    GameObject.Find("NoInternetConnection").transform.GetChild(0).gameObject.SetActive(true);
+                }
+                yield break;
+            }
             DownloadedAdditiveBundleSize += EachAdditiveBundleSize[i];
 
             FileInfo File_ = new FileInfo(assetBundleDirectory + "/" + NeedUpdateBundleName[i]);
@@ -909,11 +938,17 @@ public class InsDonDestroy : MonoBehaviour
                 File_.Delete();
             }
             FileStream fs1 = new FileStream(assetBundleDirectory + "/" + NeedUpdateBundleName[i], FileMode.Create);
-            // A cast to int limits a single bundle to under 2 GB.
-            fs1.Write(request1.downloadHandler.data, 0, (int)request1.downloadedBytes);
-            fs1.Close();
+            try
+            {
+                // A cast to int limits a single bundle to under 2 GB.
+                fs1.Write(request1.downloadHandler.data, 0, (int)request1.downloadedBytes);
+            }
+            finally
+            {
+                fs1.Close();
+            }
             // The version and size are recorded only after the file is written. A download that is
-            // interrupted therefore leaves the old records in place.
+            // interrupted or answered with an error therefore leaves the old records in place.
             if (InsNonGameData.Ins.aBundleVersion.ContainsKey(NeedUpdateBundleName[i]))
             {
                 InsNonGameData.Ins.aBundleVersion[NeedUpdateBundleName[i]] = ServerBundleDictionary[NeedUpdateBundleName[i]];
@@ -965,17 +1000,26 @@ public class InsDonDestroy : MonoBehaviour
 
 
         yield return request.Send();
+        if (request.error != null)
+        {
+            Debug.Log("Error : " + AssetName + " download failed " + request.error);
+            yield break;
+        }
 
 
 
 
         Debug.Log("Save From Server To" + assetBundleDirectory + AssetName);
         Debug.Log("File size: " + request.GetResponseHeader("Content-Length"));
-        // OpenOrCreate does not truncate the file. If the existing file is longer, its old tail
-        // bytes remain after the new data.
-        FileStream fs = new FileStream(Path.Combine(assetBundleDirectory, AssetName), FileMode.OpenOrCreate);
-        fs.Write(request.downloadHandler.data, 0, (int)request.downloadedBytes);
-        fs.Close();
+        FileStream fs = new FileStream(Path.Combine(assetBundleDirectory, AssetName), FileMode.Create);
+        try
+        {
+            fs.Write(request.downloadHandler.data, 0, (int)request.downloadedBytes);
+        }
+        finally
+        {
+            fs.Close();
+        }
         if (InsNonGameData.Ins.aBundleVersion.ContainsKey(AssetName))
         {
             InsNonGameData.Ins.aBundleVersion[AssetName] = ServerBundleDictionary[AssetName];
@@ -1374,10 +1418,10 @@ public class InsDonDestroy : MonoBehaviour
         for (int i = 0; i < EA; i++)
         {
             // Each single heart is checked against the cap, so a large EA never fills past
-            // HeartBowlSize. The early return also skips the UI refresh below.
+            // HeartBowlSize.
             if (InsCommon.Ins.aTotalHeart > HeartBowlSize - 1)
             {
-                return;
+                break;
             }
             InsCommon.Ins.changeHeart(1);
             Debug.Log("Heart+1");

@@ -377,13 +377,18 @@ public class StageManager : MonoBehaviour
             yield break;
         }
 
+        WWW request = new WWW(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "AssetbundleVersionsText.txt"));
+        yield return request;
+        if (request.error != null)
+        {
+            Debug.Log("!!!!!!!!!!Error URL invalid!!!!!!!!!!");
+            yield break;
+        }
+
         InsDonDestroy.Ins.BundleNameList.Clear();
         InsDonDestroy.Ins.ServerBundleDictionary.Clear();
 
-        WWW request = new WWW(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "AssetbundleVersionsText.txt"));
-        yield return request;
-
-        string[] tt = request.text.Split(new char[] { ',' });
+        string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         foreach (string t in tt)
         {
             string[] at = t.Split(new char[] { '/' });
@@ -394,7 +399,7 @@ public class StageManager : MonoBehaviour
         SceneAssetbundleSize = 0;
         UnityWebRequest dd = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, InsDonDestroy.Ins.aAssetbundleNameDic[SceneIndex]));
         yield return dd.Send();
-        SceneAssetbundleSize = int.Parse(dd.GetResponseHeader("Content-Length"));
+        SceneAssetbundleSize = int.Parse(dd.GetResponseHeader("Content-Length") ?? "0");
 
         if (GameObject.Find("AdditiveDownloadScene") != null)
         {
@@ -469,6 +474,21 @@ public class StageManager : MonoBehaviour
             GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = (TotalSize * ao.progress / 1024 / 1024).ToString("N2");
             yield return null;
         }
+        if (request.error != null)
+        {
+            Debug.Log("Error : Assetbundle download failed " + request.error);
+            if (GameObject.Find("AdditiveDownloadScene") != null)
+            {
+                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
+                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
+                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).gameObject.SetActive(false);
+            }
+            if (GameObject.Find("NoInternetConnection") != null)
+            {
+                GameObject.Find("NoInternetConnection").transform.GetChild(0).gameObject.SetActive(true);
+            }
+            yield break;
+        }
 
         FileStream fs = new FileStream(assetBundleDirectory + "/" + InsDondes.GetComponent<InsDonDestroy>().aAssetbundleNameDic[SceneIndex], FileMode.Create);
         try
@@ -538,7 +558,7 @@ public class StageManager : MonoBehaviour
             yield break;
         }
 
-        string[] tt = request.text.Split(new char[] { ',' });
+        string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         InsDonDestroy.Ins.BundleNameList.Clear();
         InsDonDestroy.Ins.ServerBundleDictionary.Clear();
         foreach (string t in tt)

@@ -273,8 +273,13 @@ public class UISetControl : MonoBehaviour
 
             WWW request = new WWW(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "AssetbundleVersionsText.txt"));
             yield return request;
+            if (request.error != null)
+            {
+                Debug.Log("!!!!!!!!!!Error URL invalid!!!!!!!!!!");
+                yield break;
+            }
 
-            var tt = request.text.Split(',');
+            var tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             InsDonDestroy.Ins.BundleNameList.Clear();
             InsDonDestroy.Ins.ServerBundleDictionary.Clear();
@@ -292,7 +297,7 @@ public class UISetControl : MonoBehaviour
 
             UnityWebRequest getFileSizeUrl = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, InsDonDestroy.Ins.BundleNameList[SceneIndex-2]));
             yield return getFileSizeUrl.Send();
-            SceneAssetbundleSize = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length"));
+            SceneAssetbundleSize = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length") ?? "0");
 
             if (GameObject.Find("AdditiveDownloadScene") != null)
             {
@@ -376,9 +381,30 @@ public class UISetControl : MonoBehaviour
             GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = ((TotalSize * operation.progress) / 1048576.0f).ToString("N2");
             yield return null;
         }
+        if (www.error != null)
+        {
+            Debug.Log("Error : Assetbundle download failed " + www.error);
+            if (GameObject.Find("AdditiveDownloadScene") != null)
+            {
+                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
+                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
+                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).gameObject.SetActive(false);
+            }
+            if (GameObject.Find("NoInternetConnection") != null)
+            {
+                GameObject.Find("NoInternetConnection").transform.GetChild(0).gameObject.SetActive(true);
+            }
+            yield break;
+        }
         FileStream www_fs = new FileStream(bundleFilePath, FileMode.Create);
-        www_fs.Write(www.downloadHandler.data, 0, (int)www.downloadedBytes);
-        www_fs.Close();
+        try
+        {
+            www_fs.Write(www.downloadHandler.data, 0, (int)www.downloadedBytes);
+        }
+        finally
+        {
+            www_fs.Close();
+        }
 
         if (InsNonGameData.Ins.aBundleVersion.ContainsKey(InsDonDestroy.Ins.BundleNameList[SceneIndex - 2]) == true)
         {
@@ -453,9 +479,10 @@ public class UISetControl : MonoBehaviour
         if (request.error != null)
         {
             Debug.Log("!!!!!!!!!!Error URL invalid!!!!!!!!!!");
+            yield break;
         }
 
-        var tt = request.text.Split(',');
+        var tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
         InsDonDestroy.Ins.BundleNameList.Clear();
         InsDonDestroy.Ins.ServerBundleDictionary.Clear();
@@ -474,28 +501,33 @@ public class UISetControl : MonoBehaviour
 
         UnityWebRequest getFileSizeUrl = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "scenetoyland"));
         yield return getFileSizeUrl.Send();
+        if (getFileSizeUrl.error != null) yield break;
 
-        InsDonDestroy.Ins.aServerFileSizeDic.Add("scenetoyland", Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length")));
+        InsDonDestroy.Ins.aServerFileSizeDic["scenetoyland"] = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length"));
 
         getFileSizeUrl = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "scenecave"));
         yield return getFileSizeUrl.Send();
+        if (getFileSizeUrl.error != null) yield break;
 
-        InsDonDestroy.Ins.aServerFileSizeDic.Add("scenecave", Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length")));
+        InsDonDestroy.Ins.aServerFileSizeDic["scenecave"] = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length"));
 
         getFileSizeUrl = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "scenespace"));
         yield return getFileSizeUrl.Send();
+        if (getFileSizeUrl.error != null) yield break;
 
-        InsDonDestroy.Ins.aServerFileSizeDic.Add("scenespace", Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length")));
+        InsDonDestroy.Ins.aServerFileSizeDic["scenespace"] = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length"));
 
         getFileSizeUrl = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "scenetundra"));
         yield return getFileSizeUrl.Send();
+        if (getFileSizeUrl.error != null) yield break;
 
-        InsDonDestroy.Ins.aServerFileSizeDic.Add("scenetundra", Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length")));
+        InsDonDestroy.Ins.aServerFileSizeDic["scenetundra"] = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length"));
 
         getFileSizeUrl = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, "scenefood"));
         yield return getFileSizeUrl.Send();
+        if (getFileSizeUrl.error != null) yield break;
 
-        InsDonDestroy.Ins.aServerFileSizeDic.Add("scenefood", Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length")));
+        InsDonDestroy.Ins.aServerFileSizeDic["scenefood"] = Int32.Parse(getFileSizeUrl.GetResponseHeader("Content-Length"));
 
         InsNonGameData.Ins.aExServerFileSizeDic = InsDonDestroy.Ins.aServerFileSizeDic;
     }
@@ -1089,7 +1121,16 @@ public class UISetControl : MonoBehaviour
 
         tempLoadingSet.transform.GetChild(0).gameObject.SetActive(true);
 
-        SceneManager.LoadScene(InsDonDestroy.Ins.SceneNames_OrderbyIndex[InsCommon.Ins.aSelectedStageIndex]);
+        string SceneName_ = InsDonDestroy.Ins.SceneNames_OrderbyIndex[InsCommon.Ins.aSelectedStageIndex];
+        if (InsDonDestroy.Ins.aSelectedStepIndex == 0)
+        {
+            SceneName_ = StageDevelopementManager.Ins.ThemeStepOneSceneNameList[InsCommon.Ins.aSelectedStageIndex];
+        }
+        else if (InsDonDestroy.Ins.aSelectedStepIndex == 2)
+        {
+            SceneName_ = StageDevelopementManager.Ins.ThemeStepThirdSceneNameList[InsCommon.Ins.aSelectedStageIndex];
+        }
+        SceneManager.LoadScene(SceneName_);
     }
     public void openPauseSet()
     {

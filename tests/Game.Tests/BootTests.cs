@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -318,6 +320,66 @@ public class BootTests : LobbyScene
         Assert.Single(Directory.GetFiles(BundleDir));
         Assert.True(SaveAndLoadData.checkFirstGame());
         Assert.False(ins.checkEachStageValid(7));
+    }
+
+    [Fact]
+    public void B3_AnErrorAnswerSavesNoBundleAndAnUnreadableListKeepsTheOldOne()
+    {
+        Serve(("scenetoyland", 2, 1000), ("scenecave", 1, 1000), ("scenespace", 1, 1000), ("scenetundra", 1, 1000), ("scenefood", 1, 1000));
+        Installed("scenetoyland", 1, 10);
+        Installed("scenecave", 1, 2000); // longer than the server's file
+        Lobby6();
+        lock (Debug.Lines) Debug.Lines.Clear();
+        ins.getServerVersion();
+        Assert.True(Host.RunUntil(() => ins.ServerBundleDictionary.Count == 5));
+        Assert.False(ins.IsSameVersionAllChallengeAssetbundle());
+        ins.getFileSizeFromServer();
+        ins.getFileSizeFromServer(); // a second call refreshes the sizes
+        ins.getAssetbundleFromServer("scenecave"); // written over the old file, not into it
+        Assert.True(Host.RunUntil(() => new FileInfo(Path.Combine(BundleDir, "scenecave")).Length == 1000 && InsNonGameData.Ins.aBundleVersion["scenecave"] == 1));
+        ins.openNeedUpdateset();
+        Assert.True(Host.RunUntil(() => data.gameObject.activeSelf));
+        ui.openDownloadNewSceneSet(5);
+        Assert.True(Host.RunUntil(() => scene.GetChild(0).GetComponent<Text>().text == "5"));
+
+        // The files go from the server after the pop-ups opened: each download is answered 404.
+        string folder = Path.Combine(DataPath, "server");
+        foreach (string b in new[] { "scenetoyland", "scenetundra", "scenecave" }) File.Delete(Path.Combine(folder, b));
+        Press(scene);
+        Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
+        Assert.False(scene.gameObject.activeSelf);
+        offline.gameObject.SetActive(false);
+        Press(data);
+        Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
+        Assert.False(data.gameObject.activeSelf);
+        offline.gameObject.SetActive(false);
+        stage.openDownloadNewSceneSet(7);
+        Assert.True(Host.RunUntil(() => scene.GetChild(0).GetComponent<Text>().text == "7"));
+        File.Delete(Path.Combine(folder, "scenefood"));
+        Press(scene);
+        Assert.True(Host.RunUntil(() => offline.gameObject.activeSelf));
+        ins.getAssetbundleFromServer("scenecave");
+        Assert.True(Host.RunUntil(() => { lock (Debug.Lines) return Debug.Lines.Any(l => l.Contains("scenecave download failed") || l.StartsWith("Save From Server")); }));
+        Assert.Equal(new[] { 1, 1 }, new[] { "scenetoyland", "scenecave" }.Select(b => InsNonGameData.Ins.aBundleVersion[b]));
+        Assert.Equal(2, InsNonGameData.Ins.aBundleVersion.Count);
+        Assert.Equal(10, new FileInfo(Path.Combine(BundleDir, "scenetoyland")).Length);
+        Assert.Equal(1000, new FileInfo(Path.Combine(BundleDir, "scenecave")).Length);
+        Assert.Equal(2, Directory.GetFiles(BundleDir).Length);
+        Assert.True(SaveAndLoadData.checkFirstGame());
+
+        // With the server's port closed the list can't be read: the last one stays and nothing throws.
+        using (Socket closed = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+        {
+            closed.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            ins.TargetServerURI = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndPoint).Port + "/";
+            ins.getServerVersion();
+            ins.openNeedUpdateset();
+            ui.openDownloadNewSceneSet(5);
+            stage.openDownloadNewSceneSet(7);
+            Assert.True(Host.RunUntil(() => { lock (Debug.Lines) return Debug.Lines.Count(l => l.Contains("Error URL invalid") || l.StartsWith("Exception")) >= 4; }));
+        }
+        Assert.Equal(new[] { "scenespace", "scenefood" }, ins.BundleNameList);
+        lock (Debug.Lines) Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
     }
 
     /// <summary>A stage's player with what Health and PlayerMove find, and the ad managers.</summary>

@@ -187,6 +187,11 @@ public class StageEndTests : StageScene
         Assert.Equal(1, InsNonGameData.Ins.checkTempCharactersUsingNumberOfTimes(3));
         Assert.True(old == null);
         Assert.Equal("Stage2", SceneManager.GetActiveScene().name);
+        // On the first or third step it loads that step's scene.
+        Stage(2, () => Add<StageDevelopementManager>().ThemeStepThirdSceneNameList.AddRange(new[] { "", "", "Stage2Third" }));
+        InsDonDestroy.Ins.aSelectedStepIndex = 2;
+        Menu().reStageForStage();
+        Assert.Equal("Stage2Third", SceneManager.GetActiveScene().name);
     }
 
     QuestManager quests;
