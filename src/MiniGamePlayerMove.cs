@@ -152,7 +152,7 @@ public class MiniGamePlayerMove : MonoBehaviour {
         GameObject SkinTemp = Instantiate(Resources.Load("CharSet/" + InsCommon.Ins.aSelectedCharacterIndex.ToString()) as GameObject, transform);
 
         SkinTemp.transform.localPosition = new Vector3(0f, -0.465f, 0f);
-        SkinTemp.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        SkinTemp.transform.localRotation = Quaternion.identity;
         SkinTemp.transform.localScale = new Vector3(1.55f, 1.55f, 1.55f);
 
         animator = SkinTemp.GetComponent<Animator>();
@@ -240,8 +240,8 @@ public class MiniGamePlayerMove : MonoBehaviour {
     {
         CharacterSkin.transform.parent = gameObject.transform;
         CharacterSkin.transform.localPosition = new Vector3(0f, -0.465f, 0f);
-        CharacterSkin.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
-        CharacterSkin.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f); ;
+        CharacterSkin.transform.localRotation = Quaternion.identity;
+        CharacterSkin.transform.localScale = new Vector3(1.55f, 1.55f, 1.55f);
     }
 
     public void CameraPointRewind()
@@ -473,7 +473,7 @@ public class MiniGamePlayerMove : MonoBehaviour {
             // is covered.
             if ((PreviousBest < (Stageper * 100)) && Stageper > 0.1)
             {
-                if ((Stageper) <= 100f)
+                if ((Stageper * 100) <= 100f)
                 {
                     PreviousBest = (Stageper * 100);
                 }
@@ -519,7 +519,7 @@ public class MiniGamePlayerMove : MonoBehaviour {
         {
             DeterminedValue = (Mathf.Abs((StartPointList[2].transform.position.z) - (transform.position.z))
                 + Mathf.Abs((EndPointList[0].transform.position.z) - (StartPointList[0].transform.position.z))
-                + Mathf.Abs((EndPointList[1].transform.position.x) - (StartPointList[0].transform.position.x))) / TotalStgDistance;
+                + Mathf.Abs((EndPointList[1].transform.position.x) - (StartPointList[1].transform.position.x))) / TotalStgDistance;
         }
 
         return DeterminedValue;
@@ -553,17 +553,17 @@ public class MiniGamePlayerMove : MonoBehaviour {
             }
             if (index == 4)
             {
-                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (transform.position.x))
+                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (StartPointList[1].transform.position.x))
                 + Mathf.Abs((EndPointList[0].transform.position.z) - (StartPointList[0].transform.position.z))) / TotalStgDistance - Stageper) * 100;
             }
             if (index == 5)
             {
-                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (transform.position.x))
+                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (StartPointList[1].transform.position.x))
                 + Mathf.Abs((EndPointList[0].transform.position.z) - (StartPointList[0].transform.position.z))) / TotalStgDistance - Stageper) * 100;
             }
             if (index == 6)
             {
-                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (transform.position.x))
+                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (StartPointList[1].transform.position.x))
                 + Mathf.Abs((EndPointList[0].transform.position.z) - (StartPointList[0].transform.position.z))) / TotalStgDistance - Stageper) * 100;
             }
         }
@@ -575,7 +575,7 @@ public class MiniGamePlayerMove : MonoBehaviour {
             }
             if (index == 1)
             {
-                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (transform.position.x))
+                per = ((Mathf.Abs((CheckPointPos.transform.position.x) - (StartPointList[1].transform.position.x))
                 + Mathf.Abs((EndPointList[0].transform.position.z) - (StartPointList[0].transform.position.z))) / TotalStgDistance - Stageper) * 100;
             }
         }

@@ -202,7 +202,7 @@ public class PlayerMove : MonoBehaviour
         // prefab fails here.
         GameObject setChar = Instantiate(Resources.Load("CharSet/" + InsCommon.Ins.aSelectedCharacterIndex.ToString()) as GameObject, transform);
         setChar.transform.localPosition = new Vector3(0.0f, -0.465f, 0.0f);
-        setChar.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        setChar.transform.localRotation = Quaternion.identity;
         setChar.transform.localScale = new Vector3(1.55f, 1.55f, 1.55f);
 
         this.animator = setChar.GetComponent<Animator>();
@@ -274,9 +274,8 @@ public class PlayerMove : MonoBehaviour
     {
         CharacterSkin.transform.parent = gameObject.transform;
         CharacterSkin.transform.localPosition = new Vector3(0.0f, -0.465f, 0.0f);
-        CharacterSkin.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
-        // Rewind scale is 1.5 while Awake uses 1.55, so a rewound skin ends up slightly smaller.
-        CharacterSkin.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+        CharacterSkin.transform.localRotation = Quaternion.identity;
+        CharacterSkin.transform.localScale = new Vector3(1.55f, 1.55f, 1.55f);
     }
 
     public void CameraPointRewind()
@@ -489,7 +488,7 @@ public class PlayerMove : MonoBehaviour
                     {
                         GetComponent<Health>().closeReadySet();
                     }
-                    else if (GameObject.Find("InGameReview") != null)
+                    else if (GameObject.Find("InGameReview") != null && GameObject.Find("InGameReview").transform.GetChild(0).gameObject.activeSelf)
                     {
                         if (GameObject.Find("InGameReview").transform.GetChild(0).gameObject.activeSelf)
                         {
@@ -604,8 +603,8 @@ public class PlayerMove : MonoBehaviour
             // at 100.
             if (PreviousBest < Stageper * 100 && Stageper > 0.1)
             {
-                // Stageper is a 0..1 fraction, so this check against 100 always passes.
-                if(Stageper <= 100)
+                // Past the end (above 100%) the best is not raised.
+                if(Stageper * 100 <= 100)
                     PreviousBest = Stageper * 100;
                 if (!IsNewRecord && PreviousBest < 100)
                 {
@@ -651,7 +650,7 @@ public class PlayerMove : MonoBehaviour
 
             tempStagePer = (Mathf.Abs(StartPointList[2].transform.position.z - this.transform.position.z)
                 + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)
-                + Mathf.Abs(EndPointList[1].transform.position.x - StartPointList[0].transform.position.x))
+                + Mathf.Abs(EndPointList[1].transform.position.x - StartPointList[1].transform.position.x))
                 / TotalStgDistance;
         }
 
@@ -677,18 +676,18 @@ public class PlayerMove : MonoBehaviour
             if (index == 3)
                 tempStagePer = ((Mathf.Abs(StartPointList[0].transform.position.z - CheckPointPos.transform.position.z)) / TotalStgDistance - Stageper) * 100;
             if (index == 4)
-                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - this.transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
+                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - StartPointList[1].transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
             if (index == 5)
-                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - this.transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
+                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - StartPointList[1].transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
             if (index == 6)
-                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - this.transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
+                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - StartPointList[1].transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
         }
         else
         {
             if (index == 0)
                 tempStagePer = ((Mathf.Abs(StartPointList[0].transform.position.z - CheckPointPos.transform.position.z)) / TotalStgDistance - Stageper) * 100;
             if (index == 1)
-                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - this.transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
+                tempStagePer = ((Mathf.Abs(CheckPointPos.transform.position.x - StartPointList[1].transform.position.x) + Mathf.Abs(EndPointList[0].transform.position.z - StartPointList[0].transform.position.z)) / TotalStgDistance - Stageper) * 100;
         }
 
         return tempStagePer;

@@ -13,19 +13,19 @@ public class PlayerThrow : MonoBehaviour {
 	{
         GameObject DownPlayer = GameObject.Find("Player");
 
-        // -111 means "keep the player's current velocity on this axis". The captured value
-        // replaces the field, so later throws reuse it.
+        // -111 means "keep the player's current velocity on this axis", read anew on each throw.
+        float forceX = bounceHeightX, forceY = bounceHeightY, forceZ = bounceHeightZ;
         if (bounceHeightX == -111)
         {
-            bounceHeightX = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.x;
+            forceX = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.x;
         }
         if (bounceHeightY == -111)
         {
-            bounceHeightY = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.y;
+            forceY = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.y;
         }
         if (bounceHeightZ == -111)
         {            
-            bounceHeightZ = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.z;
+            forceZ = DownPlayer.gameObject.GetComponent<Rigidbody>().velocity.z;
         }
         // Clears the existing motion so the impulse alone sets the velocity.
         if (IsPreexistenceSpeedZero)
@@ -33,6 +33,6 @@ public class PlayerThrow : MonoBehaviour {
             DownPlayer.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
         }
 
-        DownPlayer.gameObject.GetComponent<Rigidbody>().AddForce(bounceHeightX, bounceHeightY, bounceHeightZ, ForceMode.Impulse);
+        DownPlayer.gameObject.GetComponent<Rigidbody>().AddForce(forceX, forceY, forceZ, ForceMode.Impulse);
     }
 }

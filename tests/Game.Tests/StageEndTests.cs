@@ -145,6 +145,30 @@ public class StageEndTests : StageScene
     }
 
     [Fact]
+    public void G10_BackKeyAfterAGameOverClosesTheTopNoticeThenLeavesByTheFailPanel()
+    {
+        InsCommon.Ins.aTotalHeart = 0;
+        Stage(0, () =>
+        {
+            for (int i = 0; i < 4; i++) Obj("Ready" + i, ReadyGo);
+            Obj("JumpTip", ReadyGo.transform.GetChild(3).gameObject).SetActive(false);
+            foreach (string s in new[] { "InGameReview", "RapidRechargeNotice", "ChallengeDie", "ChallengeLastClear", "RankModeUIClearSet" }) Set(s);
+        });
+        Player.GetComponent<Health>().closeReadySet();
+        Die();
+        GameObject.Find("InGameUIFailSet").GetComponent<UISetControl>().reGameForStage();
+        Assert.True(Shown("ReChargeHeartSet").activeSelf);
+        Input.PressKey("escape");
+        Host.Tick();
+        Assert.False(Shown("ReChargeHeartSet").activeSelf);
+        Assert.True(Shown("InGameUIFailSet").activeSelf);
+        Input.PressKey("escape");
+        Host.Tick();
+        Assert.Contains(Tapjoy.Tracked, e => e.Name == "Stage0 / Mode : 0_Exit");
+        Assert.True(Shown("LoadingSet").activeSelf);
+    }
+
+    [Fact]
     public void G10_NextStage_LoadsWhenUnlockedElseOffersAKeyOrAnAd()
     {
         Serve(DataPath);

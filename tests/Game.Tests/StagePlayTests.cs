@@ -49,11 +49,11 @@ public class StagePlayTests : StageScene
     int[] Shown() { return Enumerable.Range(0, Props.transform.childCount).Where(i => Props.transform.GetChild(i).gameObject.activeSelf).ToArray(); }
     string Child1(GameObject panel) { return panel.transform.GetChild(1).GetComponent<Text>().text; }
     /// <summary>The player is at <paramref name="z"/> (set twice, as the motor's target trails a frame), and progress has been read there.</summary>
-    void At(float z)
+    void At(float z, float x = 0)
     {
-        Health.transform.position = new Vector3(0, 0, z);
+        Health.transform.position = new Vector3(x, 0, z);
         Host.Tick();
-        Health.transform.position = new Vector3(0, 0, z);
+        Health.transform.position = new Vector3(x, 0, z);
         Health.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Host.Run(0.6f);
     }
@@ -186,6 +186,31 @@ public class StagePlayTests : StageScene
         Assert.Equal("50%", Label("ProgressText_"));
         Assert.Equal("3", Label("CoinProgressText_"));
         Assert.Equal("20%", Label("NextCheckPointProgressText_"));
+    }
+
+    [Fact]
+    public void G6_OnASecondLegTheRevivePanelShowsWhatIsLeftToTheNextCheckpoint()
+    {
+        BuildStage(0, () =>
+        {
+            for (int i = 2; i < 5; i++)
+            {
+                GameObject cp = Obj("CheckPoint" + i, G("EasyCheckPoint").transform.GetChild(0).gameObject, typeof(CheckPointTrigger));
+                Obj("Marker", cp).transform.position = new Vector3(60, 0, 100);
+                Obj("RevivePoint", cp);
+            }
+            GameObject start = Obj("StartPoint1"), end = Obj("EndPoint1");
+            start.transform.position = new Vector3(10, 0, 100);
+            end.transform.position = new Vector3(110, 0, 100);
+            Move.StartPointList.AddRange(new[] { Move.StartPoint, start });
+            Move.EndPointList.AddRange(new[] { Move.EndPoint, end });
+        });
+        Host.Send(Health.CheckPointObjectSet_[3], "OnTriggerEnter", PlayerCol);
+        Move.Section = 1;
+        At(100, 30);
+        Die();
+        Assert.Equal("60%", Label("ProgressText_"));
+        Assert.Equal("15%", Label("NextCheckPointProgressText_"));
     }
 
     [Fact]
