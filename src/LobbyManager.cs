@@ -673,14 +673,17 @@ public class LobbyManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Waits 1s, then slides StageSet off to x = 1300 before the lobby music and view return.
+    /// Waits 1s, then slides StageSet off to x = 1300 before the lobby music (when on) and view return.
     /// </summary>
     IEnumerator changeEffectStageToLobby()
     {
         yield return new WaitForSeconds(1.0f);
         StageSet.transform.DOLocalMoveX(1300, 0.05f,false);
         yield return new WaitForSeconds(0.01f);
-        AudioController.PlayMusic("StartScreenBg");
+        if (InsCommon.Ins.isBgSoundFunc)
+        {
+            AudioController.PlayMusic("StartScreenBg");
+        }
         Lobby.SetActive(true);
     }
 
@@ -989,15 +992,18 @@ public class LobbyManager : MonoBehaviour {
         StageSet.transform.localPosition = new Vector3(0, 0, 0);
         InAppShopSet.transform.localPosition = new Vector3(-320, -750, 0);
 
-        // The music comes back for the stage saved in CurrentPage, for example index 3 plays
-        // "Stg3BGM".
+        // When music is on, it comes back for the stage saved in CurrentPage, for example index 3
+        // plays "Stg3BGM".
         string tempStageNameChar = "Stg";
 
         int tempSaveIndex = GameObject.Find("Stage Scroll Snap").GetComponent<StageScrollManager>().CurrentPage;
 
 
         tempStageNameChar = tempStageNameChar + tempSaveIndex.ToString() + "BGM";
-        AudioController.PlayMusic(tempStageNameChar);
+        if (InsCommon.Ins.isBgSoundFunc)
+        {
+            AudioController.PlayMusic(tempStageNameChar);
+        }
 
     }
 
@@ -1024,7 +1030,10 @@ public class LobbyManager : MonoBehaviour {
 
 
         tempStageNameChar = tempStageNameChar + tempSaveIndex.ToString()+"BGM";
-        AudioController.PlayMusic(tempStageNameChar);
+        if (InsCommon.Ins.isBgSoundFunc)
+        {
+            AudioController.PlayMusic(tempStageNameChar);
+        }
     }
 
 

@@ -117,6 +117,8 @@ public class StoryManager : MonoBehaviour
 
         CurrentPage--;
         CartoonView.GetComponent<Image>().sprite = Cartoon[CurrentPage];
+        // Child 0 shows only on page 2, here too when stepping back to it.
+        CartoonView.transform.GetChild(0).gameObject.SetActive(CurrentPage == 2);
 
         //data init
         CartoonView.transform.localPosition = new Vector3(0, 0, 0);

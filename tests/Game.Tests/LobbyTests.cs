@@ -181,6 +181,17 @@ public class LobbyTests : LobbyScene
         Assert.False(Social.localUser.authenticated); // the sign-in at a fresh start is skipped
         Host.Run(1.1f);
         Assert.False(Popup("LoadingSet").activeSelf);
+
+        // Music off: the back buttons bring none back.
+        lobby.selectCharBtn();
+        lobby.CharBackButton();
+        Assert.Null(AudioController.Music);
+        lobby.selectInappShopBtn();
+        lobby.InAppBackButton();
+        Assert.Null(AudioController.Music);
+        lobby.stageBackButton();
+        Host.Run(1.1f);
+        Assert.Null(AudioController.Music);
     }
 
     [Fact]

@@ -46,6 +46,7 @@ public class StoryTests : GameTest
         Assert.True(view.transform.GetChild(0).gameObject.activeSelf);
 
         story.prevBtn();
+        Assert.False(view.transform.GetChild(0).gameObject.activeSelf); // page 2's overlay only
         story.prevBtn();
         Assert.Equal("page0", view.GetComponent<Image>().sprite.name);
         Assert.False(story.PrevBtn.activeSelf);
