@@ -46,8 +46,8 @@ public class AdmobManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Called again on every close, so each call adds another set of handlers to the shared
-    /// RewardBasedVideoAd instance.
+    /// Called once, from Start: each call adds another set of handlers to the shared
+    /// RewardBasedVideoAd instance, so a close only requests the next video.
     /// </summary>
     public void RequestInitRewarded()
     {
@@ -114,7 +114,7 @@ public class AdmobManager : MonoBehaviour
     /// </summary>
     public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
     {
-        RequestInitRewarded();//한번 쓰고난 인스턴스는 다시 load해야해서 닫히면 Load 다시 해줌..
+        RequestRewardedVideo();//한번 쓰고난 인스턴스는 다시 load해야해서 닫히면 Load 다시 해줌..
         print("HandleRewardBasedVideoClosed event received");
     }
 
@@ -155,9 +155,9 @@ public class AdmobManager : MonoBehaviour
     //////insterstitial 광고
     private void RequestInterstitialAd()
     {
-        // Only the Android id is used, whatever the platform.
+        // The iOS id on iOS, else the Android id.
         string adUnitId = string.Empty;
-        adUnitId = this.android_interstitial_id;
+        adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? this.ios_interstitial_id : this.android_interstitial_id;
 
         this.interstitialAd = new InterstitialAd(adUnitId);
 
@@ -183,10 +183,11 @@ public class AdmobManager : MonoBehaviour
     /////////insterstitial 광고를 보여주는 함수 -- > 광고 보여줌.
     public void ShowInterstitialAd()
     {
-        // When not ready, this call only starts a load and shows nothing; the caller must try
-        // again later.
+        // When not ready, this call only swaps in a fresh load and shows nothing; the caller must
+        // try again later.
         if (!this.interstitialAd.IsLoaded())
         {
+            this.interstitialAd.Destroy();
             RequestInterstitialAd();
             Debug.Log("LoadAdmob!! _ In ShowInterstitialAd");
             return;
@@ -201,6 +202,7 @@ public class AdmobManager : MonoBehaviour
     {
         if (!this.interstitialAd.IsLoaded())
         {
+            this.interstitialAd.Destroy();
             RequestInterstitialAd();
             Debug.Log("LoadAdmob!! _ Before ShowAds");
             return;

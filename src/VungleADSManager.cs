@@ -164,8 +164,7 @@ public class VungleADSManager : MonoBehaviour
 
     private void DebugLog(string message)
     {
-        // DateTime.Today holds only the date, so every log line shows midnight.
-        Debug.Log("VungleUnitySample " + DateTime.Today + ": " + message);
+        Debug.Log("VungleUnitySample " + DateTime.Now + ": " + message);
     }
 
 
@@ -260,12 +259,15 @@ public class VungleADSManager : MonoBehaviour
             GetWingAniForUnityAds.transform.GetChild(0).gameObject.SetActive(true);
             GetWingAniForUnityAds.GetComponent<Animator>().SetTrigger("Alarm");
         }
-        GameObject WingPlusSet =  GameObject.Find("GetWingAni(UnityAds)").gameObject;
+        if (GameObject.Find("GetWingAni(UnityAds)") != null)
+        {
+            GameObject WingPlusSet =  GameObject.Find("GetWingAni(UnityAds)").gameObject;
 
-        //정확한 위치에 나올 UI 켜기
-        WingPlusSet.transform.GetChild(0).gameObject.SetActive(true);
-        //정확한 위치에 나올 UI의 애니메이션 트리거 발동
-        WingPlusSet.GetComponent<Animator>().SetTrigger("Alarm");
+            //정확한 위치에 나올 UI 켜기
+            WingPlusSet.transform.GetChild(0).gameObject.SetActive(true);
+            //정확한 위치에 나올 UI의 애니메이션 트리거 발동
+            WingPlusSet.GetComponent<Animator>().SetTrigger("Alarm");
+        }
 
         // Adds 4 revive goods. The same 4 is reported to Tapjoy at the end.
         InsCommon.Ins.changeReviveGoods(4);

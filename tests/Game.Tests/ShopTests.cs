@@ -244,16 +244,24 @@ public class ShopTests : LobbyScene
         Assert.Equal(-1, VungleManager().RewardType);
         Assert.Equal(2, Advertisement.Shown.Count);
 
+        // In a scene without the wing animation, Vungle's wing reward is still granted.
+        SceneManager.LoadScene(2);
+        Host.Build(() => { Purchaser(); ui = Add<UISetControl>(); });
+        Host.Tick();
+        ui.getWingWithUnityAds();
+        Host.Tick();
+        Assert.Equal(12, InsCommon.Ins.aTotalReviveGoods);
+
         // No Vungle ad and Unity Ads not initialised: the failed show falls back to AdMob's video.
         Vungle.Available = false;
         Advertisement.SetInitialized(false);
         ui.getWingWithUnityAds();
         Host.Tick();
         Assert.Equal(ShowResult.Failed, Advertisement.Shown.Last().Value);
-        Assert.Equal(8, InsCommon.Ins.aTotalReviveGoods);
+        Assert.Equal(12, InsCommon.Ins.aTotalReviveGoods);
         Host.Tick();
         Assert.Equal(1, RewardBasedVideoAd.ShownCount);
-        Assert.Equal(12, InsCommon.Ins.aTotalReviveGoods);
+        Assert.Equal(16, InsCommon.Ins.aTotalReviveGoods);
         Assert.Equal(22, InsCommon.Ins.aTotalHeart);
     }
 
