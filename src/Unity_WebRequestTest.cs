@@ -37,7 +37,7 @@ public class Unity_WebRequestTest : MonoBehaviour {
         // so TargetURL must not already end in a port or a slash.
         AsyncOperation ao = www.Send();
         // This loop yields one frame per pass. The code after it runs once the request is done,
-        // whatever the outcome.
+        // and clears the fields only when the post succeeded.
         while (!ao.isDone)
         {
             if (www.isError)
@@ -50,10 +50,18 @@ public class Unity_WebRequestTest : MonoBehaviour {
             }
             yield return null;
         }
-        Debug.Log("Post Success...");
-        // 서버로 데이터 확인을 위한 로그
-        NameText.text = string.Empty;
-        CommentText.text = string.Empty;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+        }
+        else
+        {
+            Debug.Log("Post Success...");
+            // 서버로 데이터 확인을 위한 로그
+            NameText.text = string.Empty;
+            CommentText.text = string.Empty;
+        }
+        www.Dispose();
     }
     
     public void getdatafromDB()
@@ -78,10 +86,18 @@ public class Unity_WebRequestTest : MonoBehaviour {
             }
             yield return null;
         }
-        // The raw response body is shown as received.
-        ContentArea.text = www.downloadHandler.text;
+        // The raw response body is shown as received; a failed request is logged instead.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+        }
+        else
+        {
+            ContentArea.text = www.downloadHandler.text;
 
-        Debug.Log(www.downloadHandler.text);
+            Debug.Log(www.downloadHandler.text);
+        }
+        www.Dispose();
 
         yield return null;
     }

@@ -124,6 +124,7 @@ namespace UnityEngine.Networking
         public bool isError { get { return Done && call.networkError; } }
         public string error { get { return Done ? call.error : null; } }
         public ulong downloadedBytes { get { return call == null ? 0 : (ulong)call.downloaded; } }
+        public void Dispose() { }
         public string GetResponseHeader(string name)
         {
             return Done && call.headers.TryGetValue(name, out string v) ? v : null;
