@@ -61,9 +61,6 @@ public class CouponManager : MonoBehaviour
             return;
         }
 
-        // The code is recorded as used before the index checks, so a code with no matching gift is
-        // used up without a reward.
-        registerUesedCoupon();
         // -- GIVE GIFTs
 
         if (GiftIndex < 0)
@@ -78,6 +75,10 @@ public class CouponManager : MonoBehaviour
             InCorrectSet.SetActive(true);
             return;
         }
+
+        // The code is recorded as used only once it has a gift entry, so a code with none stays
+        // usable.
+        registerUesedCoupon();
 
         // A null entry consumes the code silently, with no panel shown.
         if (GiftList[GiftIndex] != null)

@@ -13,10 +13,10 @@ public class QuestManager : MonoBehaviour {
 	public GameObject AlarmSet3;
 	public GameObject AlarmSet4;
 
-	private Transform saveSet1;
-	private Transform saveSet2;
-	private Transform saveSet3;
-	private Transform saveSet4;
+	private Vector3? saveSet1;
+	private Vector3? saveSet2;
+	private Vector3? saveSet3;
+	private Vector3? saveSet4;
 
 	void Start () {
 		
@@ -28,18 +28,18 @@ public class QuestManager : MonoBehaviour {
 		AlarmSet3 = GameObject.Find ("GetWingReward").gameObject;
 		AlarmSet4 = GameObject.Find ("GetCharacterReward").gameObject;
 
-		// The first child of each alert is saved on the first enable only, and later enables set
-		// its local position from that saved transform.
+		// The first child's local position of each alert is saved on the first enable only, and
+		// later enables put it back there.
 		if (saveSet1 == null) {			
-			saveSet1 = AlarmSet1.transform.GetChild (0).transform;
-			saveSet2 = AlarmSet2.transform.GetChild (0).transform;
-			saveSet3 = AlarmSet3.transform.GetChild (0).transform;
-			saveSet4 = AlarmSet4.transform.GetChild (0).transform;
+			saveSet1 = AlarmSet1.transform.GetChild (0).transform.localPosition;
+			saveSet2 = AlarmSet2.transform.GetChild (0).transform.localPosition;
+			saveSet3 = AlarmSet3.transform.GetChild (0).transform.localPosition;
+			saveSet4 = AlarmSet4.transform.GetChild (0).transform.localPosition;
 		}
-		AlarmSet1.transform.GetChild (0).transform.localPosition = saveSet1.localPosition;
-		AlarmSet2.transform.GetChild (0).transform.localPosition = saveSet2.localPosition;
-		AlarmSet3.transform.GetChild (0).transform.localPosition = saveSet3.localPosition;
-		AlarmSet4.transform.GetChild (0).transform.localPosition = saveSet4.localPosition;
+		AlarmSet1.transform.GetChild (0).transform.localPosition = saveSet1.Value;
+		AlarmSet2.transform.GetChild (0).transform.localPosition = saveSet2.Value;
+		AlarmSet3.transform.GetChild (0).transform.localPosition = saveSet3.Value;
+		AlarmSet4.transform.GetChild (0).transform.localPosition = saveSet4.Value;
 		// Each alert starts hidden; getReward shows the one that matches the reward type.
 		AlarmSet1.transform.GetChild (0).gameObject.SetActive (false);
 		AlarmSet2.transform.GetChild (0).gameObject.SetActive (false);

@@ -6,16 +6,9 @@ using DG.Tweening;
 public class StageScrollManager : MonoBehaviour
 {
     /// <summary>
-    /// Ins is reassigned by every constructor call, so it points at whichever instance was
-    /// constructed last. That includes the object built by this field initializer, which Unity
-    /// constructs outside a GameObject.
+    /// The scene's carousel, set in Awake; null until one has woken.
     /// </summary>
-    public static StageScrollManager Ins = new StageScrollManager();
-    /// <summary>
-    /// Unity can run MonoBehaviour constructors on its own schedule, so nothing here guarantees
-    /// that Ins is the scene instance until the scene object itself has been constructed.
-    /// </summary>
-    public StageScrollManager() { Ins = this; }
+    public static StageScrollManager Ins;
 
     public RectTransform StageScrollingPanel;
     public GameObject StageButtonPrefab;
@@ -522,6 +515,7 @@ public class StageScrollManager : MonoBehaviour
     /// </summary>
     public void Awake()
     {
+        Ins = this;
         InitializeStage();
     }
 
@@ -603,9 +597,8 @@ public class StageScrollManager : MonoBehaviour
 
     public void StageScrollDown()
     {
-        // This uses the same guard as StageScrollUp, so stepping back from the coming-soon page is
-        // also ignored.
-        if (GetComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>()._currentPage >= (InsDonDestroy.Ins.StageInformList).Count)
+        // This does nothing on the first page, where there is no page before it.
+        if (GetComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>()._currentPage <= 0)
         {
             return;
         }

@@ -134,7 +134,6 @@ public class UIManager : MonoBehaviour
             if (ao.progress == 0.9f)
             {
                 ao.allowSceneActivation = true;
-                SceneManager.LoadScene(_Scene + 1);
             }
 
             yield return null;

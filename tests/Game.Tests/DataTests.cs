@@ -139,12 +139,12 @@ public class DataTests : GameTest
         Assert.Equal("incorrect", Enter("spring"));
         Assert.Equal("incorrect", Enter("AUTUMN"));
 
-        // A listed code with no gift at its index is used up with nothing given.
+        // A listed code with no gift at its index gives nothing and is not used up.
         Assert.Equal("incorrect", Enter("NOGIFT"));
         Assert.Equal(150, c.aTotalCoin);
         Assert.Equal(2, c.aTotalKey);
-        Assert.Equal("used", Enter("NOGIFT"));
-        Assert.Equal(new[] { "SPRING", "WINTER", "NOGIFT" }, InsCommonAchievement.Ins.aUsedCouponList);
+        Assert.Equal("incorrect", Enter("NOGIFT"));
+        Assert.Equal(new[] { "SPRING", "WINTER" }, InsCommonAchievement.Ins.aUsedCouponList);
     }
 
     // --- G12 counters ---
