@@ -6,9 +6,15 @@ using DG.Tweening;
 public class StageScrollManager : MonoBehaviour
 {
     /// <summary>
-    /// The scene's carousel, set in Awake; null until one has woken.
+    /// Ins is reassigned by every constructor call, so it points at whichever instance was
+    /// constructed last, and is null until the scene object is constructed.
     /// </summary>
     public static StageScrollManager Ins;
+    /// <summary>
+    /// Unity can run MonoBehaviour constructors on its own schedule, so nothing here guarantees
+    /// that Ins is the scene instance until the scene object itself has been constructed.
+    /// </summary>
+    public StageScrollManager() { Ins = this; }
 
     public RectTransform StageScrollingPanel;
     public GameObject StageButtonPrefab;
@@ -515,7 +521,6 @@ public class StageScrollManager : MonoBehaviour
     /// </summary>
     public void Awake()
     {
-        Ins = this;
         InitializeStage();
     }
 
