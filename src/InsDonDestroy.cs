@@ -864,10 +864,11 @@ public class InsDonDestroy : MonoBehaviour
             AsyncOperation ao1 = request1.Send();
             Debug.Log("NeedUpdate BundleName Is" + NeedUpdateBundleName[i]);
 
-            while (!ao1.isDone)
+            // A request that ended with an error goes once more through the loop, to the failure branch.
+            while (!ao1.isDone || request1.error != null)
             {
                 yield return StartCoroutine(checkInternetConnectionCo());
-                if (!InternetConnection)
+                if (!InternetConnection || request1.error != null)
                 {
 
                     if (GameObject.Find("AdditiveDownloadScene") != null)
@@ -906,27 +907,6 @@ public class InsDonDestroy : MonoBehaviour
 
                 }
                 yield return null;
-            }
-            if (request1.error != null)
-            {
-                Debug.Log("Error : " + NeedUpdateBundleName[i] + " download failed " + request1.error);
-                if (GameObject.Find("AdditiveDownloadScene") != null)
-                {
-                    GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
-                    GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
-                    GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).gameObject.SetActive(false);
-                }
-                if (GameObject.Find("AdditiveDownloadData") != null)
-                {
-                    GameObject.Find("AdditiveDownloadData").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
-                    GameObject.Find("AdditiveDownloadData").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
-                    GameObject.Find("AdditiveDownloadData").transform.GetChild(0).gameObject.SetActive(false);
-                }
-                if (GameObject.Find("NoInternetConnection") != null)
-                {
-                    GameObject.Find("NoInternetConnection").transform.GetChild(0).gameObject.SetActive(true);
-                }
-                yield break;
             }
             DownloadedAdditiveBundleSize += EachAdditiveBundleSize[i];
 

@@ -449,10 +449,11 @@ public class StageManager : MonoBehaviour
         var ao = request.Send();
         int TotalSize = SceneAssetbundleSize;
 
-        while (!ao.isDone)
+        // A request that ended with an error goes once more through the loop, to the failure branch.
+        while (!ao.isDone || request.error != null)
         {
             yield return StartCoroutine(checkInternetConnectionCo());
-            if (InternetConnection == false)
+            if (InternetConnection == false || request.error != null)
             {
                 if (GameObject.Find("AdditiveDownloadScene") != null)
                 {
@@ -474,22 +475,6 @@ public class StageManager : MonoBehaviour
             GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = (TotalSize * ao.progress / 1024 / 1024).ToString("N2");
             yield return null;
         }
-        if (request.error != null)
-        {
-            Debug.Log("Error : Assetbundle download failed " + request.error);
-            if (GameObject.Find("AdditiveDownloadScene") != null)
-            {
-                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
-                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
-                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).gameObject.SetActive(false);
-            }
-            if (GameObject.Find("NoInternetConnection") != null)
-            {
-                GameObject.Find("NoInternetConnection").transform.GetChild(0).gameObject.SetActive(true);
-            }
-            yield break;
-        }
-
         FileStream fs = new FileStream(assetBundleDirectory + "/" + InsDondes.GetComponent<InsDonDestroy>().aAssetbundleNameDic[SceneIndex], FileMode.Create);
         try
         {

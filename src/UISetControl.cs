@@ -358,11 +358,12 @@ public class UISetControl : MonoBehaviour
         var operation = www.Send();
         int TotalSize = SceneAssetbundleSize;
 
-        while (!operation.isDone)
+        // A request that ended with an error goes once more through the loop, to the failure branch.
+        while (!operation.isDone || www.error != null)
         {
             yield return StartCoroutine(checkInternetConnectionCo());
 
-            if (InternetConnection == false)
+            if (InternetConnection == false || www.error != null)
             {
                 if (GameObject.Find("AdditiveDownloadScene") != null)
                 {
@@ -380,21 +381,6 @@ public class UISetControl : MonoBehaviour
 
             GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = ((TotalSize * operation.progress) / 1048576.0f).ToString("N2");
             yield return null;
-        }
-        if (www.error != null)
-        {
-            Debug.Log("Error : Assetbundle download failed " + www.error);
-            if (GameObject.Find("AdditiveDownloadScene") != null)
-            {
-                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(12).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
-                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).GetChild(6).GetComponent<Text>().text = "0";
-                GameObject.Find("AdditiveDownloadScene").transform.GetChild(0).gameObject.SetActive(false);
-            }
-            if (GameObject.Find("NoInternetConnection") != null)
-            {
-                GameObject.Find("NoInternetConnection").transform.GetChild(0).gameObject.SetActive(true);
-            }
-            yield break;
         }
         FileStream www_fs = new FileStream(bundleFilePath, FileMode.Create);
         try
