@@ -37,7 +37,7 @@ public class RankingModeSetManager_Lobby : MonoBehaviour {
 		for (int i = 0; i < StageButtonList.Length; i++) {    
 			// SetParent with worldPositionStays false keeps the prefab's local layout under the
 			// panel. The scale is then reset to 1 so the card is not resized by its parent.
-			GameObject NewStageButton = (GameObject)Instantiate (RankModeCard, new Vector3 (0.0f, 0.0f, 0.0f), Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f))); //버튼생성
+			GameObject NewStageButton = Instantiate (RankModeCard, new Vector3 (0.0f, 0.0f, 0.0f), Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f))); //버튼생성
 			NewStageButton.transform.SetParent (RankModePanel,false); //스테이지버튼을 배치
 			NewStageButton.transform.localScale = new Vector3 (1f,1f,1f);
 			NewStageButton.name = "Stage" + i.ToString(); //버튼의 이름을 바꿔줌.

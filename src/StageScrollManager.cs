@@ -81,7 +81,7 @@ public class StageScrollManager : MonoBehaviour
 
         for (int i = 0; i < ContinentColors.Length; i++)
         {
-            GameObject ContinentColorButton = (GameObject)Instantiate(StageButtonPrefab, new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 0, 0)));
+            GameObject ContinentColorButton = Instantiate(StageButtonPrefab, new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 0, 0)));
             ContinentColorButton.transform.SetParent(StageScrollingPanel, false);
             ContinentColorButton.transform.localScale = new Vector3(1f, 1f, 1f);
             ContinentColorButton.name = "Stage" + i.ToString();
@@ -392,7 +392,7 @@ public class StageScrollManager : MonoBehaviour
 
         // The coming-soon card is parented after all stage cards, so it stays the last page. It is
         // not stored in StageButtons, so page, lock and language updates never touch it.
-        GameObject ContinentColorButton_ = (GameObject)Instantiate(ComingSoonStagePrefab, new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 0, 0)));
+        GameObject ContinentColorButton_ = Instantiate(ComingSoonStagePrefab, new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 0, 0)));
         ContinentColorButton_.transform.SetParent(StageScrollingPanel, false);
         ContinentColorButton_.transform.localScale = new Vector3(1f, 1f, 1f);
 
