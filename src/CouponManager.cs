@@ -134,20 +134,20 @@ public class CouponManager : MonoBehaviour
     /// Every give method fills its text slot on CorrectSet, so the panel shows all six lines even
     /// for zero amounts.
     /// </summary>
-    public void giveTotalGift(GiftInformation GiftIndex)
+    public void giveTotalGift(GiftInformation gift)
     {
         Debug.Log("GiveGift");
-        giveHeart(GiftIndex.HeartEA);
+        giveHeart(gift.HeartEA);
 
-        giveKey(GiftIndex.KeyEA);
+        giveKey(gift.KeyEA);
 
-        giveWing(GiftIndex.WingEA);
+        giveWing(gift.WingEA);
 
-        giveCoin(GiftIndex.CoinEA);
+        giveCoin(gift.CoinEA);
 
-        giveCharacter(GiftIndex.CharacterIndex);
+        giveCharacter(gift.CharacterIndex);
         
-        giveStage(GiftIndex.StageIndex);
+        giveStage(gift.StageIndex);
        
         noticeGift();       
     }
