@@ -56,45 +56,45 @@ public class QuestManager : MonoBehaviour {
 		int tempStageNumber = aCheck.stageNumber;
 		// Quest i sits on page i / 5 at slot i % 5, so quest 9 is page 1, slot 4.
 		for (int i = 0; i < aCheck.QuestList.Count; i++) {
-			int aKa = i / 5;
-			int aTa = i % 5;
+			int page = i / 5;
+			int slot = i % 5;
 			Sprite rewardSprite;
 			// The last slot of pages 1, 3 and 5 gives a character, so its icon is loaded from
 			// CharImage by RewardAmount.
-			if (aKa == 1 && aTa == 4) {
+			if (page == 1 && slot == 4) {
 				rewardSprite = Resources.Load ("CharImage/" + aCheck.QuestList [ i ].RewardAmount.ToString(), typeof(Sprite)) as Sprite;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (2).GetComponent<Image> ().sprite = rewardSprite;
-			} else if (aKa == 3 && aTa == 4) {
+				transform.GetChild (page).GetChild (slot).GetChild (2).GetComponent<Image> ().sprite = rewardSprite;
+			} else if (page == 3 && slot == 4) {
 				rewardSprite = Resources.Load ("CharImage/" + aCheck.QuestList [i].RewardAmount.ToString(), typeof(Sprite)) as Sprite;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (2).GetComponent<Image> ().sprite = rewardSprite;
-			} else if (aKa == 5 && aTa == 4) {
+				transform.GetChild (page).GetChild (slot).GetChild (2).GetComponent<Image> ().sprite = rewardSprite;
+			} else if (page == 5 && slot == 4) {
 				rewardSprite = Resources.Load ("CharImage/" + aCheck.QuestList [i].RewardAmount.ToString(), typeof(Sprite)) as Sprite;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (2).GetComponent<Image> ().sprite = rewardSprite;
+				transform.GetChild (page).GetChild (slot).GetChild (2).GetComponent<Image> ().sprite = rewardSprite;
 			}
 			// State 2 means the reward was claimed: tint the card, hide the reward icon and its
 			// text, and show the done mark.
 			if (InsNonGameData.Ins.IsStageQuestClear [tempStageNumber] [i] == 2) {				
-				transform.GetChild (aKa).GetChild (aTa).GetChild (0).GetComponent<Image> ().color = aCheck.questClearColor;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (2).GetComponent<Image> ().enabled = false;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (9).GetComponent<Text> ().enabled = false;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (10).GetComponent<Image> ().enabled = true;
+				transform.GetChild (page).GetChild (slot).GetChild (0).GetComponent<Image> ().color = aCheck.questClearColor;
+				transform.GetChild (page).GetChild (slot).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
+				transform.GetChild (page).GetChild (slot).GetChild (2).GetComponent<Image> ().enabled = false;
+				transform.GetChild (page).GetChild (slot).GetChild (9).GetComponent<Text> ().enabled = false;
+				transform.GetChild (page).GetChild (slot).GetChild (10).GetComponent<Image> ().enabled = true;
 			}
 			// State 1 means met but unclaimed: tint one image and show the claim button.
 			if (InsNonGameData.Ins.IsStageQuestClear [tempStageNumber] [i] == 1) {
-				transform.GetChild (aKa).GetChild (aTa).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
-				transform.GetChild (aKa).GetChild (aTa).GetChild (11).gameObject.SetActive (true);
+				transform.GetChild (page).GetChild (slot).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
+				transform.GetChild (page).GetChild (slot).GetChild (11).gameObject.SetActive (true);
 			}
 		}
 		for (int i = 0; i < aCheck.QuestList.Count; i++) {
-			int aKa = i / 5;
-			int aTa = i % 5;
+			int page = i / 5;
+			int slot = i % 5;
 			if (InsNonGameData.Ins.IsStageQuestClear [tempStageNumber] [i] == 0) {//0이라면 처음 퀘스트 확인
 				// A quest is met only when progress, coins and crowns all reach its thresholds;
 				// progress is Stageper scaled to 0-100.
 				if (aCheck.QuestList [i].progress <= progress && aCheck.QuestList [i].coins <= coinCount && aCheck.QuestList [i].crowns <= crownCount) {//해당 퀘스트를 완료한 적이 없고 퀘스트가 만족 돼었다면
-					transform.GetChild (aKa).GetChild (aTa).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
-					transform.GetChild (aKa).GetChild (aTa).GetChild (11).gameObject.SetActive (true);
+					transform.GetChild (page).GetChild (slot).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
+					transform.GetChild (page).GetChild (slot).GetChild (11).gameObject.SetActive (true);
 					// Marks the quest as ready to claim; the return stops the loop, so each enable
 					// promotes at most one quest from 0 to 1.
 					InsNonGameData.Ins.IsStageQuestClear [tempStageNumber] [i] = 1;
@@ -110,8 +110,8 @@ public class QuestManager : MonoBehaviour {
 	/// then set the state to 2. Any other type grants nothing and leaves the card unchanged.
 	/// </summary>
 	public void getReward(int input){
-		int aKa = input / 5;
-		int aTa = input % 5;
+		int page = input / 5;
+		int slot = input % 5;
 		QuestCheck aCheck = GameObject.Find("QuestChecker").GetComponent<QuestCheck>();
 		int tempStageNumber = aCheck.stageNumber;
 		if (aCheck.QuestList [input].RewardType == 0) {
@@ -142,13 +142,13 @@ public class QuestManager : MonoBehaviour {
 		// Updates the card to its claimed look and hides the claim button, so the same reward
 		// cannot be claimed twice.
 		if (InsNonGameData.Ins.IsStageQuestClear [tempStageNumber] [input] == 2) {
-			transform.GetChild (aKa).GetChild (aTa).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
-			transform.GetChild (aKa).GetChild (aTa).GetChild (11).gameObject.SetActive (false);
-			transform.GetChild (aKa).GetChild (aTa).GetChild (0).GetComponent<Image> ().color = aCheck.questClearColor;
-			transform.GetChild (aKa).GetChild (aTa).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
-			transform.GetChild (aKa).GetChild (aTa).GetChild (2).GetComponent<Image> ().enabled = false;
-			transform.GetChild (aKa).GetChild (aTa).GetChild (9).GetComponent<Text> ().enabled = false;
-			transform.GetChild (aKa).GetChild (aTa).GetChild (10).GetComponent<Image> ().enabled = true;
+			transform.GetChild (page).GetChild (slot).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
+			transform.GetChild (page).GetChild (slot).GetChild (11).gameObject.SetActive (false);
+			transform.GetChild (page).GetChild (slot).GetChild (0).GetComponent<Image> ().color = aCheck.questClearColor;
+			transform.GetChild (page).GetChild (slot).GetChild (1).GetComponent<Image> ().color = aCheck.questClearColor;
+			transform.GetChild (page).GetChild (slot).GetChild (2).GetComponent<Image> ().enabled = false;
+			transform.GetChild (page).GetChild (slot).GetChild (9).GetComponent<Text> ().enabled = false;
+			transform.GetChild (page).GetChild (slot).GetChild (10).GetComponent<Image> ().enabled = true;
 		}
 	}
 
