@@ -114,10 +114,10 @@ public class UnityAdsManager : MonoBehaviour
 
         if (GameObject.Find("GetHeartAni(UnityAds)") != null)
         {
-            GameObject tempSABN = GameObject.Find("GetHeartAni(UnityAds)").gameObject;
-            tempSABN.transform.GetChild(0).gameObject.SetActive(true);
+            GameObject HeartPlusSet = GameObject.Find("GetHeartAni(UnityAds)").gameObject;
+            HeartPlusSet.transform.GetChild(0).gameObject.SetActive(true);
 
-            tempSABN.GetComponent<Animator>().SetTrigger("Alarm");
+            HeartPlusSet.GetComponent<Animator>().SetTrigger("Alarm");
         }
         InsCommon.Ins.changeHeart(10);
 
@@ -172,10 +172,10 @@ public class UnityAdsManager : MonoBehaviour
     {
         if (GameObject.Find("GetWingAni(UnityAds)") != null)
         {
-            GameObject tempSABN = GameObject.Find("GetWingAni(UnityAds)").gameObject;
-            tempSABN.transform.GetChild(0).gameObject.SetActive(true);
+            GameObject WingPlusSet = GameObject.Find("GetWingAni(UnityAds)").gameObject;
+            WingPlusSet.transform.GetChild(0).gameObject.SetActive(true);
 
-            tempSABN.GetComponent<Animator>().SetTrigger("Alarm");
+            WingPlusSet.GetComponent<Animator>().SetTrigger("Alarm");
         }
 
         // Grants 4 revive goods. When a player exists, the fly popup is swapped for the revive
@@ -220,10 +220,10 @@ public class UnityAdsManager : MonoBehaviour
     public void getCoin()
     {
         // These lookups have no null check, so both named objects must be in the loaded scene.
-        GameObject tempSABN = GameObject.Find("GetCoinAni(+100)(UnityAds)").gameObject;
-        tempSABN.transform.GetChild(0).gameObject.SetActive(true);
+        GameObject CoinPlusSet = GameObject.Find("GetCoinAni(+100)(UnityAds)").gameObject;
+        CoinPlusSet.transform.GetChild(0).gameObject.SetActive(true);
 
-        tempSABN.GetComponent<Animator>().SetTrigger("Alarm");
+        CoinPlusSet.GetComponent<Animator>().SetTrigger("Alarm");
 
         // Grants 100 coins, and the refresh below updates the character lobby display.
         InsCommon.Ins.changeTotalCoin(100);
