@@ -388,18 +388,18 @@ public class StageManager : MonoBehaviour
         InsDonDestroy.Ins.BundleNameList.Clear();
         InsDonDestroy.Ins.ServerBundleDictionary.Clear();
 
-        string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-        foreach (string t in tt)
+        string[] entries = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        foreach (string entry in entries)
         {
-            string[] at = t.Split(new char[] { '/' });
-            InsDonDestroy.Ins.ServerBundleDictionary.Add(at[0], int.Parse(at[1]));
-            InsDonDestroy.Ins.BundleNameList.Add(at[0]);
+            string[] parts = entry.Split(new char[] { '/' });
+            InsDonDestroy.Ins.ServerBundleDictionary.Add(parts[0], int.Parse(parts[1]));
+            InsDonDestroy.Ins.BundleNameList.Add(parts[0]);
         }
 
         SceneAssetbundleSize = 0;
-        UnityWebRequest dd = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, InsDonDestroy.Ins.aAssetbundleNameDic[SceneIndex]));
-        yield return dd.Send();
-        SceneAssetbundleSize = int.Parse(dd.GetResponseHeader("Content-Length") ?? "0");
+        UnityWebRequest sizeRequest = UnityWebRequest.Head(Path.Combine(InsDonDestroy.Ins.TargetServerURI, InsDonDestroy.Ins.aAssetbundleNameDic[SceneIndex]));
+        yield return sizeRequest.Send();
+        SceneAssetbundleSize = int.Parse(sizeRequest.GetResponseHeader("Content-Length") ?? "0");
 
         if (GameObject.Find("AdditiveDownloadScene") != null)
         {
@@ -543,14 +543,14 @@ public class StageManager : MonoBehaviour
             yield break;
         }
 
-        string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] entries = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         InsDonDestroy.Ins.BundleNameList.Clear();
         InsDonDestroy.Ins.ServerBundleDictionary.Clear();
-        foreach (string t in tt)
+        foreach (string entry in entries)
         {
-            string[] at = t.Split(new char[] { '/' });
-            InsDonDestroy.Ins.ServerBundleDictionary.Add(at[0], int.Parse(at[1]));
-            InsDonDestroy.Ins.BundleNameList.Add(at[0]);
+            string[] parts = entry.Split(new char[] { '/' });
+            InsDonDestroy.Ins.ServerBundleDictionary.Add(parts[0], int.Parse(parts[1]));
+            InsDonDestroy.Ins.BundleNameList.Add(parts[0]);
         }
 
         Debug.Log(InsDonDestroy.Ins.ServerBundleDictionary.Count + "ServerBundleDictionaryCount");
