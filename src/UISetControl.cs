@@ -50,13 +50,13 @@ public class UISetControl : MonoBehaviour
     }
     public void startStage (Text stageNum)
     {
-        int a = int.Parse(stageNum.text);
-        GameObject.Find("StageManager").GetComponent<StageManager>().StagePlay(a);
+        int stageIndex = int.Parse(stageNum.text);
+        GameObject.Find("StageManager").GetComponent<StageManager>().StagePlay(stageIndex);
     }
     public void startStageWithIndex(Text StageIndex)
     {
-        int a = int.Parse(StageIndex.text);
-        GameObject.Find("StageManager").GetComponent<StageManager>().StagePlay(a);
+        int stageIndex = int.Parse(StageIndex.text);
+        GameObject.Find("StageManager").GetComponent<StageManager>().StagePlay(stageIndex);
     }
     public void selectTheme(Text ThemeIndex)
     {
@@ -73,11 +73,11 @@ public class UISetControl : MonoBehaviour
     {
         int targetPage = int.Parse(stageNum.text) - 1;
 
-        int Tmp;
+        int currentPage;
 
-        Tmp = GameObject.Find("Stage Scroll Snap").GetComponent<HorizontalScrollSnap>()._currentPage;
+        currentPage = GameObject.Find("Stage Scroll Snap").GetComponent<HorizontalScrollSnap>()._currentPage;
 
-        if (targetPage >= Tmp)
+        if (targetPage >= currentPage)
         {
             GameObject.Find("Stage Scroll Snap").GetComponent<HorizontalScrollSnap>().NextScreen();
         }
@@ -279,12 +279,12 @@ public class UISetControl : MonoBehaviour
                 yield break;
             }
 
-            var tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            var entries = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             InsDonDestroy.Ins.BundleNameList.Clear();
             InsDonDestroy.Ins.ServerBundleDictionary.Clear();
 
-            foreach (var version in tt)
+            foreach (var version in entries)
             {
                 var temp = version.Split('/');
                 InsDonDestroy.Ins.ServerBundleDictionary.Add(temp[0], Int32.Parse(temp[1]));
@@ -468,12 +468,12 @@ public class UISetControl : MonoBehaviour
             yield break;
         }
 
-        var tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        var entries = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
         InsDonDestroy.Ins.BundleNameList.Clear();
         InsDonDestroy.Ins.ServerBundleDictionary.Clear();
 
-        foreach (var version in tt)
+        foreach (var version in entries)
         {
             var temp = version.Split('/');
             InsDonDestroy.Ins.ServerBundleDictionary.Add(temp[0], Int32.Parse(temp[1]));
@@ -1069,11 +1069,11 @@ public class UISetControl : MonoBehaviour
     }
     public void afterShowAdsForNextStage()
     {
-        int TempClickSceneIndex = calculateNextStageIndex();
-        Debug.Log("광고해제인덱스" + TempClickSceneIndex);
-        InsCommon.Ins.changeIsStageNowUnLock(TempClickSceneIndex, true);
-        InsCommon.Ins.changeStageUnLockTime(TempClickSceneIndex);
-        Tapjoy.TrackEvent("광고", "인게임_테마 열기 / 번호 : ", TempClickSceneIndex.ToString());
+        int nextStageIndex = calculateNextStageIndex();
+        Debug.Log("광고해제인덱스" + nextStageIndex);
+        InsCommon.Ins.changeIsStageNowUnLock(nextStageIndex, true);
+        InsCommon.Ins.changeStageUnLockTime(nextStageIndex);
+        Tapjoy.TrackEvent("광고", "인게임_테마 열기 / 번호 : ", nextStageIndex.ToString());
         StartCoroutine(checkIsNextStageOpen());
     }
 
