@@ -193,14 +193,14 @@ public class InsDonDestroy : MonoBehaviour
         {
             if (SystemInfo.deviceModel.Contains(PopularDevice[i]))
             {
-                PlayerPrefs.SetInt("ApplyDevice", 0);
+                PlayerPrefs.SetInt("ApplyDevice", (int)DeviceQualityType.LOW_END);
             }
         }
         for (int i = 0; i < FlagShipDevice.Length; i++)
         {
             if (SystemInfo.deviceModel.Contains(FlagShipDevice[i]))
             {
-                PlayerPrefs.SetInt("ApplyDevice", 3);
+                PlayerPrefs.SetInt("ApplyDevice", (int)DeviceQualityType.GENESIS);
             }
         }
         // Setting Performence marks device detection as done, so screenResolution runs SpecWeight
@@ -223,7 +223,7 @@ public class InsDonDestroy : MonoBehaviour
                 if (Screen.width < 1280 || Screen.height < 720)
                 {
                     PlayerPrefs.SetInt("Resolution", 0);
-                    PlayerPrefs.SetInt("ApplyDevice", 0);
+                    PlayerPrefs.SetInt("ApplyDevice", (int)DeviceQualityType.LOW_END);
                 }
                 else
                 {
@@ -233,7 +233,7 @@ public class InsDonDestroy : MonoBehaviour
         }
         // Tier 4 is never assigned in the code shown, so antialiasing here depends on a value
         // stored elsewhere. An unset key reads as 2.
-        if (PlayerPrefs.GetInt("ApplyDevice", 2) == 4)
+        if (PlayerPrefs.GetInt("ApplyDevice", (int)DeviceQualityType.MALI_450) == (int)DeviceQualityType.X_SERIES)
         {
             QualitySettings.antiAliasing = 3;
         }
@@ -241,21 +241,21 @@ public class InsDonDestroy : MonoBehaviour
         {
             QualitySettings.antiAliasing = 0;
         }
-        switch (PlayerPrefs.GetInt("ApplyDevice", 2))
+        switch (PlayerPrefs.GetInt("ApplyDevice", (int)DeviceQualityType.MALI_450))
         {
-            case 0:
+            case (int)DeviceQualityType.LOW_END:
                 PlayerPrefs.SetInt("Camera", -80);
                 break;
-            case 1:
+            case (int)DeviceQualityType.HIGH_END:
                 PlayerPrefs.SetInt("Camera", -40);
                 break;
-            case 2:
+            case (int)DeviceQualityType.MALI_450:
                 PlayerPrefs.SetInt("Camera", -20);
                 break;
-            case 3:
+            case (int)DeviceQualityType.GENESIS:
                 PlayerPrefs.SetInt("Camera", 0);
                 break;
-            case 4:
+            case (int)DeviceQualityType.X_SERIES:
                 PlayerPrefs.SetInt("Camera", 0);
                 break;
         }
@@ -1248,7 +1248,7 @@ public class InsDonDestroy : MonoBehaviour
     }
     public void setAutoAntiAliasing()
     {
-        if (PlayerPrefs.GetInt("ApplyDevice", 2) == 4)
+        if (PlayerPrefs.GetInt("ApplyDevice", (int)DeviceQualityType.MALI_450) == (int)DeviceQualityType.X_SERIES)
         {
             QualitySettings.antiAliasing = 3;
         }
