@@ -548,11 +548,11 @@ public class InsDonDestroy : MonoBehaviour
 
         // The expected format is comma-separated "name/version" entries. A missing slash or a
         // non-integer version throws, and a repeated name throws on Add.
-        string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] entries = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         BundleNameList.Clear();
         ServerBundleDictionary.Clear();
 
-        foreach (string temp in tt)
+        foreach (string temp in entries)
         {
 
             string[] row = temp.Split('/');
@@ -745,11 +745,11 @@ public class InsDonDestroy : MonoBehaviour
                 yield break;
             }
 
-            string[] tt = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] entries = request.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             BundleNameList.Clear();
             ServerBundleDictionary.Clear();
 
-            foreach (string temp in tt)
+            foreach (string temp in entries)
             {
 
                 string[] row = temp.Split('/');
