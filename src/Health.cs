@@ -485,9 +485,9 @@ public class Health : MonoBehaviour
             Social.ReportScore(ChallengeResult, "CHALLENGE_LEADERBOARD_ID", null);
         }
         // Save keys use a 1-based stage number: stage index 0 is stored as "StageProgress1".
-        PlayerPrefs.SetInt("StageProgress" + ((int) (InsCommon.Ins.aSelectedStageIndex + 1)).ToString(), (int) TempSaveProgress);
-        PlayerPrefs.SetInt("StageCoin" + ((int) (InsCommon.Ins.aSelectedStageIndex + 1)).ToString(), TempSaveCoin);
-        PlayerPrefs.SetInt("StageCrown" + ((int) (InsCommon.Ins.aSelectedStageIndex + 1)).ToString(), GameObject.Find("ManagerSet").GetComponent<SpawnManager>().CrownNumber);
+        PlayerPrefs.SetInt("StageProgress" + (InsCommon.Ins.aSelectedStageIndex + 1).ToString(), (int) TempSaveProgress);
+        PlayerPrefs.SetInt("StageCoin" + (InsCommon.Ins.aSelectedStageIndex + 1).ToString(), TempSaveCoin);
+        PlayerPrefs.SetInt("StageCrown" + (InsCommon.Ins.aSelectedStageIndex + 1).ToString(), GameObject.Find("ManagerSet").GetComponent<SpawnManager>().CrownNumber);
 
         for (int i = 0; i < InsDonDestroy.Ins.StageInformList.Count; i++)
         {
@@ -1184,7 +1184,7 @@ public class Health : MonoBehaviour
             // Times are whole seconds (DateTime ticks are 100 ns, so ticks / 10,000,000). A
             // clicked time of -1 means no wait is pending; ElapsedTime then stays -1 and can never
             // reach the 120-second threshold.
-            long Clicked = (long)InsCommon.Ins.aHeartButtonClickedTime;
+            long Clicked = InsCommon.Ins.aHeartButtonClickedTime;
             ElapsedTime = NowTime - Clicked;
         }
 

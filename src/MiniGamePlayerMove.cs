@@ -620,7 +620,7 @@ public class MiniGamePlayerMove : MonoBehaviour {
         characterMotor.ManageSpeed(curDecel, maxSpeed, true);
 
         //if there is a body animator then send it data
-        if ((bool)animator) {
+        if (animator) {
             //feed data to body animator
             animator.SetFloat("DistanceToTarget", characterMotor.DistanceToTarget);
             animator.SetBool("Grounded", grounded);

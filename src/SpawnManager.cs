@@ -70,10 +70,10 @@ public class SpawnManager : MonoBehaviour
 
         // This flag is set right after sending, so the character first-play event goes out only
         // once per character while the flags are kept.
-        if (!InsTapjoyData.Ins.DidISendPlayCharacterData[(int)InsCommon.Ins.aSelectedCharacterIndex])
+        if (!InsTapjoyData.Ins.DidISendPlayCharacterData[InsCommon.Ins.aSelectedCharacterIndex])
         {
             Tapjoy.TrackEvent("캐릭터 첫 플레이", "플레이한 캐릭터 인덱스", InsCommon.Ins.aSelectedCharacterIndex.ToString() + " 번 캐릭터", null, 0);
-            InsTapjoyData.Ins.DidISendPlayCharacterData[(int)InsCommon.Ins.aSelectedCharacterIndex] = true;
+            InsTapjoyData.Ins.DidISendPlayCharacterData[InsCommon.Ins.aSelectedCharacterIndex] = true;
         }
 
         // Only one mode branch runs: challenge is checked first, then rank, then normal.
