@@ -58,16 +58,16 @@ public class EndTrigger : MonoBehaviour {
             // Coins are added to the total here. SpawnManager's counts are read again by
             // openClearSet and are zeroed only after that.
             InsCommon.Ins.changeTotalCoin(SpawnManager.Ins.CoinNumber);
-            int aSelectedStepIndex = InsCommon.Ins.aSelectedStageIndex;
+            int SelectedStageIndex = InsCommon.Ins.aSelectedStageIndex;
             if(InsDonDestroy.Ins.aIsRankMode){
                 GameObject.Find("Player").GetComponent<Health>().aIsPassEndTrigger = true;
                 GameObject.Find("Player").GetComponent<Health>().postRankData();
             }else{
                    // Rank mode posts the run instead of saving stage coins, crowns and percent.
                    // Here 1.0f records full completion.
-                   InsNonGameData.Ins.setIntergrationStageCoin(aSelectedStepIndex,SpawnManager.Ins.CoinNumber);
-                   InsNonGameData.Ins.setIntergrationStageCrown(aSelectedStepIndex,SpawnManager.Ins.CrownNumber);
-                   InsNonGameData.Ins.setIntergrationStagePercent(aSelectedStepIndex,1.0f);
+                   InsNonGameData.Ins.setIntergrationStageCoin(SelectedStageIndex,SpawnManager.Ins.CoinNumber);
+                   InsNonGameData.Ins.setIntergrationStageCrown(SelectedStageIndex,SpawnManager.Ins.CrownNumber);
+                   InsNonGameData.Ins.setIntergrationStagePercent(SelectedStageIndex,1.0f);
             }
 
             if(InsDonDestroy.Ins.aIsRankMode){
@@ -151,10 +151,10 @@ public class EndTrigger : MonoBehaviour {
           GameObject.Find("ProgressTextForWin").GetComponent<Text>().text = "100%";
           GameObject.Find("CoinTextForWin").GetComponent<Text>().text = "" + SpawnManager.Ins.CoinNumber;
           GameObject.Find("CoronaTextForWin").GetComponent<Text>().text = "" + SpawnManager.Ins.CrownNumber;
-                int aSelectedStepIndex = InsCommon.Ins.aSelectedStageIndex;
+                int SelectedStageIndex = InsCommon.Ins.aSelectedStageIndex;
                 // This is checked before the clear flag is saved below, so the key reward of 2
                 // and, for stage index 8, the review prompt happen only on a stage's first clear.
-                if(!InsNonGameData.Ins.getIntergrationStageClear(aSelectedStepIndex)){
+                if(!InsNonGameData.Ins.getIntergrationStageClear(SelectedStageIndex)){
                     GameClearSet.transform.GetChild(0).transform.GetChild(1).gameObject.SetActive(true);
                     InsCommon.Ins.changeTotalKey(2);
                     if (InsCommon.Ins.aSelectedStageIndex == 8 && Review !=null)
@@ -164,7 +164,7 @@ public class EndTrigger : MonoBehaviour {
                 }else{
                     GameClearSet.transform.GetChild(0).transform.GetChild(1).gameObject.SetActive(false);
                 }
-                InsNonGameData.Ins.setIntergrationStageClear(aSelectedStepIndex, true);
+                InsNonGameData.Ins.setIntergrationStageClear(SelectedStageIndex, true);
         }
 
         // Counts are reset only after both clear screens have read them.
