@@ -77,7 +77,7 @@ namespace UnityEngine
                 {
                     if (!box.enabled) continue;
                     Bounds bb = box.bounds;
-                    float[] o = A(origin), v = A(d), lo = A(bb.min), hi = A(bb.max);
+                    float[] o = Axes(origin), v = Axes(d), lo = Axes(bb.min), hi = Axes(bb.max);
                     float tIn = float.NegativeInfinity, tOut = float.PositiveInfinity;
                     int axis = 0;
                     bool miss = false;
@@ -100,6 +100,6 @@ namespace UnityEngine
             return found;
         }
 
-        static float[] A(Vector3 v) { return new[] { v.x, v.y, v.z }; }
+        static float[] Axes(Vector3 v) { return new[] { v.x, v.y, v.z }; }
     }
 }
