@@ -31,7 +31,7 @@ namespace UnityEngine
         public bool IsAlive()
         {
             if (startedAt == null) startedAt = Time.time;
-            return startedAt != null && Time.time < startedAt.Value + duration;
+            return Time.time < startedAt.Value + duration;
         }
     }
 
