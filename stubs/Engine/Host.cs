@@ -344,9 +344,9 @@ namespace UnityEngine
             }
             foreach (Transform child in src.transform.children.ToList())
             {
-                GameObject cc = CopyTree(child.gameObject, map, added);
-                cc.transform._parent = t;
-                t.children.Add(cc.transform);
+                GameObject childCopy = CopyTree(child.gameObject, map, added);
+                childCopy.transform._parent = t;
+                t.children.Add(childCopy.transform);
             }
             return go;
         }
