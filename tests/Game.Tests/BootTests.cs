@@ -463,7 +463,7 @@ public class BootTests : LobbyScene
     {
         SystemInfo.deviceModel = "SM-G160N"; // a model the code sends to the lowest resolution
         InsDonDestroy ins = Boot();
-        Assert.Equal(0, PlayerPrefs.GetInt("Resolution", -1));
+        Assert.Equal((int)AntiAliasingType.ANTI_ALIASINGE_OFF, PlayerPrefs.GetInt("Resolution", -1));
         Assert.False(PlayerPrefs.HasKey("ApplyDevice")); // in neither list: no tier stored, the middle one applies
         Assert.Equal(-20, PlayerPrefs.GetInt("Camera", -1));
         Assert.Equal(640, Screen.width);
@@ -473,14 +473,14 @@ public class BootTests : LobbyScene
         Assert.False(PlayerPrefs.HasKey("ApplyDevice"));
         Assert.Equal(640, Screen.width);
 
-        PlayerPrefs.SetInt("ApplyDevice", 4); // as the settings' quality and resolution cycles store them
-        PlayerPrefs.SetInt("Resolution", 3);
+        PlayerPrefs.SetInt("ApplyDevice", (int)DeviceQualityType.X_SERIES); // as the settings' quality and resolution cycles store them
+        PlayerPrefs.SetInt("Resolution", (int)AntiAliasingType.ANTI_ALIASING_SAMPLE8);
         ins.screenResolution();
         Assert.Equal(3, QualitySettings.antiAliasing);
         Assert.Equal(0, PlayerPrefs.GetInt("Camera", -1));
         Assert.Equal(2560, Screen.width);
         Assert.Equal(1440, Screen.height);
-        PlayerPrefs.SetInt("ApplyDevice", 1);
+        PlayerPrefs.SetInt("ApplyDevice", (int)DeviceQualityType.HIGH_END);
         ins.screenResolution();
         Assert.Equal(0, QualitySettings.antiAliasing);
         Assert.Equal(-40, PlayerPrefs.GetInt("Camera", -1));
