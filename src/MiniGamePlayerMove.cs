@@ -220,13 +220,13 @@ public class MiniGamePlayerMove : MonoBehaviour {
                 // Straight-line length of each section from its start point to its end point,
                 // summed. For example, start (0,0,0) and end (0,3,4) add 5. EndPointList needs at
                 // least as many entries as StartPointList. With an empty list the total stays -1.
-                float a = Mathf.Pow(Mathf.Abs(StartPointList[i].transform.position.x - EndPointList[i].transform.position.x), 2);
-                float b = Mathf.Pow(Mathf.Abs(StartPointList[i].transform.position.y - EndPointList[i].transform.position.y), 2);
-                float c = Mathf.Pow(Mathf.Abs(StartPointList[i].transform.position.z - EndPointList[i].transform.position.z), 2);
+                float distanceX = Mathf.Pow(Mathf.Abs(StartPointList[i].transform.position.x - EndPointList[i].transform.position.x), 2);
+                float distanceY = Mathf.Pow(Mathf.Abs(StartPointList[i].transform.position.y - EndPointList[i].transform.position.y), 2);
+                float distanceZ = Mathf.Pow(Mathf.Abs(StartPointList[i].transform.position.z - EndPointList[i].transform.position.z), 2);
 
-                float d = Mathf.Pow(a + b + c, 0.5f);
+                float totalDistance = Mathf.Pow(distanceX + distanceY + distanceZ, 0.5f);
 
-                TotalStgDistance += d;
+                TotalStgDistance += totalDistance;
             }
         }
 
