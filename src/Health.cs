@@ -546,11 +546,11 @@ public class Health : MonoBehaviour
 
 
 
-        int s_ = calculateRankScore();
+        int score = calculateRankScore();
 
         if (GameObject.Find("RankManager") != null)
         {
-            GameObject.Find("RankManager").GetComponent<RankManager>().checkScoreStart(s_);
+            GameObject.Find("RankManager").GetComponent<RankManager>().checkScoreStart(score);
         }
     }
 
@@ -560,10 +560,10 @@ public class Health : MonoBehaviour
     /// </summary>
     public int calculateRankScore()
     {
-        int s_ = 0;
+        int score = 0;
         if (IsPassEndTrigger)
         {
-            s_ = s_ + 100;
+            score = score + 100;
             // The end-trigger bonus is consumed here, so a second call in the same run no longer
             // includes it.
             IsPassEndTrigger = false;
@@ -571,19 +571,19 @@ public class Health : MonoBehaviour
 
 
 
-        s_ = s_ + SpawnManager.Ins.CoinNumber * 3;
-        s_ = s_ + SpawnManager.Ins.CrownNumber * 50;
+        score = score + SpawnManager.Ins.CoinNumber * 3;
+        score = score + SpawnManager.Ins.CrownNumber * 50;
 
         if (GetComponent<PlayerMove>().aIsGameClear)
         {
-            s_ = s_ + 200;
+            score = score + 200;
         }
         else
         {
-            s_ = s_ + (int) (GetComponent<PlayerMove>().Stageper * 200f);
+            score = score + (int) (GetComponent<PlayerMove>().Stageper * 200f);
         }
 
-        return s_;
+        return score;
     }
 
     public void refreshGameOverData()
@@ -640,8 +640,8 @@ public class Health : MonoBehaviour
                     {
                         // Range(0, 1000) with a cut at 300 sends about 30% of shows to the Vungle
                         // placement and the rest to AdMob.
-                        int p_ = UnityEngine.Random.Range(0, 1000);
-                        if (p_ < 300)
+                        int randomValue = UnityEngine.Random.Range(0, 1000);
+                        if (randomValue < 300)
                         {
                             GameObject.Find("VungleADSManager").GetComponent<VungleADSManager>().onPlayPlacement2();
                             PlayerPrefs.SetInt("AdMobValue", 1);
