@@ -19,7 +19,7 @@ public class TimerManager : MonoBehaviour
         // at -180.
         TimeNidle.transform.rotation = Quaternion.Euler(0, 0, -90 - (3 * (int)InsCommon.Ins.aAccureTime));
 
-        int tempSABN = InsDonDestroy.Ins.HeartWaitingTime - (int)InsCommon.Ins.aAccureTime;
-        CountTimeText.text =  tempSABN.ToString("N0") + "초";
+        int leftSeconds = InsDonDestroy.Ins.HeartWaitingTime - (int)InsCommon.Ins.aAccureTime;
+        CountTimeText.text =  leftSeconds.ToString("N0") + "초";
     }
 }

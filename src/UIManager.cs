@@ -90,11 +90,11 @@ public class UIManager : MonoBehaviour
         if (GameObject.Find("TipManager") != null)
         {
             GameObject.Find("TipManager").GetComponent<TipManager>().setRandomTip();
-            string tempSABN = GameObject.Find("TipManager").GetComponent<TipManager>().getTip();
+            string tip = GameObject.Find("TipManager").GetComponent<TipManager>().getTip();
 
             // Children 4 and 5 of the first child always get the same tip and font.
-            ThisLoadingScreen.transform.GetChild(0).gameObject.transform.GetChild(4).gameObject.transform.GetComponent<Text>().text = tempSABN;
-            ThisLoadingScreen.transform.GetChild(0).gameObject.transform.GetChild(5).gameObject.transform.GetComponent<Text>().text = tempSABN;
+            ThisLoadingScreen.transform.GetChild(0).gameObject.transform.GetChild(4).gameObject.transform.GetComponent<Text>().text = tip;
+            ThisLoadingScreen.transform.GetChild(0).gameObject.transform.GetChild(5).gameObject.transform.GetComponent<Text>().text = tip;
         }
 
         //Snap LangageType with Don Destroy
