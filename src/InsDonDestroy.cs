@@ -231,8 +231,8 @@ public class InsDonDestroy : MonoBehaviour
                 }
             }
         }
-        // Tier 4 is never assigned in the code shown, so antialiasing here depends on a value
-        // stored elsewhere. An unset key reads as 2.
+        // Only the X_SERIES tier, which the lobby's quality setting can store, turns anti-aliasing
+        // on. An unset key reads as MALI_450.
         if (PlayerPrefs.GetInt("ApplyDevice", (int)DeviceQualityType.MALI_450) == (int)DeviceQualityType.X_SERIES)
         {
             QualitySettings.antiAliasing = 3;
